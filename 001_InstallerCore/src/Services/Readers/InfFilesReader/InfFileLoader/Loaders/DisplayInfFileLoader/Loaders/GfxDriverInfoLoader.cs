@@ -1,0 +1,29 @@
+using System;
+using Installer.Core.Services.Readers.InfFilesReader.InfFileLoader.Loaders.Helpers.GfxDriverDefiner;
+using Installer.Core.Services.Readers.InfFilesReader.InfFileModels;
+
+namespace Installer.Core.Services.Readers.InfFilesReader.InfFileLoader.Loaders.DisplayInfFileLoader.Loaders
+{
+    public class GfxDriverInfoLoader : IDisplayLoader
+    {
+        private readonly IGfxDriverDefiner _gfxDriverDefiner;
+
+        public GfxDriverInfoLoader(IGfxDriverDefiner gfxDriverDefiner)
+        {
+            _gfxDriverDefiner = gfxDriverDefiner;
+        }
+
+        /// <summary>
+        /// Sets IsGfxDriver from the file path alone.
+        /// </summary>
+        public void Load(DisplayInfFile displayInfFile)
+        {
+            if (displayInfFile == null)
+            {
+                throw new ArgumentNullException(nameof(displayInfFile));
+            }
+
+            displayInfFile.IsGfxDriver = _gfxDriverDefiner.IsGfxDriver(displayInfFile.InfFilePath);
+        }
+    }
+}

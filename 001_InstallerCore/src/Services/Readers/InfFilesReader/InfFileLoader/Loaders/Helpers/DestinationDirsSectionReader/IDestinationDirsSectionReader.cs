@@ -1,0 +1,13 @@
+using Installer.Core.Models.InfFileApiModels.Sections.DestinationDirs;
+using Installer.Core.Services.Readers.InfFilesReader.InfFileHelpers;
+
+namespace Installer.Core.Services.Readers.InfFilesReader.InfFileLoader.Loaders.Helpers.DestinationDirsSectionReader
+{
+    public interface IDestinationDirsSectionReader
+    {
+        /// <summary>
+        /// Reads the DestinationDirs section from an INF file info set.
+        /// </summary>
+        DestinationDirsSection Read(InfFileInfoSet infFileInfoSet);
+    }
+}

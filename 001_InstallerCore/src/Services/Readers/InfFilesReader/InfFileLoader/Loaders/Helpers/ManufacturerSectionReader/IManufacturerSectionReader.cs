@@ -1,0 +1,13 @@
+using Installer.Core.Models.InfFileApiModels.Sections.Manufacturer;
+using Installer.Core.Services.Readers.InfFilesReader.InfFileHelpers;
+
+namespace Installer.Core.Services.Readers.InfFilesReader.InfFileLoader.Loaders.Helpers.ManufacturerSectionReader
+{
+    public interface IManufacturerSectionReader
+    {
+        /// <summary>
+        /// Reads the Manufacturer section from an INF file info set.
+        /// </summary>
+        ManufacturerSection Read(InfFileInfoSet infFileInfoSet);
+    }
+}

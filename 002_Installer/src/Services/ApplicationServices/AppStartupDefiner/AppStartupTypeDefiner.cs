@@ -1,0 +1,56 @@
+namespace Installer.Services.ApplicationServices.AppStartupDefiner
+{
+    using System.Diagnostics;
+    using Core.Extensions;
+    using Core.Models.Enums;
+
+    /// <summary>
+    /// Service to define the installer start up type.
+    /// </summary>
+    public class AppStartupTypeDefiner : IAppStartupTypeDefiner
+    {
+        /// <summary>
+        /// Filled on first read and kept; Unknown is cached too, so the parent process is inspected
+        /// at most once.
+        /// </summary>
+        private StartUpType? _startUpMode;
+
+        /// <summary>
+        /// Gets from which environment installer was launched.
+        /// </summary>
+        public StartUpType? StartUpMode => _startUpMode ??
+            (_startUpMode = ConvertToStartUpModeType(Process.GetCurrentProcess().Parent()?.ProcessName)).Value;
+
+        private static StartUpType ConvertToStartUpModeType(string processName)
+        {
+            StartUpType startUp;
+
+            // Matches the bare process name case-sensitively; any other launcher, or no parent
+            // (null), maps to Unknown.
+            switch (processName)
+            {
+                case "devenv":
+                    startUp = StartUpType.VisualStudio;
+                    break;
+
+                case "explorer":
+                    startUp = StartUpType.WindowsExplorer;
+                    break;
+
+                case "cmd":
+                    startUp = StartUpType.CommandLine;
+                    break;
+
+                case "powershell":
+                    startUp = StartUpType.PowerShell;
+                    break;
+
+                default:
+                    startUp = StartUpType.Unknown;
+                    break;
+            }
+
+            return startUp;
+        }
+    }
+}

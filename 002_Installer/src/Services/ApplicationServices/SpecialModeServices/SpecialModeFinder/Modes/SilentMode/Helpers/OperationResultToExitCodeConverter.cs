@@ -1,0 +1,47 @@
+using Installer.Core.Models.Enums;
+using Installer.Core.Models.Results;
+using Installer.Core.Utilities.Logging;
+using System;
+
+namespace Installer.Services.ApplicationServices.SpecialModeServices.SpecialModeFinder.Modes.SilentMode.Helpers
+{
+    public class OperationResultToExitCodeConverter : IOperationResultToExitCodeConverter
+    {
+        /// <summary>
+        /// Canceled and null map to OtherIssue. Success with a reboot now or later maps to
+        /// SuccessRebootRequired. Every other result, failures included, maps to Success.
+        /// </summary>
+        public WinExitCodes ConvertOpsResultToWinExitCode(IOperationResult? operationsResult)
+        {
+            try
+            {
+                if (operationsResult is null)
+                {
+                    // Thrown only so that the catch below logs it and returns OtherIssue.
+                    throw new ArgumentNullException(nameof(operationsResult));
+                }
+
+                if (operationsResult.OperationResult == OperationResult.Canceled)
+                {
+                    return WinExitCodes.OtherIssue;
+                }
+
+                if (operationsResult.OperationResult == OperationResult.Success)
+                {
+                    if ((operationsResult.Reboot == RebootType.Now) || (operationsResult.Reboot == RebootType.Later))
+                    {
+                        return WinExitCodes.SuccessRebootRequired;
+                    }
+                }
+
+                return WinExitCodes.Success;
+            }
+            catch (Exception exception)
+            {
+                Logger.Exception(exception, "Something went wrong while converting operating result to WinExitCode.");
+            }
+
+            return WinExitCodes.OtherIssue;
+        }
+    }
+}

@@ -1,0 +1,37 @@
+using Installer.Core.Models.Enums;
+using Installer.Core.Models.Results;
+using Installer.Core.Utilities.Logging;
+using System;
+
+namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOperationExecutor.Executors.ExecutorHelpers
+{
+    /// <summary>
+    /// Chooses the log level from the result kind; anything other than Warning or Error is logged
+    /// as a plain message.
+    /// </summary>
+    public class OperationResultLogger : IOperationResultLogger
+    {
+        public void LogOperationResult(IOperationResult result)
+        {
+            if (result == null)
+            {
+                throw new ArgumentNullException(nameof(result));
+            }
+
+            switch (result.OperationResult)
+            {
+                default:
+                    Logger.Message(result.ResultLogMessage);
+                    break;
+
+                case OperationResult.Warning:
+                    Logger.Warning(result.ResultLogMessage);
+                    break;
+
+                case OperationResult.Error:
+                    Logger.Error(result.ResultLogMessage);
+                    break;
+            }
+        }
+    }
+}

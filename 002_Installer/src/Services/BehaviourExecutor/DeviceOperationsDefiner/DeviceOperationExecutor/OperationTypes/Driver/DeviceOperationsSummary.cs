@@ -1,0 +1,64 @@
+using System.Collections.Generic;
+using System.Linq;
+using Installer.Core.Models.Enums;
+using Installer.Core.Models.Results;
+using Installer.Core.Services.Readers.DevicesReader.DeviceModels;
+
+namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOperationExecutor.OperationTypes.Driver
+{
+    /// <summary>
+    /// Collects per-device driver results and derives one overall outcome from them.
+    /// </summary>
+    public class DeviceOperationsSummary
+    {
+        public DeviceOperationsSummary(int targetOperationsAmount)
+        {
+            OperationsAmount = targetOperationsAmount;
+        }
+
+        public IList<(IDevice fromDevice, DriverResult fromResult)> OperationsResults { get; } =
+            new List<(IDevice fromDevice, DriverResult fromResult)>();
+
+        public int OperationsAmount { get; }
+
+        /// <summary>
+        /// Only HardFailed results count as fatal; SoftFailed ones are counted separately.
+        /// </summary>
+        public int FatalFailedOperationsAmount => OperationsResults.Count(o =>
+            o.fromResult.OperationResult == OperationResult.HardFailed);
+
+        public int SoftFailedOperationsAmount => OperationsResults.Count(o =>
+            o.fromResult.OperationResult == OperationResult.SoftFailed);
+
+        /// <summary>
+        /// Reads the last fatal entry in insertion order; with none, the default tuple yields null.
+        /// </summary>
+        public int? LastErrorCodeOnFatalFailure => OperationsResults.LastOrDefault(o =>
+            o.fromResult.OperationResult == OperationResult.HardFailed).fromResult?.WinApiReturnCode;
+
+        public bool SomeOperationsFatalFailed => FatalFailedOperationsAmount > 0;
+
+        /// <summary>
+        /// True when there are no results at all.
+        /// </summary>
+        public bool AllOperationsSucceeded => OperationsResults.All(o =>
+            o.fromResult.OperationResult == OperationResult.FullSuccess);
+
+        /// <summary>
+        /// Picks the highest enum value as the summary; throws on an empty list because First is
+        /// used.
+        /// </summary>
+        public OperationResult? SummaryOperationResult => OperationsResults
+            .OrderByDescending(o => o.fromResult.OperationResult)
+            .First().fromResult?.OperationResult;
+
+        public RebootType? SummaryRebootType => OperationsResults
+            .OrderByDescending(o => o.fromResult.Reboot)
+            .First().fromResult?.Reboot;
+
+        public void Reset()
+        {
+            OperationsResults.Clear();
+        }
+    }
+}

@@ -1,0 +1,58 @@
+using System.Collections.Generic;
+using System.Linq;
+using Installer.Core.Models.Enums;
+using Installer.Core.Models.Results;
+using Installer.Core.Services.Readers.InfFilesReader.InfFileModels;
+
+namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOperationExecutor.OperationTypes.Driver
+{
+    /// <summary>
+    /// Collects per-INF driver results and derives one overall outcome from them, mirroring
+    /// DeviceOperationsSummary.
+    /// </summary>
+    public class InfOperationsSummary
+    {
+        public InfOperationsSummary(int targetOperationsAmount)
+        {
+            OperationsAmount = targetOperationsAmount;
+        }
+
+        public IList<(IInfFile fromInf, DriverResult fromResult)> OperationsResults { get; } =
+            new List<(IInfFile fromInf, DriverResult fromResult)>();
+
+        public int OperationsAmount { get; }
+
+        public int FatalFailedOperationsAmount => OperationsResults.Count(o =>
+            o.fromResult.OperationResult == OperationResult.HardFailed);
+
+        public int SoftFailedOperationsAmount => OperationsResults.Count(o =>
+            o.fromResult.OperationResult == OperationResult.SoftFailed);
+
+        /// <summary>
+        /// Last fatal entry in insertion order; with none, the default tuple yields null.
+        /// </summary>
+        public int? LastErrorCodeOnFatalFailure => OperationsResults.LastOrDefault(o =>
+            o.fromResult.OperationResult == OperationResult.HardFailed).fromResult?.WinApiReturnCode;
+
+        public bool SomeOperationsFatalFailed => FatalFailedOperationsAmount > 0;
+
+        public bool AllOperationsSucceeded => OperationsResults.All(o =>
+            o.fromResult.OperationResult == OperationResult.FullSuccess);
+
+        /// <summary>
+        /// Highest enum value wins as the summary; First throws when no results have been added.
+        /// </summary>
+        public OperationResult? SummaryOperationResult => OperationsResults
+            .OrderByDescending(o => o.fromResult.OperationResult)
+            .First().fromResult?.OperationResult;
+
+        public RebootType? SummaryRebootType => OperationsResults
+            .OrderByDescending(o => o.fromResult.Reboot)
+            .First().fromResult?.Reboot;
+
+        public void Reset()
+        {
+            OperationsResults.Clear();
+        }
+    }
+}

@@ -1,0 +1,27 @@
+using System;
+
+namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.OperationVariableCollector
+{
+    /// <summary>
+    /// Supplies the system folder paths used by device operations.
+    /// </summary>
+    public class SystemVariableCollector : ISystemVariableCollector
+    {
+        public string SystemDirectoryPath => Environment.GetFolderPath(Environment.SpecialFolder.System);
+
+        /// <summary>
+        /// On a 64-bit OS this is the same System folder as SystemDirectoryPath. On a 32-bit OS it
+        /// is empty.
+        /// </summary>
+        public string System64DirectoryPath => Environment.Is64BitOperatingSystem ? Environment.GetFolderPath(Environment.SpecialFolder.System) : string.Empty;
+
+        public string ProgramFilesDirectory => Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles);
+
+        /// <summary>
+        /// Same value as ProgramFilesDirectory, so it follows the process bitness.
+        /// </summary>
+        public string ProgramFilesDirectoryForCurrentOs => ProgramFilesDirectory;
+
+        public string WindowsDirectory => Environment.GetFolderPath(Environment.SpecialFolder.Windows);
+    }
+}

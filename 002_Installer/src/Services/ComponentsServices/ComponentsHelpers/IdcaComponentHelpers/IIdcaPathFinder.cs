@@ -1,0 +1,7 @@
+namespace Installer.Services.ComponentsServices.ComponentsHelpers.IdcaComponentHelpers
+{
+    public interface IIdcaPathFinder
+    {
+        string GetIdcaComponentPath();
+    }
+}

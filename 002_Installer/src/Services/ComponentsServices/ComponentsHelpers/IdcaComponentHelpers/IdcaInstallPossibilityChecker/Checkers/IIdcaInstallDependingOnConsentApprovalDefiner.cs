@@ -1,0 +1,7 @@
+namespace Installer.Services.ComponentsServices.ComponentsHelpers.IdcaComponentHelpers.IdcaInstallPossibilityChecker.Checkers
+{
+    public interface IIdcaInstallDependingOnConsentApprovalDefiner
+    {
+        bool IsPossible();
+    }
+}

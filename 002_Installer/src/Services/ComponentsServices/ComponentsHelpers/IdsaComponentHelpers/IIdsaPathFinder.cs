@@ -1,0 +1,7 @@
+namespace Installer.Services.ComponentsServices.ComponentsHelpers.IdsaComponentHelpers
+{
+    public interface IIdsaPathFinder
+    {
+        string GetIdsaComponentPath();
+    }
+}

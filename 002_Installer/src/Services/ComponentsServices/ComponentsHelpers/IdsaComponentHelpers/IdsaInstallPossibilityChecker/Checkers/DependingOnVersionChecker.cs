@@ -1,0 +1,52 @@
+using Installer.Core.Services.Collectors.AppsCollector.InstalledAppInfoCollector.AppVersionCollector.AppFileVersionCollector;
+using Installer.Core.Services.Collectors.AppsCollector.InstalledAppInfoCollector.AppVersionCollector.InstalledAppVersionCollector;
+using Installer.Core.Utilities.Logging;
+using System;
+using System.IO;
+
+namespace Installer.Services.ComponentsServices.ComponentsHelpers.IdsaComponentHelpers.IdsaInstallPossibilityChecker.Checkers
+{
+    public class DependingOnVersionChecker : IDependingOnVersionChecker
+    {
+        private readonly IExeAppFileVersionCollector _exeAppFileVersionCollector;
+        private readonly IInstalledExeAppVersionCollector _installedExeAppVersionCollector;
+
+        public DependingOnVersionChecker(IExeAppFileVersionCollector exeAppFileVersionCollector, IInstalledExeAppVersionCollector installedExeAppVersionCollector)
+        {
+            _exeAppFileVersionCollector = exeAppFileVersionCollector;
+            _installedExeAppVersionCollector = installedExeAppVersionCollector;
+        }
+
+        /// <summary>
+        /// Allowed when the file exists and either nothing is installed but the installer version
+        /// is readable, or the installed version's CompareTo against the installer version is
+        /// positive. Otherwise false, including on any exception.
+        /// </summary>
+        public bool IsIdsaInstallationPossible(string installerPath)
+        {
+            try
+            {
+                if (File.Exists(installerPath))
+                {
+                    var versionInstaller = _exeAppFileVersionCollector.GetVersion(installerPath);
+                    var versionInstalledApp = _installedExeAppVersionCollector.GetVersion(installerPath);
+
+                    if (versionInstalledApp == null && versionInstaller != null)
+                    {
+                        return true;
+                    }
+
+                    if (versionInstalledApp != null && versionInstalledApp.CompareTo(versionInstaller) > 0)
+                    {
+                        return true;
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                Logger.Exception(ex, "Something went wrong while checking possibility of the IDSA installation depending on version.");
+            }
+            return false;
+        }
+    }
+}

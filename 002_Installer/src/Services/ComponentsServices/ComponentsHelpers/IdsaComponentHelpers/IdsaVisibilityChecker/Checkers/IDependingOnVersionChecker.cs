@@ -1,0 +1,7 @@
+namespace Installer.Services.ComponentsServices.ComponentsHelpers.IdsaComponentHelpers.IdsaVisibilityChecker.Checkers
+{
+    public interface IDependingOnVersionChecker
+    {
+        bool IsIdsaVisible(string installerPath);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Installer.Services.ComponentsServices.ComponentsHelpers.IgccNextComponentHelpers
+{
+    public interface IIgccNextPathFinder
+    {
+        string GetIgccNextComponentPath();
+    }
+}

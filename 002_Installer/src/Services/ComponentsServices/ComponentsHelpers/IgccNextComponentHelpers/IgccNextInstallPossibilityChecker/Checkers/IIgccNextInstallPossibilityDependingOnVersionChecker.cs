@@ -1,0 +1,7 @@
+namespace Installer.Services.ComponentsServices.ComponentsHelpers.IgccNextComponentHelpers.IgccNextInstallPossibilityChecker.Checkers
+{
+    public interface IIgccNextInstallPossibilityDependingOnVersionChecker
+    {
+        bool IsIgccNextInstallationPossibleDependingOnVersion(string installerPath);
+    }
+}
