@@ -1,0 +1,7 @@
+namespace Installer.Core.Models.Advertisement
+{
+    public class AdvertFactModel
+    {
+        public string Description { get; set; }
+    }
+}
