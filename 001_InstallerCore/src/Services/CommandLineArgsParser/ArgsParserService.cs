@@ -43,6 +43,17 @@ namespace Installer.Core.Services.CommandLineArgsParser
         public ParserResultType? ParserSummaryResult { get; private set; }
         private ParserResult<Switches> ParserResult { get; set; }
 
+        /// <summary>
+        /// Parser.Default's settings with the library's own help and version handling off, so
+        /// "--help" reaches the Help switch.
+        /// </summary>
+        private static Parser ArgsParser { get; } = new Parser(settings =>
+        {
+            settings.HelpWriter = Console.Error;
+            settings.AutoHelp = false;
+            settings.AutoVersion = false;
+        });
+
         public string GenerateHelpText()
         {
             try
@@ -125,8 +136,8 @@ namespace Installer.Core.Services.CommandLineArgsParser
                 // produces a result object; CheckGeneralArgsStructure later rejects that blank if
                 // it parses.
                 ParserResult = adjustedArgs.Count > 0
-                    ? Parser.Default.ParseArguments<Switches>(adjustedArgs)
-                    : Parser.Default.ParseArguments<Switches>(new[] { " " });
+                    ? ArgsParser.ParseArguments<Switches>(adjustedArgs)
+                    : ArgsParser.ParseArguments<Switches>(new[] { " " });
 
                 // Only one of WithParsed and WithNotParsed runs its action, depending on the
                 // result type.

@@ -73,7 +73,7 @@ namespace Installer.Core.Services.CommandLineArgsParser.ArgsParserSwitches
         public string ResCode { get; set; }
 
         /// <summary>
-        /// Help is an ordinary bool since AutoHelp is turned off when the help text is built.
+        /// Help is an ordinary bool since the parser's AutoHelp is turned off.
         /// </summary>
         [Option('?', "help", Default = false, HelpText = nameof(Lang.CommandLineParser_HelpText), ResourceType = typeof(Lang))]
         public bool Help { get; set; }

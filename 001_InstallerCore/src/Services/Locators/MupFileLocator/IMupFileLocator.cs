@@ -7,7 +7,7 @@ namespace Installer.Core.Services.Locators.MupFileLocator
     public interface IMupFileLocator
     {
         /// <summary>
-        ///     Locates MupFile - in case if it'ss not there, return empty string
+        ///     Locates MupFile - in case if it'ss not there, return null
         /// </summary>
         public string Locate();
     }

@@ -61,6 +61,7 @@ namespace Installer.Core.Services.Security.FileSystemAccessSecurityServices
             if (ownerReference != AdministratorIdentifier)
             {
                 fileSecurity.SetOwner(AdministratorIdentifier);
+                fileInfo.SetAccessControl(fileSecurity);
             }
         }
 

@@ -1,0 +1,17 @@
+using System;
+using Installer.Core.Services.Locators.MupFileLocator;
+
+namespace Installer.Core.Services.MupHelpers.MupFileExistenceChecker
+{
+    public class MupFileExistanceChecker : IMupFileExistanceChecker
+    {
+        private readonly IMupFileLocator _mupFileLocator;
+
+        public MupFileExistanceChecker(IMupFileLocator mupFileLocator)
+        {
+            _mupFileLocator = mupFileLocator ?? throw new ArgumentNullException(nameof(mupFileLocator));
+        }
+
+        public bool MupFileExists => !string.IsNullOrEmpty(_mupFileLocator.Locate());
+    }
+}
