@@ -1,0 +1,9 @@
+namespace Installer.Core.Models.InfFileApiModels.Sections.Models.Identifiers.IdentifierTypes
+{
+    public class UnknownIdentifier : IdentifierBase
+    {
+        public UnknownIdentifier(string identifier) : base(identifier)
+        {
+        }
+    }
+}
