@@ -40,6 +40,11 @@ namespace Installer.Core
         public const string UpgradeCodesRegKey = @"SOFTWARE\Classes\Installer\UpgradeCodes";
 
         /// <summary>
+        /// HKLM key with one subkey per installed application (named by product code for packages).
+        /// </summary>
+        public const string UninstallRegKey = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall";
+
+        /// <summary>
         /// Graphics driver folder inside the installer directory, the unpacked archives and the MUP package.
         /// </summary>
         public const string DriverFolderSubPath = "Graphics";

@@ -1,9 +1,14 @@
 namespace Installer.Core.Models
 {
     /// <summary>
-    /// One installed AppX package. No caller reads a member yet.
+    /// One installed AppX package, as Get-AppxPackage lists it.
     /// </summary>
     public class AppXPackageInfo
     {
+        public string Name { get; set; }
+
+        public string PackageFamilyName { get; set; }
+
+        public string InstallLocation { get; set; }
     }
 }

@@ -39,7 +39,7 @@ namespace Installer.Core.Services.ResourcesManagers.DriverResourcesManager.SubDr
         public override async Task<int> GetResourcesAmountAsync()
         {
             var directoryInfo = GetSourceDriversDirectory();
-            var driversArchiveFileNames = await Task.Run(() => _fileLocator.GetFiles(directoryInfo.FullName, ".zip", 1))
+            var driversArchiveFileNames = await Task.Run(() => _fileLocator.GetFiles(directoryInfo.FullName, "*.zip", 1))
                 .ConfigureAwait(false);
             var driversCount = driversArchiveFileNames.Count;
             return driversCount;
