@@ -4,7 +4,7 @@ using System.IO;
 namespace Installer.Core.Services.Locators.InstallerLocator
 {
     /// <summary>
-    /// Each method gives null when the path of the running executable cannot be read.
+    /// The installer's folder is the application's base folder, where its executable lies.
     /// </summary>
     public class InstallerLocator : IInstallerLocator
     {
@@ -14,7 +14,7 @@ namespace Installer.Core.Services.Locators.InstallerLocator
             return installerDirectory == null ? null : new DirectoryInfo(installerDirectory);
         }
 
-        public string GetInstallerExeLocation() => Path.GetDirectoryName(GetInstallerExeLocationWithFileName());
+        public string GetInstallerExeLocation() => Path.TrimEndingDirectorySeparator(AppContext.BaseDirectory);
 
         public string GetInstallerExeLocationWithFileName() => Environment.ProcessPath;
     }
