@@ -118,7 +118,7 @@ namespace Installer
                 }
                 else if (initSucEnded is null)
                 {
-                    ContainerConfig.Container.Resolve<IAppCloser>().CloseApp(false, WinExitCodes.CouldntExecuteInstaller, false);
+                    ContainerConfig.Container.Resolve<IAppCloser>().CloseApp(false, WinExitCodes.ERROR, false);
                 }
             }
             catch (Exception ex)
@@ -128,7 +128,7 @@ namespace Installer
 
                 // The selector may map the requested code to a different one before the process
                 // ends.
-                var exitCode = ContainerConfig.Container.Resolve<IAppExitCodeSelector>().GetExitCode(WinExitCodes.CouldntExecuteInstaller);
+                var exitCode = ContainerConfig.Container.Resolve<IAppExitCodeSelector>().GetExitCode(WinExitCodes.ERROR);
                 // Ends the process at once, skipping WPF's normal shutdown and Exit handlers.
                 Environment.Exit(exitCode);
             }

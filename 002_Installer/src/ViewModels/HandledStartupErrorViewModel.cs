@@ -43,8 +43,8 @@ namespace Installer.ViewModels
 
             // The close button and OK make the same call, so either way the process exits with
             // HandledError.
-            CloseAppCmd = new RelayCommand(() => _appCloser.CloseApp(false, WinExitCodes.HandledError, false));
-            OkCmd = new RelayCommand(() => _appCloser.CloseApp(false, WinExitCodes.HandledError, false));
+            CloseAppCmd = new RelayCommand(() => _appCloser.CloseApp(false, WinExitCodes.ERROR, false));
+            OkCmd = new RelayCommand(() => _appCloser.CloseApp(false, WinExitCodes.ERROR, false));
         }
 
         #endregion

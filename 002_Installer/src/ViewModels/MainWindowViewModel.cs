@@ -271,7 +271,7 @@ namespace Installer.ViewModels
                 if (await _systemStartupConfigurator!.ConfigureRunOnceTaskForAutoInstallAsync(deviceOperationType, Constants.AutoInstallMode_InstallationStage_Completed).ConfigureAwait(false))
                 {
                     // If CloseApp returns, the checks below still run.
-                    _appCloser.CloseApp(true, WinExitCodes.RestartForAutoInstallation, true);
+                    _appCloser.CloseApp(true, WinExitCodes.REBOOTING_SYSTEM, true);
                 }
             }
 
@@ -279,14 +279,14 @@ namespace Installer.ViewModels
             // operation needs a reboot.
             if (_argsParserService.ParsedSwitches.RebootRequired)
             {
-                _appCloser.CloseApp(true, WinExitCodes.Success, true);
+                _appCloser.CloseApp(true, WinExitCodes.SUCCESS, true);
                 return;
             }
 
             // Without that switch, the exit code tells the caller whether a reboot is needed.
             var winExitCode = isRebootRequired
-                              ? WinExitCodes.Success_WinHardwareOperationsSuccessAndRebootRequired
-                              : WinExitCodes.Success;
+                              ? WinExitCodes.REBOOT_REQUIRED
+                              : WinExitCodes.SUCCESS;
 
             _appCloser.CloseApp(true, winExitCode);
             return;
@@ -312,10 +312,10 @@ namespace Installer.ViewModels
                         if (result == null || !result.Value)
                             return;
 
-                        _appCloser.CloseApp(true, WinExitCodes.InsallationAborted);
+                        _appCloser.CloseApp(true, WinExitCodes.CLOSED_BY_USER);
                         break;
                     default:
-                        _appCloser.CloseApp(true, WinExitCodes.InsallationAborted);
+                        _appCloser.CloseApp(true, WinExitCodes.CLOSED_BY_USER);
                         break;
                 }
             }
@@ -323,7 +323,7 @@ namespace Installer.ViewModels
             {
                 // Any failure while closing still ends the process, with the HandledError code.
                 Logger.Exception(exc, $"Something went wrong while closing app.");
-                _appCloser.CloseApp(true, WinExitCodes.HandledError);
+                _appCloser.CloseApp(true, WinExitCodes.ERROR);
             }
         }
 

@@ -93,7 +93,7 @@ namespace Installer.ViewModels
         #region ICommand
 
         /// <summary>Closes an installer from UI</summary>
-        private void CloseApp() => _appCloser.CloseApp(true, WinExitCodes.InsallationAborted);
+        private void CloseApp() => _appCloser.CloseApp(true, WinExitCodes.CLOSED_BY_USER);
 
 
         /// <summary>Prepares main window</summary>

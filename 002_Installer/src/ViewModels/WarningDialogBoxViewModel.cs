@@ -42,7 +42,7 @@ namespace Installer.ViewModels
 
             // Closing via the X ends the whole application with an exception exit code instead of
             // raising CloseRequested, so whoever is waiting on the dialog never gets a result.
-            CloseAppCmd = new RelayCommand(() => _appCloser.CloseApp(true, WinExitCodes.ExceptionOccurred, false));
+            CloseAppCmd = new RelayCommand(() => _appCloser.CloseApp(true, WinExitCodes.ERROR, false));
             YesCmd = new RelayCommand(Yes);
             NoCmd = new RelayCommand(No);
             // Ok is wired to the same delegate as Yes, so pressing Ok reports isDataSucceeded
@@ -50,7 +50,7 @@ namespace Installer.ViewModels
             OkCmd = new RelayCommand(Yes);
             // Cancel behaves like the X button and shuts the app down with an exception exit code;
             // only Yes, No and Ok close the dialog through CloseRequested.
-            CancelCmd = new RelayCommand(() => _appCloser.CloseApp(true, WinExitCodes.ExceptionOccurred, false));
+            CancelCmd = new RelayCommand(() => _appCloser.CloseApp(true, WinExitCodes.ERROR, false));
         }
 
         #endregion //ctor

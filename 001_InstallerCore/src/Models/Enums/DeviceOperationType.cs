@@ -11,6 +11,7 @@ namespace Installer.Core.Models.Enums
         StartOver,
         Update,
         Repair,
-        Uninstallation
+        Uninstallation,
+        AutoInstall
     }
 }

@@ -26,6 +26,9 @@ namespace Installer.Core.Models.Enums
         RebootRequired,
         DriverTypeDowngradeError,
         DriverLegacy4IdToDchError,
-        DriverLegacy4IdToDchWarning
+        DriverLegacy4IdToDchWarning,
+        FatalError,
+        UnexpectedException,
+        WaitingForMicrosoftRebootsSchedulingException
     }
 }

@@ -26,6 +26,10 @@ namespace Installer.Core.Models.Enums {
         /// These numbers mirror MUP's own exit codes and must not be renumbered. Codes 6 and 8 to
         /// 13 have no member, so casting them yields unnamed values.
         /// </summary>
-        REBOOTING_SYSTEM = 15
+        REBOOTING_SYSTEM = 15,
+        // 16 to 18 are the installer's own codes for a MUP caller; MUP has no counterpart.
+        InstallerDuplicated = 16,
+        InstallerInstallationCanceledByUser = 17,
+        UninstallationBlockedByOperatingSystem = 18
     }
 }

@@ -12,6 +12,7 @@ namespace Installer.Core.Models.Enums
         /// </summary>
         Success,
         FailureButContinue,
-        FatalFailure
+        FatalFailure,
+        Canceled
     }
 }

@@ -10,6 +10,7 @@ namespace Installer.Core.Models.Enums
         /// </summary>
         NoReboot,
         FinalReboot,
-        BeforeContinuationReboot
+        BeforeContinuationReboot,
+        ScheduledByMicrosoft
     }
 }

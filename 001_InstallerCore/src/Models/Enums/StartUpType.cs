@@ -7,8 +7,9 @@ namespace Installer.Core.Models.Enums
         CommandLinePrompt,
         WindowsPowerShell,
         /// <summary>
-        /// Undefined is last, with value 4. The default value is DebugVisualStudio, not Undefined.
+        /// Undefined has value 4. The default value is DebugVisualStudio, not Undefined.
         /// </summary>
-        Undefined
+        Undefined,
+        Quiet
     }
 }

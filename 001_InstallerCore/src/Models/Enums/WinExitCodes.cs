@@ -23,6 +23,13 @@ namespace Installer.Core.Models.Enums
         EXTRAS_DIGITAL_SIGNATURE_MISSING = 10,
         INSUFFICIENT_DISK_SPACE = 11,
         REBOOT_REQUIRED_BEFORE_SETUP = 13,
-        REBOOT_REQUIRED = 14
+        REBOOT_REQUIRED = 14,
+        Warning = 15,
+        WarningCheckFailed = 16,
+        InstallerDuplicated = 17,
+        AppClosedBySystem = 18,
+        AppClosedByException = 19,
+        MaxRetiresReached = 20,
+        BadInternetConnectionOrCdnIsDown = 21
     }
 }

@@ -56,7 +56,7 @@ namespace Installer.Services.BehaviourExecutor
             var behavioursResults = new List<IOperationResult>();
             try
             {
-                _installationStatusInformer.NotifyObservers(InstallationStatus.InProgress);
+                _installationStatusInformer.NotifyObservers(InstallationStatus.InitializingInstallation);
 
                 // Executors with equal ExecutionOrder keep their registration order, because
                 // OrderBy is a stable sort.
@@ -91,7 +91,7 @@ namespace Installer.Services.BehaviourExecutor
                 // Cancellation drops any results already collected and returns a plain failure
                 // that needs no reboot.
                 Logger.Error("Operation has been canceled.");
-                return ResultHelpers.GetGeneralResult(OperationResult.Fail, RebootType.None, string.Empty);
+                return ResultHelpers.GetGeneralResult(OperationResult.FatalFailure, RebootType.NoReboot, string.Empty);
             }
             catch (Exception e)
             {
@@ -132,7 +132,7 @@ namespace Installer.Services.BehaviourExecutor
         /// </summary>
         private static bool CanExecuteNextBehavior(IOperationResult operationResult)
         {
-            return operationResult.OperationResult != OperationResult.Fail;
+            return operationResult.OperationResult != OperationResult.FatalFailure;
         }
 
         private void Dispose(bool disposing)

@@ -221,7 +221,7 @@ namespace Installer.ViewModels.InstallerStages
                 new ProgressBarViewModel(
                     ContainerConfig.Container.Resolve<Core.Services.Collectors.DeviceBundleCollector.IDeviceBundleCollector>()
                         .DisplayAndAudioDevicesSupportedByInstaller,
-                    DeviceOperationType.BulkDriverInstallation,
+                    DeviceOperationType.Update,
                     _components)).ConfigureAwait(false);
 
             await SingletonBase<MainWindowViewModel>.Instance.DisplayStageAsync(deviceOperationViewModel).ConfigureAwait(true);

@@ -195,7 +195,7 @@ namespace Installer.ViewModels.InstallerStages
         /// <summary>
         /// Subscribed to the <see cref="RebootCmd"/> command, closes the app and requests a system reboot.
         /// </summary>
-        private void Reboot() => _appCloser.CloseApp(true, WinExitCodes.SuccessReboot, true);
+        private void Reboot() => _appCloser.CloseApp(true, WinExitCodes.REBOOT_REQUIRED, true);
 
         #endregion //Delegates
 
@@ -219,7 +219,7 @@ namespace Installer.ViewModels.InstallerStages
 
             switch (DeviceOperationType)
             {
-                case DeviceOperationType.Installation:
+                case DeviceOperationType.Update:
                     // Update is offered only after an installation that needs no reboot; when a
                     // reboot is required, only the reboot path is offered.
                     if (!IsRebootRequired)

@@ -160,7 +160,7 @@ namespace Installer.ViewModels.InstallerStages
             // Closing here always reports a general error exit code and signals that the app will
             // be rerun after closing.
             _appCloser.CloseApp(appWillRerunAfterClosing: true,
-                                explicitReturnCode: WinExitCodes.GeneralError);
+                                explicitReturnCode: WinExitCodes.ERROR);
         }
 
         private async Task ExecuteAutoRebootAsync()

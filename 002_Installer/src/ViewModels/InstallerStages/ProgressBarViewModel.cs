@@ -363,7 +363,7 @@ namespace Installer.ViewModels.InstallerStages
         {
             // InProgress is announced before the null check, so observers see it even when the
             // operation fails immediately.
-            this._installationStatusInformer.NotifyObservers(InstallationStatus.InProgress);
+            this._installationStatusInformer.NotifyObservers(InstallationStatus.InitializingInstallation);
 
             try
             {
@@ -375,7 +375,7 @@ namespace Installer.ViewModels.InstallerStages
                 var operationResults = await this._executionDirector.ExecuteBehaviourAsync(
                     await this._operationDevices, this._operationType).ConfigureAwait(false);
 
-                if (this._operationType == DeviceOperationType.Install)
+                if (this._operationType == DeviceOperationType.Update)
                 {
                     // Extra components are installed only for a plain install. Repair and
                     // start-over pass an empty list anyway.
@@ -432,7 +432,7 @@ namespace Installer.ViewModels.InstallerStages
                             .ConfigureAwait(false);
                         break;
 
-                    case OperationResult.FatalError:
+                    case OperationResult.FatalFailure:
                         vm = await Task.Run(() => this.GetViewModelOnFatalFailure(result)).ConfigureAwait(false);
                         break;
 
@@ -440,7 +440,7 @@ namespace Installer.ViewModels.InstallerStages
                         // Both Microsoft-scheduled and mandatory reboots ask the completion view
                         // to show a reboot. The first of these is only reached here for
                         // non-Success results that are not FatalError.
-                        var isReboot = result.Reboot == RebootType.ScheduledByMicrosoft || result.Reboot == RebootType.Mandatory;
+                        var isReboot = result.Reboot == RebootType.ScheduledByMicrosoft || result.Reboot == RebootType.FinalReboot;
                         vm = new DriverMainOperationCompleteViewModel(this._operationType, isReboot);
                         break;
                 }
@@ -542,7 +542,7 @@ namespace Installer.ViewModels.InstallerStages
             // The button is hidden first, so a second click cannot issue another cancel. Cancel is
             // announced to observers even if no director exists yet.
             this.IsInstallationCancelButtonVisible = false;
-            this._installationStatusInformer.NotifyObservers(InstallationStatus.Canceled);
+            this._installationStatusInformer.NotifyObservers(InstallationStatus.RevertingDriverOperations);
             this._executionDirector?.CancelExecution();
         }
 

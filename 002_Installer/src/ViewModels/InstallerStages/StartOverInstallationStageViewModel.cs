@@ -69,7 +69,7 @@ namespace Installer.ViewModels.InstallerStages
             // uses display and audio devices.
             var currentDeviceBundles = ContainerConfig.Container.Resolve<IDeviceBundleCollector>().IntelDisplayDevicesSupportedByInstallerWithDriversInUse;
             // An empty component list, because extra components are installed only for
-            // DeviceOperationType.Install.
+            // DeviceOperationType.Update.
             var repairViewModel = new ProgressBarViewModel(currentDeviceBundles, DeviceOperationType.Repair, new List<IComponent>());
 
             await SingletonBase<MainWindowViewModel>.Instance.DisplayStageAsync(repairViewModel).ConfigureAwait(true);

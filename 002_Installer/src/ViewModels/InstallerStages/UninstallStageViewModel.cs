@@ -134,7 +134,7 @@ namespace Installer.ViewModels.InstallerStages
             });
 
             // Uninstall passes an empty component list, so only devices are processed.
-            ProgressBarViewModel nextView = await Task.Run(() => new ProgressBarViewModel(devicesToUninstall, DeviceOperationType.Uninstall, new List<IComponent>())).
+            ProgressBarViewModel nextView = await Task.Run(() => new ProgressBarViewModel(devicesToUninstall, DeviceOperationType.Uninstallation, new List<IComponent>())).
                 ConfigureAwait(false);
 
             await MainWindowViewModel.Instance.DisplayStageAsync(nextView).
@@ -177,7 +177,7 @@ namespace Installer.ViewModels.InstallerStages
                 // and no layout flags are set.
                 if (AvailableDevicesToUninstall.Count == 0)
                 {
-                    await MainWindowViewModel.Instance.DisplayStageAsync(new ErrorStageViewModel(HandledExceptionType.NoDevicesToUninstall)).
+                    await MainWindowViewModel.Instance.DisplayStageAsync(new ErrorStageViewModel(HandledExceptionType.NoDriverToUninstallFound)).
                         ConfigureAwait(true);
 
                     return;

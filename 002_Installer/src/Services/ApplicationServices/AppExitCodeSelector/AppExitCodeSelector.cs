@@ -38,21 +38,21 @@ namespace Installer.Services.ApplicationServices.AppExitCodeSelector
         }
 
         /// <summary>
-        /// Several Windows codes share one managed-update code, e.g. RequestedReboot and Successful
-        /// both map to Successful.
+        /// Several Windows codes share one managed-update code, e.g. REBOOT_REQUIRED and SUCCESS
+        /// both map to SUCCESS.
         /// </summary>
         private static MupExitCodes ParseWinToMupExitCode(WinExitCodes exitCode) => exitCode switch
         {
-            WinExitCodes.Successful => MupExitCodes.Successful,
-            WinExitCodes.AppClosedByException => MupExitCodes.InstallerApplicationError,
+            WinExitCodes.SUCCESS => MupExitCodes.SUCCESS,
+            WinExitCodes.AppClosedByException => MupExitCodes.UNKNOWN_OPTION,
             WinExitCodes.InstallerDuplicated => MupExitCodes.InstallerDuplicated,
             WinExitCodes.AppClosedBySystem => MupExitCodes.InstallerDuplicated,
-            WinExitCodes.IncorrectCommandLineArgs => MupExitCodes.IncorrectCmdLineArgs,
-            WinExitCodes.UserCanceledUninstall => MupExitCodes.InstallerInstallationCanceledByUser,
-            WinExitCodes.RequestedReboot => MupExitCodes.Successful,
-            WinExitCodes.UnexpectedError => MupExitCodes.InstallerError,
-            WinExitCodes.NotSufficientDiskSpace => MupExitCodes.TargetMachineMissingRequirements,
-            WinExitCodes.NotSupportedOperatingSystem => MupExitCodes.TargetMachineMissingRequirements,
+            WinExitCodes.ERROR_BAD_COMMAND => MupExitCodes.UNKNOWN_OPTION,
+            WinExitCodes.CLOSED_BY_USER => MupExitCodes.InstallerInstallationCanceledByUser,
+            WinExitCodes.REBOOT_REQUIRED => MupExitCodes.SUCCESS,
+            WinExitCodes.ERROR => MupExitCodes.UNKNOWN_OPTION,
+            WinExitCodes.INSUFFICIENT_DISK_SPACE => MupExitCodes.PLATFORM_UNSUPPORTED,
+            WinExitCodes.PLATFORM_UNSUPPORTED => MupExitCodes.PLATFORM_UNSUPPORTED,
             WinExitCodes.MaxRetiresReached => MupExitCodes.UninstallationBlockedByOperatingSystem,
             WinExitCodes.BadInternetConnectionOrCdnIsDown => MupExitCodes.UninstallationBlockedByOperatingSystem,
             _ => LogWrongParsingCodeAndReturnGeneralError(exitCode),
@@ -65,7 +65,7 @@ namespace Installer.Services.ApplicationServices.AppExitCodeSelector
         private static MupExitCodes LogWrongParsingCodeAndReturnGeneralError(WinExitCodes exitCode)
         {
             Logger.Error($"Problem with parsing win exit code to mup exit code. \"{exitCode}\" is not supported by parser.");
-            return MupExitCodes.InstallerApplicationError;
+            return MupExitCodes.UNKNOWN_OPTION;
         }
     }
 }

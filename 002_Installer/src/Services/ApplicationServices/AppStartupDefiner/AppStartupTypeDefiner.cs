@@ -30,7 +30,7 @@ namespace Installer.Services.ApplicationServices.AppStartupDefiner
             switch (processName)
             {
                 case "devenv":
-                    startUp = StartUpType.VisualStudio;
+                    startUp = StartUpType.DebugVisualStudio;
                     break;
 
                 case "explorer":
@@ -38,15 +38,15 @@ namespace Installer.Services.ApplicationServices.AppStartupDefiner
                     break;
 
                 case "cmd":
-                    startUp = StartUpType.CommandLine;
+                    startUp = StartUpType.CommandLinePrompt;
                     break;
 
                 case "powershell":
-                    startUp = StartUpType.PowerShell;
+                    startUp = StartUpType.WindowsPowerShell;
                     break;
 
                 default:
-                    startUp = StartUpType.Unknown;
+                    startUp = StartUpType.Undefined;
                     break;
             }
 

@@ -61,7 +61,7 @@ namespace Installer.Services.ApplicationServices.AppStartupPreparer
 						{							
 							// Only operations that demand it close the app. The others leave the
 							// decision to the caller through the false result.
-							_appCloser.CloseApp(false, WinExitCodes.ERROR_INCORRECT_COMMAND_LINE, false);
+							_appCloser.CloseApp(false, WinExitCodes.ERROR_BAD_COMMAND, false);
 						}
 
 						return false;

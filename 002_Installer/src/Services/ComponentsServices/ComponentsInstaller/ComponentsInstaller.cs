@@ -55,7 +55,7 @@ namespace Installer.Services.ComponentsServices.ComponentsInstaller
         {
             if (componentsToInstall.Count > 0)
             {
-                _installationStatusInformer.NotifyObservers(InstallationStatus.InstallingComponents);
+                _installationStatusInformer.NotifyObservers(InstallationStatus.InstallingExtras);
             }
         }
     }

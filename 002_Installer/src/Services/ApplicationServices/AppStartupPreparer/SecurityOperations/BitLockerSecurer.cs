@@ -19,7 +19,7 @@ namespace Installer.Services.ApplicationServices.AppStartupPreparer.SecurityOper
 	        _mupModeEnableChecker = mupModeEnableChecker ?? throw new ArgumentNullException(nameof(mupModeEnableChecker));
 		}
 
-		public AppStartupSecurerType AppStartupSecurerType => AppStartupSecurerType.BitLocker;
+		public AppStartupSecurerType AppStartupSecurerType => AppStartupSecurerType.Bitlocker;
 
         public bool CanUseLogger => true;
 

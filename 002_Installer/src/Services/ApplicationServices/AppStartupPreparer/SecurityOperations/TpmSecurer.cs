@@ -20,7 +20,7 @@ namespace Installer.Services.ApplicationServices.AppStartupPreparer.SecurityOper
 	        _mupModeEnableChecker = mupModeEnableChecker ?? throw new ArgumentNullException(nameof(mupModeEnableChecker));
         }
 
-	    public AppStartupSecurerType AppStartupSecurerType => AppStartupSecurerType.Tpm;
+	    public AppStartupSecurerType AppStartupSecurerType => AppStartupSecurerType.TrustedPlatformModule;
 
         public bool CanUseLogger => true;
 

@@ -70,7 +70,7 @@ namespace Installer.Services.ApplicationServices.SpecialModeServices.SpecialMode
 	    {
 		    // A success that needs a reboot still counts as success for the summary. Every other
 		    // exit code selects the failure message.
-		    string resultMessage = specialModeResult is WinExitCodes.ERROR_SUCCESS or WinExitCodes.ERROR_SUCCESS_REBOOT_REQUIRED
+		    string resultMessage = specialModeResult is WinExitCodes.SUCCESS or WinExitCodes.REBOOT_REQUIRED
 			    ? specialMode.LogOnSuccessMessage
 			    : specialMode.LogOnFailureMessage;
 

@@ -47,7 +47,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceBehaviourExecutor.Behaviour
                 _devicesData = behaviourDataBundle.OperationDeviceBundle;
                 _driverSelector = _behaviourDriverSelector.GetDriverSelector(behaviourDataBundle.OperationTypeBundle);
 
-                _installationStatusInformer.NotifyObservers(InstallationStatus.PreparingDatabase);
+                _installationStatusInformer.NotifyObservers(InstallationStatus.CollectingInfoAboutDrivers);
 
                 // The two searches run at the same time. The result indexes follow this array
                 // order, so install is index 0 and uninstall is index 1.

@@ -12,7 +12,6 @@ using Installer.Core.Utilities.Logging;
 using Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOperationExecutor.ConditionTypes;
 using Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOperationExecutor.Helpers.Registry.Key;
 using Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOperationExecutor.OperationGroups;
-using Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOperationExecutor.OperationSafeties;
 using Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOperationExecutor.OperationTypes;
 using Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOperationExecutor.OperationTypes.Driver;
 using Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOperationExecutor.OperationTypes.FileSystem.File;
@@ -67,7 +66,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DisplayDe
             _groupNotUwd = new NotUwd(_installerVariableCollector.InstallerDirectoryPath);
         }
 
-        public DriverOperationType DriverOperationType => DriverOperationType.GfxUninstall;
+        public DriverOperationType DriverOperationType => DriverOperationType.Uninstallation;
 
         public IEnumerable<DriverOperation> GetOrderedOperations(ICollection<DriverDataBundle> driverData)
         {

@@ -24,7 +24,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.MediaDevi
         private readonly ConcurrentBag<DriverOperation> _operations = new ConcurrentBag<DriverOperation>();
 
         private readonly AudioInstallation _audioInstallationOnly = new AudioInstallation();
-        public DriverOperationType DriverOperationType => DriverOperationType.DevicesInstallation;
+        public DriverOperationType DriverOperationType => DriverOperationType.Installation;
 
         private ICollection<DriverDataBundle>? _driverData;
 

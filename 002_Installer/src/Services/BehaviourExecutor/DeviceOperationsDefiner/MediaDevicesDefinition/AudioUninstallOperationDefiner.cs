@@ -17,7 +17,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.MediaDevi
         private readonly ConcurrentBag<DriverOperation> _operations = new ConcurrentBag<DriverOperation>();
         private readonly Audio _audio = new Audio();
         private ICollection<DriverDataBundle> _driverData;
-        public DriverOperationType DriverOperationType => DriverOperationType.Uninstall;
+        public DriverOperationType DriverOperationType => DriverOperationType.Uninstallation;
 
         public IEnumerable<DriverOperation> GetOrderedOperations(ICollection<DriverDataBundle> driverData)
         {

@@ -1,5 +1,4 @@
 using Installer.Core.Extensions;
-using Installer.Core.Services.Collectors.AppsCollector.FilePathFoundersCollection;
 using Installer.Core.Services.Collectors.AppsCollector.InstalledAppInfoCollector.AppVersionCollector.AppFileVersionCollector;
 using System;
 using System.Diagnostics;

@@ -61,7 +61,7 @@ namespace Installer.Services.UserInterfaceServices.ViewModelServices.DriverMainO
                 {
                     // The third argument true asks CloseApp to reboot, unlike every exception
                     // view, which passes false.
-                    _appCloser.CloseApp(true, WinExitCodes.RebootRequired, true);
+                    _appCloser.CloseApp(true, WinExitCodes.REBOOT_REQUIRED, true);
                     return true;
                 }
             }

@@ -16,9 +16,9 @@ namespace Installer.Services.UserInterfaceServices.ViewModelServices.DriverMainO
         private static readonly IDictionary<DeviceOperationType, string> DeviceOperationTypeHeaderDefinitions =
             new Dictionary<DeviceOperationType, string>
             {
-                { DeviceOperationType.Uninstall, Lang.ExceptionView_UninstallationFailedHeader },
+                { DeviceOperationType.Uninstallation, Lang.ExceptionView_UninstallationFailedHeader },
                 { DeviceOperationType.AutoInstall, Lang.ExceptionView_InstallationFailedHeader },
-                { DeviceOperationType.Install, Lang.ExceptionView_InstallationFailedHeader },
+                { DeviceOperationType.Update, Lang.ExceptionView_InstallationFailedHeader },
                 { DeviceOperationType.Repair, Lang.ExceptionView_RepairFailedHeader }
             };
 

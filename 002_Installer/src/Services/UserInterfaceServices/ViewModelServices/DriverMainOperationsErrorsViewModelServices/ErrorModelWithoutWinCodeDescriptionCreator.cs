@@ -17,9 +17,9 @@ namespace Installer.Services.UserInterfaceServices.ViewModelServices.DriverMainO
         private static readonly IDictionary<DeviceOperationType, string> ErrorModelWithoutWinCodeDescriptionDefinitions =
             new Dictionary<DeviceOperationType, string>()
             {
-                { DeviceOperationType.Uninstall, Lang.UninstallationFailed_Message },
+                { DeviceOperationType.Uninstallation, Lang.UninstallationFailed_Message },
                 { DeviceOperationType.AutoInstall, Lang.InstallationFailed_Message },
-                { DeviceOperationType.Install, Lang.InstallationFailed_Message },
+                { DeviceOperationType.Update, Lang.InstallationFailed_Message },
                 { DeviceOperationType.Repair, Lang.ExceptionView_RepairFailedDescription }
             };
 

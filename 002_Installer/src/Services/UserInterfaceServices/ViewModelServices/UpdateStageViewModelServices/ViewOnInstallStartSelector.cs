@@ -55,7 +55,7 @@ namespace Installer.Services.UserInterfaceServices.ViewModelServices.UpdateStage
                     return new ConsentStageViewModel(ConsentType.Idca, components);
                 }
 
-                return new ProgressBarViewModel(_deviceBundleCollector.DisplayAndAudioDevicesSupportedByInstaller, DeviceOperationType.Installation, components);
+                return new ProgressBarViewModel(_deviceBundleCollector.DisplayAndAudioDevicesSupportedByInstaller, DeviceOperationType.Update, components);
             }
             catch (Exception ex)
             {
@@ -64,7 +64,7 @@ namespace Installer.Services.UserInterfaceServices.ViewModelServices.UpdateStage
 
             // Reached only when an exception was caught above, since every path in the try
             // returns.
-            return new ErrorStageViewModel(HandledExceptionType.UnexpectedError);
+            return new ErrorStageViewModel(HandledExceptionType.UnexpectedException);
         }
     }
 }

@@ -59,13 +59,13 @@ namespace Installer.Services.ApplicationServices.SpecialModeServices.SpecialMode
                         // Showing a summary returns Success even though the run being summarised
                         // may have failed.
                         await DisplayInstallationSummaryViewAsync(new DriverMainOperationCompleteViewModel((DeviceOperationType)InstallationOperation!, false)).ConfigureAwait(true);
-                        return WinExitCodes.Success;
+                        return WinExitCodes.SUCCESS;
                     }
 
                     if (InstallationStage == Constants.AutoInstallMode_InstallationStage_Failed)
                     {
                         await DisplayInstallationSummaryViewAsync(new DriverMainOperationErrorsViewModel(InstallationOperation!.Value)).ConfigureAwait(true);
-                        return WinExitCodes.Success;
+                        return WinExitCodes.SUCCESS;
                     }
 
                     // The passive mode is injected as nullable but dereferenced here without a
@@ -79,7 +79,7 @@ namespace Installer.Services.ApplicationServices.SpecialModeServices.SpecialMode
                 Logger.Exception(exception, "Something went wrong while executing automatic installation mode.");
             }
 
-            return WinExitCodes.OtherIssue;
+            return WinExitCodes.ERROR;
         }
 
         /// <summary>
@@ -91,7 +91,7 @@ namespace Installer.Services.ApplicationServices.SpecialModeServices.SpecialMode
             if (deviceOperationStr == null) return null;
             if (deviceOperationStr.Equals(Constants.AutoInstallMode_InstallationType_Update, StringComparison.OrdinalIgnoreCase)) return DeviceOperationType.Update;
             if (deviceOperationStr.Equals(Constants.AutoInstallMode_InstallationType_StartOver, StringComparison.OrdinalIgnoreCase)) return DeviceOperationType.StartOver;
-            if (deviceOperationStr.Equals(Constants.AutoInstallMode_InstallationType_Uninstall, StringComparison.OrdinalIgnoreCase)) return DeviceOperationType.Uninstall;
+            if (deviceOperationStr.Equals(Constants.AutoInstallMode_InstallationType_Uninstall, StringComparison.OrdinalIgnoreCase)) return DeviceOperationType.Uninstallation;
             Logger.Error("The specified deviceOperationStr is not handled.");
 
             return null;

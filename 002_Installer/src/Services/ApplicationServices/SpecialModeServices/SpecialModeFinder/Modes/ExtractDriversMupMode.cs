@@ -70,7 +70,7 @@ namespace Installer.Services.ApplicationServices.SpecialModeServices.SpecialMode
                 if (drivers.Count == 0)
                 {
                     Logger.Error($"No drivers found. Checked location = \"{installerDir ?? "NULL"}\".");
-                    return WinExitCodes.DevicesDriverNotFound;
+                    return WinExitCodes.DRIVER_FILE_NOT_FOUND;
                 }
 
                 var destinationsAndSourcesDirectories = new List<(DirectoryInfo SourceDir, DirectoryInfo InstallerDir)>();
@@ -110,17 +110,17 @@ namespace Installer.Services.ApplicationServices.SpecialModeServices.SpecialMode
                     // Stops at the first failed copy and leaves the folders already copied in
                     // place.
                     if (!_directoryCopier.Copy(item1, item2, true))
-                        return WinExitCodes.OtherIssue;
+                        return WinExitCodes.ERROR;
                 }
 
-                return WinExitCodes.Success;
+                return WinExitCodes.SUCCESS;
             }
             catch (Exception exception)
             {
                 Logger.Exception(exception, "Something went wrong while extracting drivers.");
             }
 
-            return WinExitCodes.OtherIssue;
+            return WinExitCodes.ERROR;
         }
     }
 

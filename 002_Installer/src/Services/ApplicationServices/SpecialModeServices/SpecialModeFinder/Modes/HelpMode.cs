@@ -32,7 +32,7 @@ namespace Installer.Services.ApplicationServices.SpecialModeServices.SpecialMode
             return Task.Run(() =>
                             {
                                 _argsParserService.DisplayHelp();
-                                return WinExitCodes.Success;
+                                return WinExitCodes.SUCCESS;
                             });
         }
     }

@@ -39,7 +39,7 @@ namespace Installer.Services.ApplicationServices.SpecialModeServices.SpecialMode
                     // Waits for Enter even when there are no devices, so the run blocks until a
                     // key is pressed.
                     ConsoleManager.WaitForEnterKey();
-                    return WinExitCodes.DevicesDriverNotFound;
+                    return WinExitCodes.DRIVER_FILE_NOT_FOUND;
                 }
 
                 foreach (var bundle in devices)
@@ -50,14 +50,14 @@ namespace Installer.Services.ApplicationServices.SpecialModeServices.SpecialMode
                 }
 
                 ConsoleManager.WaitForEnterKey();
-                return WinExitCodes.Success;
+                return WinExitCodes.SUCCESS;
             }
             catch (Exception exception)
             {
                 Logger.Exception(exception);
             }
 
-            return WinExitCodes.OtherIssue;
+            return WinExitCodes.ERROR;
         }
     }
 }

@@ -22,7 +22,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceBehaviourExecutor.Behaviour
             _driverStoreInfFileSelector = driverStoreInfFileSelector ?? throw new ArgumentNullException(nameof(driverStoreInfFileSelector));
         }
 
-        public DeviceOperationType BehaviourType => DeviceOperationType.Uninstall;
+        public DeviceOperationType BehaviourType => DeviceOperationType.Uninstallation;
 
         public DeviceSetupClassType DeviceType => DeviceSetupClassType.Media;
 

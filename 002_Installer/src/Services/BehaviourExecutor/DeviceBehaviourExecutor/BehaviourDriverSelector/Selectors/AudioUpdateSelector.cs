@@ -23,7 +23,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceBehaviourExecutor.Behaviour
                                           throw new System.ArgumentNullException(nameof(driverStoreInfFileSelector));
         }
 
-        public DeviceOperationType BehaviourType => DeviceOperationType.UpdateDrivers;
+        public DeviceOperationType BehaviourType => DeviceOperationType.Update;
         public DeviceSetupClassType DeviceType => DeviceSetupClassType.Media;
 
         public ConcurrentBag<DriverDataBundle> SearchDriversToInstall(ICollection<DeviceDataBundle> devicesData)

@@ -22,7 +22,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceBehaviourExecutor.Behaviour
                                          throw new System.ArgumentNullException(nameof(driverStoreInfFileSelector));
         }
 
-        public DeviceOperationType BehaviourType => DeviceOperationType.RepairDevice;
+        public DeviceOperationType BehaviourType => DeviceOperationType.Repair;
         public DeviceSetupClassType DeviceType => DeviceSetupClassType.Display;
 
         public ConcurrentBag<DriverDataBundle> SearchDriversToInstall(ICollection<DeviceDataBundle> devicesData)

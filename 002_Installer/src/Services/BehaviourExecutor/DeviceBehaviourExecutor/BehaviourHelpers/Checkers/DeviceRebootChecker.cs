@@ -30,16 +30,16 @@ namespace Installer.Services.BehaviourExecutor.DeviceBehaviourExecutor.Behaviour
                 // A prepared platform needs no reboot; otherwise the caller's reboot type is
                 // passed back.
                 var rebootType = isPlatformPrepared
-                                     ? RebootType.None
+                                     ? RebootType.NoReboot
                                      : rebootTypeWhenRebootIsNeeded;
-                return ResultHelpers.GetGeneralResult(OperationResult.Successful, rebootType);
+                return ResultHelpers.GetGeneralResult(OperationResult.Success, rebootType);
             }
             catch (Exception exception)
             {
                 Logger.Exception(exception, "Something went wrong while checking reboot.");
             }
             // Reached only after an exception; the failure carries no reboot request.
-            return ResultHelpers.GetGeneralResult(OperationResult.Fail, RebootType.None);
+            return ResultHelpers.GetGeneralResult(OperationResult.FatalFailure, RebootType.NoReboot);
         }
     }
 }

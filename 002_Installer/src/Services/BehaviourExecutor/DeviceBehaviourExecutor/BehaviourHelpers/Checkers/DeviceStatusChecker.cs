@@ -53,7 +53,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceBehaviourExecutor.Behaviour
                                                   "Device manager error code: \"" + code + "\".");
                                 // Stops at the first failing device; later devices are not checked
                                 // or logged.
-                                return ResultHelpers.GetGeneralResult(OperationResult.Fail, RebootType.None);
+                                return ResultHelpers.GetGeneralResult(OperationResult.FatalFailure, RebootType.NoReboot);
                             }
                         }
                     }
@@ -63,7 +63,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceBehaviourExecutor.Behaviour
                 {
                     Logger.Exception(exception, "Something went wrong while checking if any device has problem.");
                 }
-                return ResultHelpers.GetGeneralResult(OperationResult.Fail, RebootType.None);
+                return ResultHelpers.GetGeneralResult(OperationResult.FatalFailure, RebootType.NoReboot);
             });
         }
     }

@@ -44,17 +44,17 @@ namespace Installer.Services.BehaviourExecutor.DeviceBehaviourExecutor.Behaviour
             var installerResult = _finalResultGetter.GetInstallerProcessResult(behaviourDataBundle.OperationResults);
             switch (installerResult.OperationResult)
             {
-                case OperationResult.Successful:
+                case OperationResult.Success:
                     Logger.Message(messageSelector.SuccessLogMessage);
                     _installationDetailsLogger.Log(messageSelector.SuccessLogMessage);
                     break;
-                case OperationResult.Fail:
+                case OperationResult.FatalFailure:
                     Logger.Error(messageSelector.FailLogMessage);
                     _installationDetailsLogger.Log(messageSelector.FailLogMessage);
                     break;
                 // A success with warnings reuses the success text; only the log level changes to
                 // warning.
-                case OperationResult.SuccessfulWarning:
+                case OperationResult.FailureButContinue:
                     Logger.Warning(messageSelector.SuccessLogMessage);
                     _installationDetailsLogger.Log(messageSelector.SuccessLogMessage);
                     break;

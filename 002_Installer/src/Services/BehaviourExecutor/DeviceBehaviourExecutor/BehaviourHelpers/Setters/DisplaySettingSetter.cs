@@ -48,7 +48,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceBehaviourExecutor.Behaviour
                 Logger.Exception(e);
             }
 
-            return ResultHelpers.GetGeneralResult(OperationResult.Failure, RebootType.FinishNormally);
+            return ResultHelpers.GetGeneralResult(OperationResult.FatalFailure, RebootType.NoReboot);
         }
     }
 }

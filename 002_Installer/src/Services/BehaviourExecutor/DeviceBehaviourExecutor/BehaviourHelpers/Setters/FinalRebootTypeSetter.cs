@@ -35,7 +35,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceBehaviourExecutor.Behaviour
 
                     // Both the 32-bit view and the native view of the key get the same value.
                     string[] registrySubKeys = {"SOFTWARE\\WOW6432Node\\Intel\\GFX\\", "SOFTWARE\\Intel\\GFX\\" };
-                    if (result.Reboot == RebootType.Reboot)
+                    if (result.Reboot == RebootType.FinalReboot)
                     {
                         foreach (string subKey in registrySubKeys)
                         {

@@ -15,10 +15,10 @@ namespace Installer.Services.UserInterfaceServices.ViewModelServices.DriverMainO
         private static readonly IDictionary<DeviceOperationType, string> OperationCompleteHeaderDefinitions =
             new Dictionary<DeviceOperationType, string>
             {
-                { DeviceOperationType.Uninstall, Lang.UninstallCompleteView_Header },
+                { DeviceOperationType.Uninstallation, Lang.UninstallCompleteView_Header },
                 { DeviceOperationType.Repair, Lang.RepairCompleteView_CompleteHeader },
                 { DeviceOperationType.AutoInstall, Lang.InstallCompleteView_Header },
-                { DeviceOperationType.Install, Lang.InstallCompleteView_Header },
+                { DeviceOperationType.Update, Lang.InstallCompleteView_Header },
             };
 
         public string GetHeader(DeviceOperationType deviceOperationType)

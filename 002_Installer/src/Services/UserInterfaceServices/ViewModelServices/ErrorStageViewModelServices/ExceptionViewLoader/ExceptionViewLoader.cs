@@ -59,7 +59,7 @@ namespace Installer.Services.UserInterfaceServices.ViewModelServices.ErrorStageV
             {
                 Header = Lang.ExceptionView_InstallationFailedHeader,
                 Description = Lang.ExceptionView_InstallationFailedDescription,
-                Buttons = new Dictionary<string, ICommand>() { { Lang.Common_OkLabel, new RelayCommand(() => _appCloser.CloseApp(true, WinExitCodes.Error)) } }
+                Buttons = new Dictionary<string, ICommand>() { { Lang.Common_OkLabel, new RelayCommand(() => _appCloser.CloseApp(true, WinExitCodes.ERROR)) } }
             };
         }
 

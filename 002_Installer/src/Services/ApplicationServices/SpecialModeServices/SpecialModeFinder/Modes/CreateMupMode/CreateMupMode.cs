@@ -73,7 +73,7 @@ namespace Installer.Services.ApplicationServices.SpecialModeServices.SpecialMode
                     var result = await copier.CopyAsync(directoryInfo.FullName).ConfigureAwait(false);
                     if (result == false)
                     {
-                        return WinExitCodes.Failure;
+                        return WinExitCodes.ERROR;
                     }
                 }
 
@@ -87,7 +87,7 @@ namespace Installer.Services.ApplicationServices.SpecialModeServices.SpecialMode
 
                 CreateZipPackage(directoryInfo.FullName, mupDestination);
 
-                return WinExitCodes.Success;
+                return WinExitCodes.SUCCESS;
             }
             catch (Exception e)
             {
@@ -98,7 +98,7 @@ namespace Installer.Services.ApplicationServices.SpecialModeServices.SpecialMode
                 CleanTempFolder();
             }
 
-            return WinExitCodes.Failure;
+            return WinExitCodes.ERROR;
         }
 
         /// <summary>

@@ -94,7 +94,7 @@ namespace Installer.Services.ApplicationServices.SpecialModeServices.SpecialMode
                 var exitCode = await GetSummaryExitCodeAsync(operationResult).ConfigureAwait(false);
 
                 // 6. Close the installer. Press finish button here in the installer
-                if (exitCode != WinExitCodes.Failure)
+                if (exitCode != WinExitCodes.ERROR)
                 {
                     await Task.Run(CloseInstaller).ConfigureAwait(false);
                 }
@@ -104,7 +104,7 @@ namespace Installer.Services.ApplicationServices.SpecialModeServices.SpecialMode
             catch (Exception e)
             {
                 Logger.Exception(e, "Something went wrong while executing PassvieMode. Check previous messages.");
-                return WinExitCodes.Failure;
+                return WinExitCodes.ERROR;
             }
             finally
             {
@@ -273,15 +273,15 @@ namespace Installer.Services.ApplicationServices.SpecialModeServices.SpecialMode
             if (operationStatus && isRebootNeeded)
             {
                 // reboot is needed
-                return WinExitCodes.SuccessWithRebootRequired;
+                return WinExitCodes.REBOOT_REQUIRED;
             }
 
             if (operationStatus)
             {
-                return WinExitCodes.Success;
+                return WinExitCodes.SUCCESS;
             }
 
-            return WinExitCodes.Failure;
+            return WinExitCodes.ERROR;
         }
 
         /// <summary>
@@ -320,7 +320,7 @@ namespace Installer.Services.ApplicationServices.SpecialModeServices.SpecialMode
                 Logger.Exception(e);
                 // A missing window closes the whole application with Failure rather than returning
                 // to the caller.
-                _appCloser.CloseApp(true, WinExitCodes.Failure);
+                _appCloser.CloseApp(true, WinExitCodes.ERROR);
             }
         }
 

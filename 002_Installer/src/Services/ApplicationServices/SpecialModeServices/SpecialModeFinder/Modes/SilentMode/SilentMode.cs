@@ -61,7 +61,7 @@ namespace Installer.Services.ApplicationServices.SpecialModeServices.SpecialMode
         private async Task<WinExitCodes> ExecuteUpdateInstallAsync()
         {
             var result = await _silentModeInstaller.ExecuteInstallAsync(DeviceOperationType.Update).ConfigureAwait(false);
-            if (result is WinExitCodes.Success or WinExitCodes.SuccessRebootRequired)
+            if (result is WinExitCodes.SUCCESS or WinExitCodes.REBOOT_REQUIRED)
             {
                 // Failures in the extras are logged inside the installer and never change the exit
                 // code returned.

@@ -8,7 +8,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceBehaviourExecutor.Behaviour
     /// </summary>
     public class AudioUninstallMessages : IMessageSelector
     {
-        public DeviceOperationType BehaviourType => DeviceOperationType.Uninstall;
+        public DeviceOperationType BehaviourType => DeviceOperationType.Uninstallation;
 
         public DeviceSetupClassType DeviceType => DeviceSetupClassType.Media;
 

@@ -8,7 +8,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceBehaviourExecutor.Behaviour
     /// </summary>
     public class GraphicsUninstallMessages : IMessageSelector
     {
-        public DeviceOperationType BehaviourType => DeviceOperationType.Uninstall;
+        public DeviceOperationType BehaviourType => DeviceOperationType.Uninstallation;
 
         public DeviceSetupClassType DeviceType => DeviceSetupClassType.Display;
 

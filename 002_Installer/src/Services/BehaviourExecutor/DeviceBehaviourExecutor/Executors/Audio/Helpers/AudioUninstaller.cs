@@ -45,13 +45,13 @@ namespace Installer.Services.BehaviourExecutor.DeviceBehaviourExecutor.Executors
                 if (driversToUninstall.Count == 0)
                     return ResultHelpers.GeneralSuccessfulResult;
 
-                _installationStatusInformer.NotifyObservers(InstallationStatus.UninstallingDrivers);
+                _installationStatusInformer.NotifyObservers(InstallationStatus.UninstallingAudioDriver);
 
                 // The audio uninstall definer supplies the steps, and results are not re-checked
                 // after execution.
                 var deviceData = new InstallerExecutionInfo
                 {
-                    DriverOperationType = DriverOperationType.Uninstall,
+                    DriverOperationType = DriverOperationType.Uninstallation,
                     DriverOperationData = driversToUninstall,
                     OperationsDefinition = _audioUninstallOperationDefiner,
                     VerifyOperationsAfterExecution = false
@@ -76,7 +76,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceBehaviourExecutor.Executors
             }
 
             // Reached only when an exception other than cancellation was caught.
-            return ResultHelpers.GetDriverResult(OperationResult.Failure, RebootType.FinishNormally);
+            return ResultHelpers.GetDriverResult(OperationResult.FatalFailure, RebootType.NoReboot);
         }
     }
 }

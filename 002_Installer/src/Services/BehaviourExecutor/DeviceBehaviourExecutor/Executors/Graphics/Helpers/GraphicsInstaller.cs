@@ -51,11 +51,11 @@ namespace Installer.Services.BehaviourExecutor.DeviceBehaviourExecutor.Executors
                 }
 
                 // Observers are told that installation has started before any driver work begins.
-                _installationStatusInformer.NotifyObservers(InstallationStatus.Installing);
+                _installationStatusInformer.NotifyObservers(InstallationStatus.InstallingNewGraphicsDriver);
 
                 var executionInfo = new InstallerExecutionInfo
                 {
-                    DriverOperationType = DriverOperationType.Install,
+                    DriverOperationType = DriverOperationType.Installation,
                     DriverOperationData = driversToInstall,
                     OperationsDefinition = _gfxInstallOperationDefiner,
                     VerifyOperationsAfterExecution = true
@@ -81,7 +81,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceBehaviourExecutor.Executors
             catch (Exception ex)
             {
                 Logger.Exception(ex);
-                return ResultHelpers.GetGeneralResult(OperationResult.Error);
+                return ResultHelpers.GetGeneralResult(OperationResult.FatalFailure);
             }
         }
     }

@@ -42,11 +42,11 @@ namespace Installer.Services.BehaviourExecutor.DeviceBehaviourExecutor.Executors
 
                 // The reboot check runs after uninstall so it reflects the state uninstall left
                 // behind.
-                var rebootStatusResult = await _deviceRebootChecker.IsDeviceRebootRequiredAsync(behaviourDataBundle.OperationDeviceBundle).ConfigureAwait(false);
+                var rebootStatusResult = await _deviceRebootChecker.IsDeviceRebootRequiredAsync(behaviourDataBundle.OperationDeviceBundle, RebootType.FinalReboot).ConfigureAwait(false);
                 behaviourDataBundle.OperationResults.Add(rebootStatusResult);
 
                 // A full uninstall stops after the reboot check and installs nothing.
-                if (behaviourDataBundle.OperationTypeBundle.DeviceOperationType != DeviceOperationType.FullUninstall)
+                if (behaviourDataBundle.OperationTypeBundle.DeviceOperationType != DeviceOperationType.Uninstallation)
                 {
                     var graphicsInstallResult = await _graphicsInstaller.InstallAsync(behaviourDataBundle.DriversToInstall, cancellationToken).ConfigureAwait(false);
                     behaviourDataBundle.OperationResults.Add(graphicsInstallResult);
@@ -65,7 +65,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceBehaviourExecutor.Executors
                 Logger.Exception(ex, "Something went wrong while executing main operation.");
                 // Results added before the failure stay in the list, followed by one general
                 // Error.
-                behaviourDataBundle?.OperationResults.Add(ResultHelpers.GetGeneralResult(OperationResult.Error));
+                behaviourDataBundle?.OperationResults.Add(ResultHelpers.GetGeneralResult(OperationResult.FatalFailure));
             }
         }
     }

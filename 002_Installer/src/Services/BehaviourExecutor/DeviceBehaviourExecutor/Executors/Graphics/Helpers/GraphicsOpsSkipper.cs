@@ -24,7 +24,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceBehaviourExecutor.Executors
 
                 // Any operation except a full uninstall needs at least one driver to install. A
                 // null DriversToInstall throws and lands in the catch as well.
-                if (deviceOperationType != DeviceOperationType.FullUninstall && behaviourDataBundle.DriversToInstall.Count == 0)
+                if (deviceOperationType != DeviceOperationType.Uninstallation && behaviourDataBundle.DriversToInstall.Count == 0)
                 {
                     Logger.Error("There is no graphics driver to install. Skipping graphics execution.");
                     // The throw only routes into the catch, which adds the Error result. The
@@ -37,7 +37,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceBehaviourExecutor.Executors
             catch (Exception ex)
             {
                 Logger.Exception(ex, "Something went wrong while checking if skip execution of graphics driver.");
-                behaviourDataBundle.OperationResults.Add(ResultHelpers.GetGeneralResult(OperationResult.Error));
+                behaviourDataBundle.OperationResults.Add(ResultHelpers.GetGeneralResult(OperationResult.FatalFailure));
             }
 
             // Reached only after a failure: the run is skipped and an Error result has already

@@ -24,11 +24,11 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
                     Logger.Message(result.ResultLogMessage);
                     break;
 
-                case OperationResult.Warning:
+                case OperationResult.FailureButContinue:
                     Logger.Warning(result.ResultLogMessage);
                     break;
 
-                case OperationResult.Error:
+                case OperationResult.FatalFailure:
                     Logger.Error(result.ResultLogMessage);
                     break;
             }

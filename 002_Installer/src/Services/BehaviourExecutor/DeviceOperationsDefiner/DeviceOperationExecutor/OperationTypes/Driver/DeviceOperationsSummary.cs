@@ -25,16 +25,16 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
         /// Only HardFailed results count as fatal; SoftFailed ones are counted separately.
         /// </summary>
         public int FatalFailedOperationsAmount => OperationsResults.Count(o =>
-            o.fromResult.OperationResult == OperationResult.HardFailed);
+            o.fromResult.OperationResult == OperationResult.FatalFailure);
 
         public int SoftFailedOperationsAmount => OperationsResults.Count(o =>
-            o.fromResult.OperationResult == OperationResult.SoftFailed);
+            o.fromResult.OperationResult == OperationResult.FailureButContinue);
 
         /// <summary>
         /// Reads the last fatal entry in insertion order; with none, the default tuple yields null.
         /// </summary>
         public int? LastErrorCodeOnFatalFailure => OperationsResults.LastOrDefault(o =>
-            o.fromResult.OperationResult == OperationResult.HardFailed).fromResult?.WinApiReturnCode;
+            o.fromResult.OperationResult == OperationResult.FatalFailure).fromResult?.WinApiReturnCode;
 
         public bool SomeOperationsFatalFailed => FatalFailedOperationsAmount > 0;
 
@@ -42,7 +42,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
         /// True when there are no results at all.
         /// </summary>
         public bool AllOperationsSucceeded => OperationsResults.All(o =>
-            o.fromResult.OperationResult == OperationResult.FullSuccess);
+            o.fromResult.OperationResult == OperationResult.Success);
 
         /// <summary>
         /// Picks the highest enum value as the summary; throws on an empty list because First is

@@ -23,21 +23,21 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
         public int OperationsAmount { get; }
 
         public int FatalFailedOperationsAmount => OperationsResults.Count(o =>
-            o.fromResult.OperationResult == OperationResult.HardFailed);
+            o.fromResult.OperationResult == OperationResult.FatalFailure);
 
         public int SoftFailedOperationsAmount => OperationsResults.Count(o =>
-            o.fromResult.OperationResult == OperationResult.SoftFailed);
+            o.fromResult.OperationResult == OperationResult.FailureButContinue);
 
         /// <summary>
         /// Last fatal entry in insertion order; with none, the default tuple yields null.
         /// </summary>
         public int? LastErrorCodeOnFatalFailure => OperationsResults.LastOrDefault(o =>
-            o.fromResult.OperationResult == OperationResult.HardFailed).fromResult?.WinApiReturnCode;
+            o.fromResult.OperationResult == OperationResult.FatalFailure).fromResult?.WinApiReturnCode;
 
         public bool SomeOperationsFatalFailed => FatalFailedOperationsAmount > 0;
 
         public bool AllOperationsSucceeded => OperationsResults.All(o =>
-            o.fromResult.OperationResult == OperationResult.FullSuccess);
+            o.fromResult.OperationResult == OperationResult.Success);
 
         /// <summary>
         /// Highest enum value wins as the summary; First throws when no results have been added.

@@ -162,7 +162,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
                 Logger.Message($"Successful installation of \"{infFile.InfFilePath}\".");
                 _installationDetailsLogger.Log(Lang.DriverInstall_InstallationResultSuccessMessage, infFile.InfFilePath);
             }
-            else if (result.OperationResult == OperationResult.Failed)
+            else if (result.OperationResult == OperationResult.FatalFailure)
             {
                 Logger.Error($"Problems with installation of \"{infFile.InfFilePath}\".");
                 _installationDetailsLogger.Log(Lang.DriverInstall_InstallationResultFailMessage, infFile.InfFilePath);

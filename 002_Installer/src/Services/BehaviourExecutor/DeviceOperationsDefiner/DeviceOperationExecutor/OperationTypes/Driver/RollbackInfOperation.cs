@@ -136,7 +136,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
                 Logger.Message($"Successful rollback of device: \"{device.DisplayName ?? "NULL"}\".");
                 _installationDetailsLogger.Log(Lang.DriverRollback_RollbackResultSuccessMessage, device.DisplayName ?? "NULL");
             }
-            else if (result.OperationResult == OperationResult.Failed)
+            else if (result.OperationResult == OperationResult.FatalFailure)
             {
                 Logger.Error($"Problems with rollback of device: \"{device.DisplayName ?? "NULL"}\".");
                 _installationDetailsLogger.Log(Lang.DriverRollback_RollbackResultFailMessage, device.DisplayName ?? "NULL");

@@ -71,12 +71,12 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
                     .ConfigureAwait(false);
                 this.OperationHasBeenExecuted = true;
 
-                return ResultHelpers.GetGeneralResult(Installer.Core.Models.Enums.OperationResult.Passed, this.RebootType, DriverOperation.LoggerMessageOnSuccess);
+                return ResultHelpers.GetGeneralResult(Installer.Core.Models.Enums.OperationResult.Success, this.RebootType, DriverOperation.LoggerMessageOnSuccess);
             }
             catch (Exception e)
             {
                 var message = $"Problem with running the the {this.FilePath} process. Reason: {e.Message}.";
-                return ResultHelpers.GetGeneralResult(this.StopOnErrors ? Installer.Core.Models.Enums.OperationResult.Failure : Installer.Core.Models.Enums.OperationResult.Warning, RebootType.NoReboot, message);
+                return ResultHelpers.GetGeneralResult(this.StopOnErrors ? Installer.Core.Models.Enums.OperationResult.FatalFailure : Installer.Core.Models.Enums.OperationResult.FailureButContinue, RebootType.NoReboot, message);
             }
         }
 

@@ -49,7 +49,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
                 // step passes without listing processes.
                 if (this.NoNeedToStopProcess())
                 {
-                    return ResultHelpers.GetGeneralResult(Installer.Core.Models.Enums.OperationResult.Passed, this.RebootType, DriverOperation.LoggerMessageOnSuccess);
+                    return ResultHelpers.GetGeneralResult(Installer.Core.Models.Enums.OperationResult.Success, this.RebootType, DriverOperation.LoggerMessageOnSuccess);
                 }
 
                 // Only the first matching process is stopped. Other instances running from the
@@ -65,12 +65,12 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
                     this.OperationHasBeenExecuted = true;
                 }
 
-                return ResultHelpers.GetGeneralResult(Installer.Core.Models.Enums.OperationResult.Passed, this.RebootType, DriverOperation.LoggerMessageOnSuccess);
+                return ResultHelpers.GetGeneralResult(Installer.Core.Models.Enums.OperationResult.Success, this.RebootType, DriverOperation.LoggerMessageOnSuccess);
             }
             catch (Exception e)
             {
                 var message = $"There was a problem with stopping process. Reason: {e.Message}.";
-                return ResultHelpers.GetGeneralResult(this.StopOnErrors ? Installer.Core.Models.Enums.OperationResult.Failure : Installer.Core.Models.Enums.OperationResult.Warning, RebootType.NoReboot, message);
+                return ResultHelpers.GetGeneralResult(this.StopOnErrors ? Installer.Core.Models.Enums.OperationResult.FatalFailure : Installer.Core.Models.Enums.OperationResult.FailureButContinue, RebootType.NoReboot, message);
             }
         }
 

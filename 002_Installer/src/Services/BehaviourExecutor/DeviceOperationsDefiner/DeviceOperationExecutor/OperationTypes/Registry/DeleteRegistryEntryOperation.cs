@@ -75,7 +75,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
             // OperationHasBeenExecuted stays false.
             if (this.Key.Exists == false)
             {
-                return ResultHelpers.GetGeneralResult(Installer.Core.Models.Enums.OperationResult.Passed, this.RebootType, DriverOperation.LoggerMessageOnSuccess);
+                return ResultHelpers.GetGeneralResult(Installer.Core.Models.Enums.OperationResult.Success, this.RebootType, DriverOperation.LoggerMessageOnSuccess);
             }
 
             try
@@ -85,7 +85,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
 
                 this.OperationHasBeenExecuted = true;
 
-                return ResultHelpers.GetGeneralResult(Installer.Core.Models.Enums.OperationResult.Passed, this.RebootType, DriverOperation.LoggerMessageOnSuccess);
+                return ResultHelpers.GetGeneralResult(Installer.Core.Models.Enums.OperationResult.Success, this.RebootType, DriverOperation.LoggerMessageOnSuccess);
             }
             catch (Exception e)
             {
@@ -93,7 +93,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
                     $"Problem with deleting the {this.EntryName} entry in {this.Key}. Reason: {e.Message}.";
                 // With IgnoreErrors set, a failed delete is reported as a warning instead of a
                 // failure. A failed step never asks for a reboot.
-                return ResultHelpers.GetGeneralResult(this.StopOnErrors ? Installer.Core.Models.Enums.OperationResult.Failure : Installer.Core.Models.Enums.OperationResult.Warning, RebootType.NoReboot, message);
+                return ResultHelpers.GetGeneralResult(this.StopOnErrors ? Installer.Core.Models.Enums.OperationResult.FatalFailure : Installer.Core.Models.Enums.OperationResult.FailureButContinue, RebootType.NoReboot, message);
             }
         }
 

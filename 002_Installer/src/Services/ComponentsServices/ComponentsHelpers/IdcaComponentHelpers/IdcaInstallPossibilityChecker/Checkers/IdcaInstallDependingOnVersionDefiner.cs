@@ -1,5 +1,4 @@
 using System;
-using Installer.Core.Services.Collectors.AppsCollector.AppCollector;
 using Installer.Core.Services.Collectors.AppsCollector.InstalledAppInfoCollector.AppVersionCollector.AppFileVersionCollector;
 using Installer.Core.Services.Collectors.AppsCollector.InstalledAppInfoCollector.AppVersionCollector.InstalledAppVersionCollector;
 using Installer.Core.Utilities.Logging;

@@ -52,7 +52,7 @@ namespace Installer.Services.UserInterfaceServices.ViewModelServices.ErrorStageV
             }
         };
 
-        public WinExitCodes ExitCode => WinExitCodes.AutoRebootRequired;
+        public WinExitCodes ExitCode => WinExitCodes.REBOOT_REQUIRED_BEFORE_SETUP;
 
         public HandledExceptionType HandledExceptionType => HandledExceptionType.AutoRebootRequired;
 
@@ -67,14 +67,14 @@ namespace Installer.Services.UserInterfaceServices.ViewModelServices.ErrorStageV
                 // Execution resumes on the captured context, so closing the app and showing the
                 // error screen stay on the UI thread.
                 if (await _systemStartupConfigurator.ConfigureRunOnceTaskForAutoInstallAsync(
-                    DeviceOperationType.FreshInstall,
+                    DeviceOperationType.StartOver,
                     Constants.AutoInstallMode_InstallationStage_StartInstallation,
                     "/unsigned"
                 ).ConfigureAwait(continueOnCapturedContext: true))
                 {
                     // This exit code differs from the screen's own ExitCode, so the outcome can be
                     // told apart from a plain close.
-                    _appCloser.CloseApp(true, WinExitCodes.RebootRequired, isExcluded: true);
+                    _appCloser.CloseApp(true, WinExitCodes.REBOOT_REQUIRED, isExcluded: true);
                     return;
                 }
             }
@@ -101,7 +101,7 @@ namespace Installer.Services.UserInterfaceServices.ViewModelServices.ErrorStageV
         /// </summary>
         private void Reboot()
         {
-            _appCloser.CloseApp(true, exitCode: WinExitCodes.SuccessWithRebootRequired, isExcluded: true);
+            _appCloser.CloseApp(true, exitCode: WinExitCodes.REBOOT_REQUIRED, isExcluded: true);
         }
     }
 }

@@ -38,8 +38,8 @@ namespace Installer.Services.UserInterfaceServices.ViewModelServices.ErrorStageV
             }
         };
 
-        public WinExitCodes ExitCode => WinExitCodes.Error;
+        public WinExitCodes ExitCode => WinExitCodes.ERROR;
 
-        public HandledExceptionType HandledExceptionType => HandledExceptionType.DowngradeFailed;
+        public HandledExceptionType HandledExceptionType => HandledExceptionType.DriverTypeDowngradeError;
     }
 }

@@ -31,7 +31,7 @@ namespace Installer.Services.UserInterfaceServices.ViewModelServices.ErrorStageV
             }
         };
 
-        public WinExitCodes ExitCode => WinExitCodes.DriverDigitalSignatureError;
+        public WinExitCodes ExitCode => WinExitCodes.DRIVER_DIGITAL_SIGNATURE_MISSING;
 
         public HandledExceptionType HandledExceptionType => HandledExceptionType.DriverDigitalSignatureError;
     }

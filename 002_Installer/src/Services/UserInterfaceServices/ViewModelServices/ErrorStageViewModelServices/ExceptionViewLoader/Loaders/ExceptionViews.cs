@@ -39,7 +39,7 @@ namespace Installer.Services.UserInterfaceServices.ViewModelServices.ErrorStageV
         /// passed to CloseApp always matches this property.
         /// </summary>
         public WinExitCodes ExitCode => WinExitCodes.Warning;
-        public HandledExceptionType HandledExceptionType => HandledExceptionType.Legacy4IdToDch2IdDriverUpdateWarning;
+        public HandledExceptionType HandledExceptionType => HandledExceptionType.DriverLegacy4IdToDchWarning;
     }
 
     /// <summary>
@@ -63,8 +63,8 @@ namespace Installer.Services.UserInterfaceServices.ViewModelServices.ErrorStageV
             { Lang.Common_OkLabel, new RelayCommand(() => _appCloser.CloseApp(true, ExitCode, false)) }
         };
 
-        public WinExitCodes ExitCode => WinExitCodes.NoCompatibleDevice;
-        public HandledExceptionType HandledExceptionType => HandledExceptionType.NoProperAppsOrDeviceDriversFound;
+        public WinExitCodes ExitCode => WinExitCodes.PLATFORM_UNSUPPORTED;
+        public HandledExceptionType HandledExceptionType => HandledExceptionType.NoDriverToInstallFound;
     }
 
     /// <summary>
@@ -87,8 +87,8 @@ namespace Installer.Services.UserInterfaceServices.ViewModelServices.ErrorStageV
 
         public string Header => Lang.ExceptionView_ProperDriverToUninstallNotFoundHeader;
         public string Description => Lang.ExceptionView_ProperDriverToUninstallNotFoundDescription;
-        public WinExitCodes ExitCode => WinExitCodes.NoCompatibleDevice;
-        public HandledExceptionType HandledExceptionType => HandledExceptionType.NoProperDriversToUninstallFound;
+        public WinExitCodes ExitCode => WinExitCodes.PLATFORM_UNSUPPORTED;
+        public HandledExceptionType HandledExceptionType => HandledExceptionType.NoDriverToUninstallFound;
     }
 
     /// <summary>
@@ -113,7 +113,7 @@ namespace Installer.Services.UserInterfaceServices.ViewModelServices.ErrorStageV
         };
 
         public WinExitCodes ExitCode => WinExitCodes.Warning;
-        public HandledExceptionType HandledExceptionType => HandledExceptionType.InstallationFailedNormalMode;
+        public HandledExceptionType HandledExceptionType => HandledExceptionType.InstallationFailed;
     }
 
     /// <summary>
@@ -137,7 +137,7 @@ namespace Installer.Services.UserInterfaceServices.ViewModelServices.ErrorStageV
             { Lang.Common_OkLabel, new RelayCommand(() => _appCloser.CloseApp(true, ExitCode, false)) }
         };
 
-        public WinExitCodes ExitCode => WinExitCodes.PendingReboot;
+        public WinExitCodes ExitCode => WinExitCodes.REBOOT_REQUIRED_BEFORE_SETUP;
         public HandledExceptionType HandledExceptionType => HandledExceptionType.RebootRequired;
     }
 
@@ -210,8 +210,8 @@ namespace Installer.Services.UserInterfaceServices.ViewModelServices.ErrorStageV
             { Lang.Common_OkLabel, new RelayCommand(() => _appCloser.CloseApp(true, ExitCode, false)) }
         };
 
-        public WinExitCodes ExitCode => WinExitCodes.WrongOperatingSystem;
-        public HandledExceptionType HandledExceptionType => HandledExceptionType.WrongHostOperatingSystem;
+        public WinExitCodes ExitCode => WinExitCodes.PLATFORM_UNSUPPORTED;
+        public HandledExceptionType HandledExceptionType => HandledExceptionType.WrongOperatingSystem;
     }
 
     /// <summary>
@@ -238,7 +238,7 @@ namespace Installer.Services.UserInterfaceServices.ViewModelServices.ErrorStageV
             { Lang.ExceptionView_GoThereLabel, new RelayCommand(() => _browserLinkOpener.OpenLinkInBrowser(Lang.Link_IntelDownloadCenter)) }
         };
 
-        public WinExitCodes ExitCode => WinExitCodes.WrongOperatingSystem;
-        public HandledExceptionType HandledExceptionType => HandledExceptionType.WrongPlatformForProperDriver;
+        public WinExitCodes ExitCode => WinExitCodes.PLATFORM_UNSUPPORTED;
+        public HandledExceptionType HandledExceptionType => HandledExceptionType.WrongPlatform;
     }
 }

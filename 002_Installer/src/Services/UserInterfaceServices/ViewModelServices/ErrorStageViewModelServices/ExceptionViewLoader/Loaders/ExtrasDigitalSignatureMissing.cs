@@ -31,7 +31,7 @@ namespace Installer.Services.UserInterfaceServices.ViewModelServices.ErrorStageV
             }
         };
 
-        public WinExitCodes ExitCode => WinExitCodes.ExtrasDigitalSignatureError;
+        public WinExitCodes ExitCode => WinExitCodes.EXTRAS_DIGITAL_SIGNATURE_MISSING;
 
         public HandledExceptionType HandledExceptionType => HandledExceptionType.ExtrasDigitalSignatureError;
     }

@@ -31,8 +31,8 @@ namespace Installer.Services.UserInterfaceServices.ViewModelServices.ErrorStageV
             }
         };
 
-        public WinExitCodes ExitCode => WinExitCodes.Error;
+        public WinExitCodes ExitCode => WinExitCodes.ERROR;
 
-        public HandledExceptionType HandledExceptionType => HandledExceptionType.ExtrasInstallationFailed;
+        public HandledExceptionType HandledExceptionType => HandledExceptionType.ExtrasComponentInstallationFailed;
     }
 }

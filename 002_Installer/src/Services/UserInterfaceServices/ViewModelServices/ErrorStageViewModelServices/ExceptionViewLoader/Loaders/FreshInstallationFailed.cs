@@ -31,7 +31,7 @@ namespace Installer.Services.UserInterfaceServices.ViewModelServices.ErrorStageV
             }
         };
 
-        public WinExitCodes ExitCode => WinExitCodes.Error;
+        public WinExitCodes ExitCode => WinExitCodes.ERROR;
 
         public HandledExceptionType HandledExceptionType => HandledExceptionType.FreshInstallationFailed;
     }

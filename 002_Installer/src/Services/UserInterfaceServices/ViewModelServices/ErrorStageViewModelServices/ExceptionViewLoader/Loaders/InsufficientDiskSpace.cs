@@ -61,7 +61,7 @@ namespace Installer.Services.UserInterfaceServices.ViewModelServices.ErrorStageV
             }
         };
 
-        public WinExitCodes ExitCode => WinExitCodes.InsufficientDiskSpace;
+        public WinExitCodes ExitCode => WinExitCodes.INSUFFICIENT_DISK_SPACE;
 
         public HandledExceptionType HandledExceptionType => HandledExceptionType.InsufficientDiskSpace;
     }

@@ -23,25 +23,25 @@ namespace Installer.Services.ApplicationServices.SpecialModeServices.SpecialMode
 
                 if (operationsResult.OperationResult == OperationResult.Canceled)
                 {
-                    return WinExitCodes.OtherIssue;
+                    return WinExitCodes.ERROR;
                 }
 
                 if (operationsResult.OperationResult == OperationResult.Success)
                 {
-                    if ((operationsResult.Reboot == RebootType.Now) || (operationsResult.Reboot == RebootType.Later))
+                    if ((operationsResult.Reboot == RebootType.BeforeContinuationReboot) || (operationsResult.Reboot == RebootType.FinalReboot))
                     {
-                        return WinExitCodes.SuccessRebootRequired;
+                        return WinExitCodes.REBOOT_REQUIRED;
                     }
                 }
 
-                return WinExitCodes.Success;
+                return WinExitCodes.SUCCESS;
             }
             catch (Exception exception)
             {
                 Logger.Exception(exception, "Something went wrong while converting operating result to WinExitCode.");
             }
 
-            return WinExitCodes.OtherIssue;
+            return WinExitCodes.ERROR;
         }
     }
 }

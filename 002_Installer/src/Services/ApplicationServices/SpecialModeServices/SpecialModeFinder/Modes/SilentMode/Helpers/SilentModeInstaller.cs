@@ -39,7 +39,7 @@ namespace Installer.Services.ApplicationServices.SpecialModeServices.SpecialMode
             {
                 // Started is reported before the checks, so the observers see it even when the
                 // operation type is rejected or no device is found.
-                _installationStatusInformer.NotifyObservers(InstallationStatus.Started);
+                _installationStatusInformer.NotifyObservers(InstallationStatus.InitializingInstallation);
 
                 if (deviceOperationType != DeviceOperationType.Update && deviceOperationType != DeviceOperationType.StartOver)
                 {
@@ -49,12 +49,12 @@ namespace Installer.Services.ApplicationServices.SpecialModeServices.SpecialMode
                 var devices = await _deviceBundleCollector.DisplayAndOtherDevicesSupportedByInstaller;
                 if (devices.Count == 0)
                 {
-                    return WinExitCodes.DevicesDriverNotFound;
+                    return WinExitCodes.DRIVER_FILE_NOT_FOUND;
                 }
 
                 var possibilityOfInstallationResult = await _silentModePossibilityChecker.CheckPossibilityOfInstallationAsync(devices).ConfigureAwait(false);
                 // A null result from the checker means no objection, the same as Success.
-                if (possibilityOfInstallationResult is null or WinExitCodes.Success)
+                if (possibilityOfInstallationResult is null or WinExitCodes.SUCCESS)
                 {
                     // The check uses display and other devices, but the install runs on display
                     // and audio devices, which is a second collection.
@@ -70,7 +70,7 @@ namespace Installer.Services.ApplicationServices.SpecialModeServices.SpecialMode
                 Logger.Exception(exception, "Something went wrong while executing silent installation.");
             }
 
-            return WinExitCodes.OtherIssue;
+            return WinExitCodes.ERROR;
         }
     }
 }

@@ -56,9 +56,9 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
             // operation ends as SoftFailed and the run goes on.
             if (!SourceFile.Exists)
             {
-                var resultOnMissingSourceFile = StopOnErrors ? OperationResult.HardFailed : OperationResult.SoftFailed;
+                var resultOnMissingSourceFile = StopOnErrors ? OperationResult.FatalFailure : OperationResult.FailureButContinue;
                 var operationMessageOnMissingSourceFile = $"The '{_sourcePath}' source file doesn't exist.";
-                return ResultHelpers.GetGeneralResult(resultOnMissingSourceFile, RebootType.None,
+                return ResultHelpers.GetGeneralResult(resultOnMissingSourceFile, RebootType.NoReboot,
                     operationMessageOnMissingSourceFile);
             }
 
@@ -68,7 +68,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
                 // throws is never marked as executed.
                 await CopyFileAsync().ConfigureAwait(false);
                 OperationHasBeenExecuted = true;
-                return ResultHelpers.GetGeneralResult(OperationResult.FullSuccess, RebootType, LoggerMessageOnSuccess);
+                return ResultHelpers.GetGeneralResult(OperationResult.Success, RebootType, LoggerMessageOnSuccess);
             }
             catch (Exception fileCopyingException)
             {
@@ -76,8 +76,8 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
                                        $"Reason: {fileCopyingException.Message}. " +
                                        $"{fileCopyingException.Message}";
 
-                return ResultHelpers.GetGeneralResult(StopOnErrors ? OperationResult.HardFailed : OperationResult.SoftFailed,
-                    RebootType.None, operationMessage);
+                return ResultHelpers.GetGeneralResult(StopOnErrors ? OperationResult.FatalFailure : OperationResult.FailureButContinue,
+                    RebootType.NoReboot, operationMessage);
             }
         }
 

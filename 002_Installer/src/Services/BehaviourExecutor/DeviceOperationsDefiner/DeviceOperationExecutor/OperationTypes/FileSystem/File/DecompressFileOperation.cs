@@ -60,7 +60,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
             if (!SourceArchive.Exists)
             {
                 return ResultHelpers.GetGeneralResult(
-                    StopOnErrors ? OperationResult.HardFailed : OperationResult.SoftFailed, RebootType.None,
+                    StopOnErrors ? OperationResult.FatalFailure : OperationResult.FailureButContinue, RebootType.NoReboot,
                     $"The '{SourceArchive.FullName}' archive doesn't exist.");
             }
 
@@ -68,13 +68,13 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
             {
                 await DecompressFileAsync().ConfigureAwait(false);
                 OperationHasBeenExecuted = true;
-                return ResultHelpers.GetGeneralResult(OperationResult.FullSuccess, RebootType, LoggerMessageOnSuccess);
+                return ResultHelpers.GetGeneralResult(OperationResult.Success, RebootType, LoggerMessageOnSuccess);
             }
             catch (Exception decompressionException)
             {
                 return ResultHelpers.GetGeneralResult(
-                    StopOnErrors ? OperationResult.HardFailed : OperationResult.SoftFailed,
-                    RebootType.None,
+                    StopOnErrors ? OperationResult.FatalFailure : OperationResult.FailureButContinue,
+                    RebootType.NoReboot,
                     $"Problem with decompressing the '{SourceArchive.FullName}' file. " +
                     $"Reason: {decompressionException.Message}.");
             }

@@ -41,7 +41,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
             // nothing to restore.
             if (!DeletedFile.Exists)
             {
-                return ResultHelpers.GetGeneralResult(OperationResult.FullSuccess, RebootType, LoggerMessageOnSuccess);
+                return ResultHelpers.GetGeneralResult(OperationResult.Success, RebootType, LoggerMessageOnSuccess);
             }
 
             try
@@ -51,15 +51,15 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
                 CreateBackupOfDeletedFile();
                 await Task.Run(() => { DeletedFile.Delete(); }).ConfigureAwait(false);
                 OperationHasBeenExecuted = true;
-                return ResultHelpers.GetGeneralResult(OperationResult.FullSuccess, RebootType, LoggerMessageOnSuccess);
+                return ResultHelpers.GetGeneralResult(OperationResult.Success, RebootType, LoggerMessageOnSuccess);
             }
             catch (Exception deleteException)
             {
-                var operationResult = StopOnErrors ? OperationResult.HardFailed : OperationResult.SoftFailed;
+                var operationResult = StopOnErrors ? OperationResult.FatalFailure : OperationResult.FailureButContinue;
                 var operationMessage = $"Problem with deleting the {DeletedFile.FullName} file. " +
                                        $"Reason: {deleteException.Message}.";
 
-                return ResultHelpers.GetGeneralResult(operationResult, RebootType.None, operationMessage);
+                return ResultHelpers.GetGeneralResult(operationResult, RebootType.NoReboot, operationMessage);
             }
         }
 

@@ -27,7 +27,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
         protected override Task CopyFolderAsync()
         {
             return Task.Run(
-                () => this.SourceDirectory.CopyDirectoryWithContentTo(this.DestinationDirectory, FileOperationsExtensions.CopyOption.ReplaceExist));
+                () => this.SourceDirectory.CopyDirectoryWithContentTo(this.DestinationDirectory, FileOperationsExtensions.CopyOption.Overwrite));
         }
     }
 }

@@ -1,0 +1,7 @@
+namespace Installer.Services.ApplicationServices.AppCloser
+{
+    public interface IPlatformRebooter
+    {
+        void RebootSystem();
+    }
+}

@@ -1,0 +1,9 @@
+using Installer.Core.Models.Enums;
+
+namespace Installer.Services.ApplicationServices.AppExitCodeSelector
+{
+    public interface IAppExitCodeSelector
+    {
+        int GetExitCode(WinExitCodes exitCode);
+    }
+}

@@ -1,0 +1,9 @@
+using Installer.Core.Models.Enums;
+
+namespace Installer.Services.ApplicationServices.AppStartupDefiner
+{
+    public interface IAppStartupTypeDefiner
+    {
+        StartUpType? StartUpMode { get; }
+    }
+}

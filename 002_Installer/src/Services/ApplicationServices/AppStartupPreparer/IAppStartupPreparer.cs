@@ -1,0 +1,7 @@
+namespace Installer.Services.ApplicationServices.AppStartupPreparer
+{
+    public interface IAppStartupPreparer
+    {
+        bool? ExecuteOperations();
+    }
+}

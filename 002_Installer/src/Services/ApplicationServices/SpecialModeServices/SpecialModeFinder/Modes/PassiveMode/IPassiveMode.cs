@@ -1,0 +1,6 @@
+namespace Installer.Services.ApplicationServices.SpecialModeServices.SpecialModeFinder.Modes.PassiveMode
+{
+    public interface IPassiveMode : IMode
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using System.Threading.Tasks;
+
+namespace Installer.Services.ApplicationServices.SpecialModeServices.SpecialModeFinder.Modes.SilentMode.Helpers
+{
+    public interface ISilentModeComponentsInstaller
+    {
+        Task InstallAsync();
+    }
+}

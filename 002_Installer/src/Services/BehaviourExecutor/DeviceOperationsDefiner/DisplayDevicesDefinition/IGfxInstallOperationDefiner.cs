@@ -1,0 +1,6 @@
+namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DisplayDevicesDefinition
+{
+    public interface IGfxInstallOperationDefiner : IOperationsDefinition
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.MediaDevicesDefinition
+{
+    public interface IAudioInstallOperationDefiner : IOperationsDefinition
+    {
+    }
+}

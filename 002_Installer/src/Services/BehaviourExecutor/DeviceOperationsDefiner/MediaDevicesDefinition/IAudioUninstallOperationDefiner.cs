@@ -1,0 +1,6 @@
+namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.MediaDevicesDefinition
+{
+    public interface IAudioUninstallOperationDefiner : IOperationsDefinition
+    {
+    }
+}

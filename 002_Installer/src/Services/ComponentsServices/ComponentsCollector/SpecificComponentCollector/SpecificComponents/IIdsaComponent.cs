@@ -1,0 +1,8 @@
+using Installer.Services.ComponentsServices.ComponentsCollector.SpecificComponentCollector.SpecificComponents.GeneralInterfaces;
+
+namespace Installer.Services.ComponentsServices.ComponentsCollector.SpecificComponentCollector.SpecificComponents
+{
+    public interface IIdsaComponent : IComponent, ISilentInstallable, IVersionable, IDisplayable
+    {
+    }
+}
