@@ -21,7 +21,7 @@ namespace Installer.ViewModels
     /// the images. Images and the font family are built on first read and kept for the life of the
     /// instance.
     /// </summary>
-    public class GeneralViewModel : SingletonBase<GeneralViewModel>
+    public class GeneralViewModel : SingletonBase<GeneralViewModel>, INotifyPropertyChanged
     {
         #region Filds
 

@@ -11,7 +11,7 @@ namespace Installer.ViewModels
     /// View model for the startup error window. Both commands end the application with the
     /// HandledError exit code.
     /// </summary>
-    public class HandledStartupErrorViewModel
+    public class HandledStartupErrorViewModel : INotifyPropertyChanged
     {
         #region For implementing INotifyPropertyChanged
 

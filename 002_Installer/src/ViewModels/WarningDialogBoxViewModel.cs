@@ -11,7 +11,7 @@ namespace Installer.ViewModels
     /// <summary>
     /// Vm that handles view-model connection of <see cref="WarningDialogBoxModel"/> containing data of the dialog box.
     /// </summary>
-    public class WarningDialogBoxViewModel : ICustomDialogClose
+    public class WarningDialogBoxViewModel : ICustomDialogClose, INotifyPropertyChanged
     {
         #region Private Members
 

@@ -4,6 +4,7 @@ namespace Installer.Models.StageHelpers
     using System.ComponentModel;
     using System.Runtime.CompilerServices;
     using Services.ComponentsServices.ComponentsCollector.SpecificComponentCollector.SpecificComponents.GeneralInterfaces;
+    using IComponent = Services.ComponentsServices.ComponentsCollector.SpecificComponentCollector.SpecificComponents.GeneralInterfaces.IComponent;
 
     /// <summary>
     /// Component safe container for MVVM.

@@ -159,8 +159,8 @@ namespace Installer.ViewModels.InstallerStages
         {
             // Closing here always reports a general error exit code and signals that the app will
             // be rerun after closing.
-            _appCloser.CloseApp(appWillRerunAfterClosing: true,
-                                explicitReturnCode: WinExitCodes.GeneralError);
+            _appCloser.CloseApp(cleanUp: true,
+                                exitCode: WinExitCodes.GeneralError);
         }
 
         private async Task ExecuteAutoRebootAsync()

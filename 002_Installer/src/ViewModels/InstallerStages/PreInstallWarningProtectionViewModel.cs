@@ -41,7 +41,7 @@ namespace Installer.ViewModels.InstallerStages
             CloseAppCmd = new RelayCommand(() =>
             {
                 // Cancel and close both exit with the warning-check-failed code.
-                _appCloser.CloseApp(appWillRerunAfterClosing: true, explicitReturnCode: WinExitCodes.WarningCheckFailed);
+                _appCloser.CloseApp(cleanUp: true, exitCode: WinExitCodes.WarningCheckFailed);
             });
 
             YesCmd = new AsyncCommand(YesAsync);
@@ -52,7 +52,7 @@ namespace Installer.ViewModels.InstallerStages
             OkCmd = new AsyncCommand(YesAsync);
             CancelCmd = new RelayCommand(() =>
             {
-                _appCloser.CloseApp(appWillRerunAfterClosing: true, explicitReturnCode: WinExitCodes.WarningCheckFailed);
+                _appCloser.CloseApp(cleanUp: true, exitCode: WinExitCodes.WarningCheckFailed);
             });
         }
 

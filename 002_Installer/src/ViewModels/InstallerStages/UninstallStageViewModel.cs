@@ -1,14 +1,11 @@
 using Autofac;
-using Installer.Core.DevicesFinder.Models.Enums;
 using Installer.Core.Models;
 using Installer.Core.Models.Enums;
 using Installer.Core.Resources.Languages;
 using Installer.Core.Services.Collectors.DeviceBundleCollector;
 using Installer.Core.Utilities.Logging;
-using Installer.Core.Utilities.Tools;
 using Installer.ViewModels.InstallerStages.Interfaces;
 using Installer.MVVM.Common;
-using Installer.MVVM.ViewModels;
 
 using System;
 using System.Collections.Generic;

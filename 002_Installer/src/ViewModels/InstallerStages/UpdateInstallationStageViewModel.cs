@@ -1,7 +1,6 @@
 using Autofac;
 using Installer.Services.ComponentsServices.ComponentsCollector.SpecificComponentCollector.SpecificComponents.GeneralInterfaces;
 using Installer.ViewModels.InstallerStages.Interfaces;
-using Installer.MVVM.ViewModels;
 using Installer.Models.Enums;
 using Installer.Models.StageHelpers;
 using Installer.Models.ServiceModels;

@@ -40,15 +40,15 @@ namespace Installer.Services.UserInterfaceServices.ViewModelServices.ErrorStageV
         {
             {
                 Lang.AutoRebootRequiredView_AutoInstallBtnLabel,
-                new AsyncCommand(executeMethod: ExecuteAutoRebootAsync)
+                new AsyncCommand(ExecuteAutoRebootAsync)
             },
             {
                 Lang.Common_RebootNow,
-                new RelayCommand(executeMethod: () => Reboot())
+                new RelayCommand(() => Reboot())
             },
             {
                 Lang.Common_OkLabel,
-                new RelayCommand(executeMethod: () => _appCloser.CloseApp(true, ExitCode))
+                new RelayCommand(() => _appCloser.CloseApp(true, ExitCode))
             }
         };
 
@@ -74,7 +74,7 @@ namespace Installer.Services.UserInterfaceServices.ViewModelServices.ErrorStageV
                 {
                     // This exit code differs from the screen's own ExitCode, so the outcome can be
                     // told apart from a plain close.
-                    _appCloser.CloseApp(true, WinExitCodes.RebootRequired, isExcluded: true);
+                    _appCloser.CloseApp(true, WinExitCodes.RebootRequired, reboot: true);
                     return;
                 }
             }
@@ -101,7 +101,7 @@ namespace Installer.Services.UserInterfaceServices.ViewModelServices.ErrorStageV
         /// </summary>
         private void Reboot()
         {
-            _appCloser.CloseApp(true, exitCode: WinExitCodes.SuccessWithRebootRequired, isExcluded: true);
+            _appCloser.CloseApp(true, exitCode: WinExitCodes.SuccessWithRebootRequired, reboot: true);
         }
     }
 }

@@ -30,11 +30,11 @@ namespace Installer.Services.UserInterfaceServices.ViewModelServices.ErrorStageV
         {
             {
                 Lang.InventedName_IntelGraphicsDchDriversLabel,
-                new RelayCommand(executeMethod: () => _browserLinkOpener.OpenLinkInBrowser(Lang.Link_IntelGraphicsDchDrivers))
+                new RelayCommand(() => _browserLinkOpener.OpenLinkInBrowser(Lang.Link_IntelGraphicsDchDrivers))
             },
             {
                 Lang.Common_CloseLabel,
-                new RelayCommand(executeMethod: () => _appCloser.CloseApp(shouldCleanupFirst: true, ExitCode))
+                new RelayCommand(() => _appCloser.CloseApp(cleanUp: true, ExitCode))
             }
         };
 

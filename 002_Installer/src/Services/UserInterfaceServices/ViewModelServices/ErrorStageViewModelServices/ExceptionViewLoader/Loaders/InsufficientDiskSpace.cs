@@ -57,7 +57,7 @@ namespace Installer.Services.UserInterfaceServices.ViewModelServices.ErrorStageV
         {
             {
                 Lang.Common_OkLabel,
-                new RelayCommand(executeMethod: () => _appCloser.CloseApp(shouldCleanupFirst: true, ExitCode))
+                new RelayCommand(() => _appCloser.CloseApp(cleanUp: true, ExitCode))
             }
         };
 

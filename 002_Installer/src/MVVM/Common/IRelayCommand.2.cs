@@ -1,0 +1,11 @@
+using System.Windows.Input;
+
+namespace Installer.MVVM.Common
+{
+    public interface IRelayCommand<T> : ICommand
+    {
+        bool CanExecute(T parameter);
+
+        void Execute(T parameter);
+    }
+}

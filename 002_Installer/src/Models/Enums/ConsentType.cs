@@ -1,0 +1,7 @@
+namespace Installer.Models.Enums
+{
+    public enum ConsentType
+    {
+        Idca
+    }
+}

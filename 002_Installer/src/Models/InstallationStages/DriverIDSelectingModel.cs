@@ -1,0 +1,7 @@
+namespace Installer.Models.InstallationStages
+{
+    public class DriverIDSelectingModel
+    {
+        public bool IsDetailsInfoVisible { get; set; }
+    }
+}

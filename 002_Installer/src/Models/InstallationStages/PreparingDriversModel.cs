@@ -1,0 +1,7 @@
+namespace Installer.Models.InstallationStages
+{
+    public class PreparingDriversModel
+    {
+        public string PreparingDriversStep { get; set; }
+    }
+}
