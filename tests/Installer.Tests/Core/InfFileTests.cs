@@ -94,7 +94,7 @@ namespace Installer.Tests.Core
             Assert.Equal(@"PCI\VEN_1234&CC_0300", entry.CompatibleIds.Single().ToString());
         }
 
-        private static SectionBase Section(string name, params string[] lines) => new()
+        internal static SectionBase Section(string name, params string[] lines) => new()
         {
             SectionName = name,
             Directives = lines.Select(line => line.Split('=', 2))

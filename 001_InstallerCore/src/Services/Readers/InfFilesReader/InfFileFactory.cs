@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using Installer.Core.Models.Enums;
+using Installer.Core.Services.Readers.DevicesReader;
 using Installer.Core.Services.Readers.InfFilesReader.InfFileHelpers;
 using Installer.Core.Services.Readers.InfFilesReader.InfFileLoader;
 using Installer.Core.Services.Readers.InfFilesReader.InfFileLoader.Loaders.Helpers.VersionSectionReader;
@@ -75,7 +77,8 @@ namespace Installer.Core.Services.Readers.InfFilesReader
         private IInfFile CreateInfFile(InfFileInfoSet infFileInfo)
         {
             var classGuid = _versionSectionReader.Read(infFileInfo).ClassGuid;
-            var infFile = InfFileCreationDefinitions.TryGetValue(classGuid, out var creationFunc)
+            var infFile = DeviceFactory.DeviceSetupClassesDefinitions.TryGetValue(classGuid, out var setupClassType)
+                          && InfFileCreationDefinitions.TryGetValue(setupClassType, out var creationFunc)
                 ? creationFunc()
                 : new GeneralInfFile();
 
@@ -87,15 +90,16 @@ namespace Installer.Core.Services.Readers.InfFilesReader
         }
 
         /// <summary>
-        /// Setup class GUIDs of the classes that have an INF class of their own.
+        /// The setup classes that have an INF class of their own; the class GUIDs are those of
+        /// the device table.
         /// </summary>
-        private static readonly IDictionary<Guid, Func<InfFileBase>> InfFileCreationDefinitions = new Dictionary<Guid, Func<InfFileBase>>
+        private static readonly IDictionary<DeviceSetupClassType, Func<InfFileBase>> InfFileCreationDefinitions = new Dictionary<DeviceSetupClassType, Func<InfFileBase>>
         {
-            { new Guid("{4d36e968-e325-11ce-bfc1-08002be10318}"), () => new DisplayInfFile() },
-            { new Guid("{e2f84ce7-8efa-411c-aa69-97454ca4cb57}"), () => new ExtensionInfFile() },
-            { new Guid("{4d36e96c-e325-11ce-bfc1-08002be10318}"), () => new MediaInfFile() },
-            { new Guid("{5c4c3332-344d-483c-8739-259e934c9cc8}"), () => new SoftwareComponentInfFile() },
-            { new Guid("{4d36e97d-e325-11ce-bfc1-08002be10318}"), () => new SystemInfFile() }
+            { DeviceSetupClassType.Display, () => new DisplayInfFile() },
+            { DeviceSetupClassType.Extension, () => new ExtensionInfFile() },
+            { DeviceSetupClassType.Media, () => new MediaInfFile() },
+            { DeviceSetupClassType.SoftwareComponent, () => new SoftwareComponentInfFile() },
+            { DeviceSetupClassType.System, () => new SystemInfFile() }
         };
     }
 }

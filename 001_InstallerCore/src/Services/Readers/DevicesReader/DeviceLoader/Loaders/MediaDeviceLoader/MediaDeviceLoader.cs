@@ -40,7 +40,7 @@ namespace Installer.Core.Services.Readers.DevicesReader.DeviceLoader.Loaders.Med
             }
             catch (Exception exception)
             {
-                Logger.Exception(exception, "Something went wrong while loading \"DisplayDevice\".");
+                Logger.Exception(exception, "Something went wrong while loading \"MediaDevice\".");
                 throw;
             }
         }
