@@ -25,14 +25,14 @@ namespace Installer.Tests.Core
 {
     public class InfFileTests
     {
-        private static readonly string GfxName = Constants.GraphicsDriverInfFileNames.First();
-        private static readonly string AudioName = Constants.AudioDriverInfFileNames.First();
+        private static readonly string GfxName = Installer.Core.Constants.GraphicsDriverInfFileNames.First();
+        private static readonly string AudioName = Installer.Core.Constants.AudioDriverInfFileNames.First();
 
         [Fact]
         public void ManufacturerLoader_KnowsTheMakerByProviderNameIgnoringCase()
         {
             var loader = new ManufacturerLoader(new ManufacturerDefiner(), new VersionSectionReader());
-            var known = new DisplayInfFile { VersionSection = new VersionSection(Section("Version", "Provider=" + Constants.IntelManufacturerPossibleNames.First().ToUpperInvariant())) };
+            var known = new DisplayInfFile { VersionSection = new VersionSection(Section("Version", "Provider=" + Installer.Core.Constants.IntelManufacturerPossibleNames.First().ToUpperInvariant())) };
             var other = new DisplayInfFile { VersionSection = new VersionSection(Section("Version", "Provider=Contoso")) };
 
             loader.LoadProperty(known);
