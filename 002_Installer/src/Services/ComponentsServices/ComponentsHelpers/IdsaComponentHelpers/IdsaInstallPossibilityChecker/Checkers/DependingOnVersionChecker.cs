@@ -19,8 +19,8 @@ namespace Installer.Services.ComponentsServices.ComponentsHelpers.IdsaComponentH
 
         /// <summary>
         /// Allowed when the file exists and either nothing is installed but the installer version
-        /// is readable, or the installed version's CompareTo against the installer version is
-        /// positive. Otherwise false, including on any exception.
+        /// is readable, or the installer version is strictly newer than the installed one.
+        /// Otherwise false, including on any exception.
         /// </summary>
         public bool IsIdsaInstallationPossible(string installerPath)
         {
@@ -36,7 +36,7 @@ namespace Installer.Services.ComponentsServices.ComponentsHelpers.IdsaComponentH
                         return true;
                     }
 
-                    if (versionInstalledApp != null && versionInstalledApp.CompareTo(versionInstaller) > 0)
+                    if (versionInstalledApp != null && versionInstaller?.CompareTo(versionInstalledApp) > 0)
                     {
                         return true;
                     }

@@ -19,8 +19,8 @@ namespace Installer.Services.ComponentsServices.ComponentsHelpers.IdsaComponentH
 
         /// <summary>
         /// Visible when the file exists and either nothing is installed but the installer version
-        /// is readable, or the installed version's CompareTo against the installer version is
-        /// positive. A missing file, two null versions or any exception give false.
+        /// is readable, or the installer version is strictly newer than the installed one. A
+        /// missing file, two null versions or any exception give false.
         /// </summary>
         public bool IsIdsaVisible(string installerPath)
         {
@@ -36,7 +36,7 @@ namespace Installer.Services.ComponentsServices.ComponentsHelpers.IdsaComponentH
                         return true;
                     }
 
-                    if (versionInstalledApp != null && versionInstalledApp.CompareTo(versionInstaller) > 0)
+                    if (versionInstalledApp != null && versionInstaller?.CompareTo(versionInstalledApp) > 0)
                     {
                         return true;
                     } 

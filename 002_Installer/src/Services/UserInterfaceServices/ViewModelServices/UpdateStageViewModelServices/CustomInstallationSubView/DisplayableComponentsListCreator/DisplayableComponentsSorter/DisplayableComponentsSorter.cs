@@ -3,12 +3,13 @@ using Installer.Models.StageHelpers;
 using Installer.Services.UserInterfaceServices.ViewModelServices.UpdateStageViewModelServices.CustomInstallationSubView.DisplayableComponentsListCreator.DisplayableComponentsSorter.Sorters;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Installer.Services.UserInterfaceServices.ViewModelServices.UpdateStageViewModelServices.CustomInstallationSubView.DisplayableComponentsListCreator.DisplayableComponentsSorter
 {
     /// <summary>
-    /// Runs every registered sorter in sequence, each one taking the previous output, so the
-    /// registration order sets the final order and flags.
+    /// Runs every registered sorter in ascending SortingOrder, each one taking the previous
+    /// output.
     /// </summary>
     public class DisplayableComponentsSorter : IDisplayableComponentsSorter
     {
@@ -23,7 +24,7 @@ namespace Installer.Services.UserInterfaceServices.ViewModelServices.UpdateStage
         {
             try
             {
-                foreach (var componentSorter in _componentSorters)
+                foreach (var componentSorter in _componentSorters.OrderBy(s => s.SortingOrder))
                 {
                     displayableComponents = componentSorter.Sort(displayableComponents);
                 }

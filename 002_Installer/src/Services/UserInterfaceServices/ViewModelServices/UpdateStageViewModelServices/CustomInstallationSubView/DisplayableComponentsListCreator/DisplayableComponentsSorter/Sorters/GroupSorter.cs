@@ -13,6 +13,8 @@ namespace Installer.Services.UserInterfaceServices.ViewModelServices.UpdateStage
     /// </summary>
     public class GroupSorter : ISorter
     {
+        public int SortingOrder => 1;
+
         public ICollection<IDisplayableComponent> Sort(ICollection<IDisplayableComponent> displayableComponents)
         {
             try

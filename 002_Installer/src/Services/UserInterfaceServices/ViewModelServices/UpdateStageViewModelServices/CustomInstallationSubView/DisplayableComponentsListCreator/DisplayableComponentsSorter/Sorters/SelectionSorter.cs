@@ -20,6 +20,8 @@ namespace Installer.Services.UserInterfaceServices.ViewModelServices.UpdateStage
             _idcaConsentApprovalLocalDefiner = idcaConsentApprovalLocalDefiner;
         }
 
+        public int SortingOrder => 3;
+
         public ICollection<IDisplayableComponent> Sort(ICollection<IDisplayableComponent> displayableComponents)
         {
             try

@@ -12,6 +12,8 @@ namespace Installer.Services.UserInterfaceServices.ViewModelServices.UpdateStage
     /// </summary>
     public class SequenceSorter : ISorter
     {
+        public int SortingOrder => 0;
+
         public ICollection<IDisplayableComponent> Sort(ICollection<IDisplayableComponent> displayableComponents)
         {
             try

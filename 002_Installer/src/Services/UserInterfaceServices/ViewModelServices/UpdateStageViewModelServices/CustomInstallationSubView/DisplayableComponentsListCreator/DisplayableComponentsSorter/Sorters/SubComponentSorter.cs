@@ -13,6 +13,8 @@ namespace Installer.Services.UserInterfaceServices.ViewModelServices.UpdateStage
     /// </summary>
     public class SubComponentSorter : ISorter
     {
+        public int SortingOrder => 2;
+
         public ICollection<IDisplayableComponent> Sort(ICollection<IDisplayableComponent> displayableComponents)
         {
             try
