@@ -94,6 +94,7 @@ namespace Installer.ViewModels.InstallerStages
 
         private Task DisplayFatalErrorViewAsync()
         {
+            _canDisplayUpdateStage = false;
             return DisplayStageAsync(new ErrorStageViewModel(HandledExceptionType.FatalError));
         }
 
@@ -148,8 +149,6 @@ namespace Installer.ViewModels.InstallerStages
             catch (Exception ex)
             {
                 Logger.Exception(ex);
-                // On exception the fatal page is shown but _canDisplayUpdateStage stays true; the
-                // _viewHasBeenDisplayed flag is what stops the warning check.
                 await DisplayFatalErrorViewAsync().ConfigureAwait(true);
             }
         }
