@@ -30,6 +30,7 @@ using Installer.Services.BehaviourExecutor.DeviceBehaviourExecutor;
 using Installer.Services.ComponentsServices.ComponentsCollector.SpecificComponentCollector.Creators;
 using Installer.Services.ComponentsServices.ComponentsHelpers.IdcaComponentHelpers.IdcaConsentApprovalDefiner;
 
+using Installer.Services.UserInterfaceServices.PreCheckProtectors.ErrorProtectors;
 using Installer.Services.UserInterfaceServices.ViewModelServices.ConsentStageViewModelServices.ConsentModelCreator.Creators;
 using Installer.Services.UserInterfaceServices.ViewModelServices.ConsentStageViewModelServices.ConsentStageModelSetter.Setters;
 using Installer.Services.UserInterfaceServices.ViewModelServices.ErrorStageViewModelServices.ExceptionViewLoader.Loaders;
@@ -218,6 +219,10 @@ namespace Installer
             containerBuilder.RegisterAssemblyTypes(assembly)
                 .Where(t => t.GetInterfaces().Contains(typeof(ICopier)))
                 .As<ICopier>();
+
+            containerBuilder.RegisterAssemblyTypes(assembly)
+                .Where(t => t.GetInterfaces().Contains(typeof(IPreInstallSilentModeChecker)))
+                .As<IPreInstallSilentModeChecker>();
         }
 
         /// <summary>

@@ -1,25 +1,35 @@
 namespace Installer.Services.ApplicationServices.AppStartupDefiner
 {
+    using System;
     using System.Diagnostics;
     using Core.Extensions;
     using Core.Models.Enums;
+    using Core.Services.CommandLineArgsParser;
 
     /// <summary>
     /// Service to define the installer start up type.
     /// </summary>
     public class AppStartupTypeDefiner : IAppStartupTypeDefiner
     {
+        private readonly IArgsParserService _argsParserService;
+
         /// <summary>
         /// Filled on first read and kept; Unknown is cached too, so the parent process is inspected
         /// at most once.
         /// </summary>
         private StartUpType? _startUpMode;
 
+        public AppStartupTypeDefiner(IArgsParserService argsParserService)
+        {
+            _argsParserService = argsParserService ?? throw new ArgumentNullException(nameof(argsParserService));
+        }
+
         /// <summary>
-        /// Gets from which environment installer was launched.
+        /// Gets from which environment installer was launched. A silent run is Quiet whatever
+        /// launched it; read it only once the command line is parsed.
         /// </summary>
         public StartUpType? StartUpMode => _startUpMode ??
-            (_startUpMode = ConvertToStartUpModeType(Process.GetCurrentProcess().Parent()?.ProcessName)).Value;
+            (_startUpMode = _argsParserService.ParsedSwitches.SilentMode ? StartUpType.Quiet : ConvertToStartUpModeType(Process.GetCurrentProcess().Parent()?.ProcessName)).Value;
 
         private static StartUpType ConvertToStartUpModeType(string processName)
         {

@@ -99,8 +99,8 @@ namespace Installer.Services.ApplicationServices.AppStartupPreparer
 
             StartUpType? appStartUpMode = _appStartupTypeDefiner.StartUpMode;
 
-            // In quiet startup no window is shown, and the failure is only reflected in the
-            // result.
+            // In quiet startup no window is shown, so the app closes at once with the code the
+            // window's buttons give.
             if (appStartUpMode != StartUpType.Quiet)
 	        {
 		        var handledStartupErrorWindow = new HandledStartupErrorWindow();
@@ -110,6 +110,10 @@ namespace Installer.Services.ApplicationServices.AppStartupPreparer
 
 				handledStartupErrorWindow.Show();
 			}
+	        else
+	        {
+		        _appCloser.CloseApp(false, WinExitCodes.ERROR, false);
+	        }
         }
     }
 }

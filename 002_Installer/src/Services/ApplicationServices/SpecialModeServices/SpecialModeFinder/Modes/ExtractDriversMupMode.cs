@@ -79,7 +79,7 @@ namespace Installer.Services.ApplicationServices.SpecialModeServices.SpecialMode
                     var dir = new FileInfo(@add.InfFilePath).Directory;
                     // Makes the driver folder relative to the installer folder: with installer
                     // C:\inst and driver C:\inst\net\a, the result is net\a.
-                    var driverDirectory = dir?.FullName.Replace(installerDir, string.Empty, StringComparison.OrdinalIgnoreCase).TrimStart('\\') ?? string.Empty;
+                    var driverDirectory = dir?.FullName.Replace(installerDir, string.Empty, StringComparison.OrdinalIgnoreCase).TrimStart(Path.DirectorySeparatorChar) ?? string.Empty;
                     // If ExtractDriverPath is somehow null, the target becomes relative to the
                     // current directory.
                     var destinationDir = Path.Combine(ExtractDriverPath ?? string.Empty,

@@ -445,7 +445,7 @@ namespace Installer.Services.ApplicationServices.SpecialModeServices.SpecialMode
             }
             catch (Exception e)
             {
-                Logger.Exception(e, "Something went wrong while accepting terms and conditions.");
+                Logger.Exception(e, "Something went wrong while accepting ICIP consent.");
             }
         }
 

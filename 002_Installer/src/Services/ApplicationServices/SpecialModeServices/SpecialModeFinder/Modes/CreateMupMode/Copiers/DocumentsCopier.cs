@@ -10,7 +10,7 @@ namespace Installer.Services.ApplicationServices.SpecialModeServices.SpecialMode
     /// Copies documents in folder with installer.
     /// Technically reads all txt files from installer and copies them into the temp folder where documents are created for the MUP creation.
     /// </summary>
-    public class DocumentsCopier
+    public class DocumentsCopier : ICopier
     {
         private readonly IInstallerLocator _installerLocator;
 

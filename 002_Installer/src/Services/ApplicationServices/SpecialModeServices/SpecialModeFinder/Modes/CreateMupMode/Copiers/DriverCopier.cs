@@ -49,7 +49,8 @@ namespace Installer.Services.ApplicationServices.SpecialModeServices.SpecialMode
 
                     Logger.Message($"Copying directory: \"{destinationPath}\".");
 
-                    var result = _directoryCopier.Copy(new DirectoryInfo(driverDirectory), new DirectoryInfo(destinationPath), true);
+                    // The directory copier makes only the subfolders, so the destination is made here.
+                    var result = _directoryCopier.Copy(new DirectoryInfo(driverDirectory), Directory.CreateDirectory(destinationPath), true);
 
                     // A false result from the directory copier falls through to the failure log
                     // and returns false.

@@ -8,8 +8,8 @@ namespace Installer.Services.ApplicationServices.SpecialModeServices.SpecialMode
     public class OperationResultToExitCodeConverter : IOperationResultToExitCodeConverter
     {
         /// <summary>
-        /// Canceled and null map to OtherIssue. Success with a reboot now or later maps to
-        /// SuccessRebootRequired. Every other result, failures included, maps to Success.
+        /// Canceled, null and failures map to ERROR. Success with a reboot now or later maps to
+        /// REBOOT_REQUIRED, and any other success to SUCCESS.
         /// </summary>
         public WinExitCodes ConvertOpsResultToWinExitCode(IOperationResult? operationsResult)
         {
@@ -32,9 +32,11 @@ namespace Installer.Services.ApplicationServices.SpecialModeServices.SpecialMode
                     {
                         return WinExitCodes.REBOOT_REQUIRED;
                     }
+
+                    return WinExitCodes.SUCCESS;
                 }
 
-                return WinExitCodes.SUCCESS;
+                return WinExitCodes.ERROR;
             }
             catch (Exception exception)
             {

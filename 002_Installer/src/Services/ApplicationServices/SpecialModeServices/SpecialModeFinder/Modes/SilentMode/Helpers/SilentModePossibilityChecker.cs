@@ -1,0 +1,38 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using Installer.Core.Models;
+using Installer.Core.Models.Enums;
+using Installer.Services.UserInterfaceServices.PreCheckProtectors.ErrorProtectors;
+
+namespace Installer.Services.ApplicationServices.SpecialModeServices.SpecialModeFinder.Modes.SilentMode.Helpers
+{
+    /// <summary>
+    /// The silent counterpart of the checks on the preparing-drivers page: the checkers run in
+    /// turn and the first failure stops the rest.
+    /// </summary>
+    public class SilentModePossibilityChecker : ISilentModePossibilityChecker
+    {
+        private readonly IEnumerable<IPreInstallSilentModeChecker> _preInstallSilentModeCheckers;
+
+        public SilentModePossibilityChecker(IEnumerable<IPreInstallSilentModeChecker> preInstallSilentModeCheckers)
+        {
+            _preInstallSilentModeCheckers = preInstallSilentModeCheckers ?? throw new ArgumentNullException(nameof(preInstallSilentModeCheckers));
+        }
+
+        public async Task<WinExitCodes?> CheckPossibilityOfInstallationAsync(ICollection<DeviceDataBundle> devices)
+        {
+            foreach (var checker in _preInstallSilentModeCheckers)
+            {
+                await checker.StartCheckingInSilentAsync(devices).ConfigureAwait(false);
+
+                if (checker.ExitCodeOnFailure is { } exitCode)
+                {
+                    return exitCode;
+                }
+            }
+
+            return null;
+        }
+    }
+}
