@@ -30,6 +30,7 @@ using Installer.Services.BehaviourExecutor.DeviceBehaviourExecutor;
 using Installer.Services.ComponentsServices.ComponentsCollector.SpecificComponentCollector.Creators;
 using Installer.Services.ComponentsServices.ComponentsHelpers.IdcaComponentHelpers.IdcaConsentApprovalDefiner;
 
+using Installer.Services.UserInterfaceServices.PreCheckProtectors.ErrorProtectors;
 using Installer.Services.UserInterfaceServices.PreCheckProtectors.ErrorProtectors.DeviceCorruptionChecker.Validators;
 using Installer.Services.UserInterfaceServices.PreCheckProtectors.ErrorProtectors.PlatformPreparationChecker.Validators;
 using Installer.Services.UserInterfaceServices.ViewModelServices.ConsentStageViewModelServices.ConsentModelCreator.Creators;
@@ -228,6 +229,10 @@ namespace Installer
             containerBuilder.RegisterAssemblyTypes(assembly)
                 .Where(t => t.GetInterfaces().Contains(typeof(IDeviceValidator)))
                 .As<IDeviceValidator>();
+
+            containerBuilder.RegisterAssemblyTypes(assembly)
+                .Where(t => t.GetInterfaces().Contains(typeof(IPreInstallSilentModeChecker)))
+                .As<IPreInstallSilentModeChecker>();
         }
 
         /// <summary>
