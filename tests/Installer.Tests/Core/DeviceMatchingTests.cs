@@ -37,10 +37,10 @@ namespace Installer.Tests.Core
 {
     public class DeviceMatchingTests
     {
-        private const string Gpu = @"PCI\VEN_8086&DEV_9A49";
+        internal const string Gpu = @"PCI\VEN_8086&DEV_9A49";
         private const string GpuClass = @"PCI\VEN_8086&CC_030000";
-        private const string Audio = @"HDAUDIO\FUNC_01&VEN_8086&DEV_2812";
-        private static readonly string ThisSystem = RuntimeInformation.OSArchitecture == Architecture.Arm64 ? "NTarm64" : "NTamd64";
+        internal const string Audio = @"HDAUDIO\FUNC_01&VEN_8086&DEV_2812";
+        internal static readonly string ThisSystem = RuntimeInformation.OSArchitecture == Architecture.Arm64 ? "NTarm64" : "NTamd64";
         private static readonly string NextOs = $"{ThisSystem}.{Environment.OSVersion.Version.Major + 1}";
 
         public static TheoryData<string[], string> InstallerInfs => new()
@@ -147,9 +147,9 @@ namespace Installer.Tests.Core
             return new DeviceInfFileMatcher(StoreSelector(sources), new InstallerInfSelector(classSelectors, new GeneralClassSelector(Validation()), sources));
         }
 
-        private static IList<IIdentifier> Ids(params string[] ids) => new StringToIdentifierConverter(new IdentifierFactory()).Convert(ids, IdentifierType.Unknown);
+        internal static IList<IIdentifier> Ids(params string[] ids) => new StringToIdentifierConverter(new IdentifierFactory()).Convert(ids, IdentifierType.Unknown);
 
-        private static DisplayDevice GpuDevice(string name, string driverStorePath = null) => new()
+        internal static DisplayDevice GpuDevice(string name, string driverStorePath = null) => new()
         {
             DisplayName = name, HardwareIds = Ids(Gpu + "&SUBSYS_00008086", Gpu), CompatibleIds = Ids(GpuClass, @"PCI\CC_0300"),
             DriverStoreLocationPath = driverStorePath,
@@ -159,7 +159,7 @@ namespace Installer.Tests.Core
         /// name, driver version, models decoration, then "description=install-section,ids" lines or
         /// a lone hardware ID.
         /// </summary>
-        private static T Inf<T>(params string[] parts) where T : InfFileBase, new() => new()
+        internal static T Inf<T>(params string[] parts) where T : InfFileBase, new() => new()
         {
             InfFilePath = Path.Combine("store", parts[0] + ".inf"),
             IsIntelManufacturer = true,
@@ -186,7 +186,7 @@ namespace Installer.Tests.Core
         /// Stands in for the machine: its present devices and the INF files of the installer and
         /// of the driver store.
         /// </summary>
-        private sealed class Sources : IDevicesCollector, IDriverStoreDriverCollector, IInstallerDriverCollector
+        internal sealed class Sources : IDevicesCollector, IDriverStoreDriverCollector, IInstallerDriverCollector
         {
             public Sources(IDevice[] devices, IInfFile[] installerInfs, IInfFile[] storeInfs = null)
             {

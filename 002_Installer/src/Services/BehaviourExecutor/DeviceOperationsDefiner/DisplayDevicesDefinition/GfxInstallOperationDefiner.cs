@@ -398,7 +398,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DisplayDe
         private void AddVulkanRtOperations()
         {
             // Has only an uninstall order (-10) and no ExecutionOrder, so during install it takes
-            // the property's default value, which this class does not set.
+            // that order as well.
             var operation = new RunProcessOperation(Path.Combine(_installerVariableCollector.InstalledDriverDirectoryPath, @"uninstall\UninstallVulkanRT.exe"))
             {
                 CommandLineArguments = "/S",

@@ -31,7 +31,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceBehaviourExecutor.Behaviour
                 }
                 catch (Exception e)
                 {
-                    Logger.Exception(e, "Something went wrong while setting reboot type in registry key.");
+                    Logger.Exception(e, "Something went wrong while setting driver version in registry key.");
                 }
 
                 return ResultHelpers.GetGeneralResult();

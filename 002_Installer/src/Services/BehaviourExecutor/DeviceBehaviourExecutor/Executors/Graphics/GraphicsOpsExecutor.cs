@@ -62,8 +62,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceBehaviourExecutor.Executors
             }
             catch (Exception ex)
             {
-                // The message says audio even though this executor handles graphics.
-                Logger.Exception(ex, "Something went wrong while executing audio operations");
+                Logger.Exception(ex, "Something went wrong while executing graphics operations");
             }
 
             // Null means an unexpected failure, as distinct from a skipped run, which returns the

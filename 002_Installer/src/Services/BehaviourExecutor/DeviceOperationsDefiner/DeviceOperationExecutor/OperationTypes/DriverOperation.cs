@@ -9,15 +9,27 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
 {
     /// <summary>
     /// Base of every driver operation. Install plans sort by ExecutionOrder and uninstall plans by
-    /// UninstallationExecutionOrder; neither falls back to the other.
+    /// UninstallationExecutionOrder; the definers often set only one of the two, so an order left
+    /// unset takes the other one.
     /// </summary>
     public abstract class DriverOperation
     {
         public const string LoggerMessageOnSuccess = "The operation has been executed successfully.";
 
-        public int ExecutionOrder { get; set; }
+        private int? _executionOrder;
+        private int? _uninstallationExecutionOrder;
 
-        public int UninstallationExecutionOrder { get; set; }
+        public int ExecutionOrder
+        {
+            get => _executionOrder ?? _uninstallationExecutionOrder ?? 0;
+            set => _executionOrder = value;
+        }
+
+        public int UninstallationExecutionOrder
+        {
+            get => _uninstallationExecutionOrder ?? _executionOrder ?? 0;
+            set => _uninstallationExecutionOrder = value;
+        }
 
         public OperationsGroup RelatedGroup { get; set; }
 

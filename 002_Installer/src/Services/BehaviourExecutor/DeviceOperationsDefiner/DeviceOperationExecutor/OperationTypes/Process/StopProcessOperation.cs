@@ -89,16 +89,15 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
         }
 
         /// <summary>
-        /// The token source is disposed when this method returns, before the returned wait has
-        /// finished. Kill is issued before the wait.
+        /// Kill is issued before the wait.
         /// </summary>
-        private Task StopProcessAsync(Process process)
+        private async Task StopProcessAsync(Process process)
         {
             using var processKillCts = new CancellationTokenSource();
             processKillCts.CancelAfter(this.ProcessTimeout);
 
             process.Kill();
-            return process.WaitForExitAsync(processKillCts.Token);
+            await process.WaitForExitAsync(processKillCts.Token).ConfigureAwait(false);
         }
 
         private bool IsProcessToBeStopped(Process process)

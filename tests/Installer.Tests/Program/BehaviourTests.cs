@@ -1,0 +1,154 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using Autofac;
+using Installer.Core.Models;
+using Installer.Core.Models.Enums;
+using Installer.Core.Models.Results;
+using Installer.Core.Services.Collectors.DeviceCollector;
+using Installer.Core.Services.Collectors.DriverCollector;
+using Installer.Core.Services.Collectors.DriverCollector.InstallerDriverCollector;
+using Installer.Core.Services.CommandLineArgsParser;
+using Installer.Core.Services.Readers.DevicesReader.DeviceModels;
+using Installer.Core.Services.Readers.InfFilesReader.InfFileModels;
+using Installer.Core.Services.ResourcesManagers.Helpers.TemporaryFolderManager;
+using Installer.Core.Utilities;
+using Installer.Services.BehaviourExecutor.DeviceBehaviourExecutor;
+using Installer.Services.BehaviourExecutor.DeviceBehaviourExecutor.BehaviourDeviceSelector;
+using Installer.Services.BehaviourExecutor.DeviceBehaviourExecutor.Executors.GeneralPreOpsExecutor;
+using Installer.Services.BehaviourExecutor.DeviceOperationsDefiner;
+using Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOperationExecutor;
+using Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOperationExecutor.Executors.ExecutorHelpers;
+using Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOperationExecutor.Executors.OperationExecutors;
+using Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOperationExecutor.OperationTypes;
+using Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOperationExecutor.OperationTypes.FileSystem.File;
+using Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DisplayDevicesDefinition;
+using Installer.Tests.Core;
+using Xunit;
+using static Installer.Tests.Core.DeviceMatchingTests;
+
+namespace Installer.Tests.Program
+{
+    public class BehaviourTests
+    {
+        [Fact]
+        public void GfxInstallDefiner_OrdersTheOperationsOfAnUpdate()
+        {
+            var inf = Inf<DisplayInfFile>("new", "31.0", ThisSystem, Gpu);
+            inf.DesignType = InfFileDesignType.Dch;
+
+            var operations = ContainerConfig.Container.Resolve<IGfxInstallOperationDefiner>()
+                .GetOrderedOperations(new List<DriverDataBundle> { new(GpuDevice("gpu"), inf, true) });
+
+            Assert.Equal(new[]
+            {
+                "-100 CreateRegistryEntry", "-100 CreateRegistryEntry", "-10 RunProcess", "-9 CreateRegistryEntry", "-9 CreateRegistryEntry",
+                "-5 DecompressFile", "-3 InstallInf", "-2 DeleteRegistrySubKey", "-2 DeleteRegistrySubKey", "100 CreateRegistryEntry",
+                "100 CreateRegistryEntry", "100 CreateRegistryEntry", "1035 CopyFileOverwrite", "1035 CopyFileOverwrite",
+                "1035 CopyFileOverwrite", "1061 RunProcess", "1400 CopyFileOverwrite",
+            }, operations.Select(o => $"{o.ExecutionOrder} {o.GetType().Name.Replace("Operation", "")}"));
+        }
+
+        [Theory]
+        [InlineData(false, "out/a.txt,out/b.txt")]
+        [InlineData(true, "a.txt")]
+        public async Task OperationExecutor_RunsTheOperationsInOrder_AndReversesTheDoneOnesWhenOneFails(bool oneFails, string filesLeft)
+        {
+            using var folder = new InstallerFolder();
+            string PathOf(string name) => Path.Combine(folder.Path, name);
+            File.WriteAllText(PathOf("a.txt"), "a");
+            var temp = ContainerConfig.Container.Resolve<ITempFolderManager>();
+            var operations = new List<DriverOperation>
+            {
+                new CopyFileOverwriteOperation(temp, PathOf("a.txt"), PathOf("out/a.txt")),
+                new CopyFileOverwriteOperation(temp, PathOf("out/a.txt"), PathOf("out/b.txt")),
+                new DeleteFileOperation(temp, PathOf("a.txt")),
+            };
+            if (oneFails)
+            {
+                operations.Add(new CopyFileOverwriteOperation(temp, PathOf("missing.txt"), PathOf("out/c.txt")));
+            }
+
+            var result = await ContainerConfig.Container.Resolve<IOperationExecutor>().ExecuteOperationsAsync(
+                new InstallerExecutionInfo { OperationsDefinition = new Plan(operations), VerifyOperationsAfterExecution = true }, CancellationToken.None);
+
+            Assert.Equal(oneFails ? OperationResult.FatalFailure : OperationResult.Success, result.OperationResult);
+            Assert.Equal(filesLeft, string.Join(",", Directory.GetFiles(folder.Path, "*", SearchOption.AllDirectories)
+                .Select(f => Path.GetRelativePath(folder.Path, f).Replace('\\', '/')).Order()));
+        }
+
+        [Theory]
+        [InlineData(DeviceOperationType.Update, false, "", "gfxNew", "gfxSpare")]
+        [InlineData(DeviceOperationType.Update, true, "", "gfxNew", "gfxInUse,gfxSpare")]
+        [InlineData(DeviceOperationType.Update, false, "--nouninstall", "gfxNew", "")]
+        [InlineData(DeviceOperationType.StartOver, false, "", "gfxNew", "gfxInUse,gfxSpare")]
+        [InlineData(DeviceOperationType.StartOver, false, "--nouninstall", "gfxNew", "gfxInUse")]
+        [InlineData(DeviceOperationType.Repair, false, "", "gfxInUse", "gfxSpare")]
+        [InlineData(DeviceOperationType.Repair, true, "", "gfxNew", "gfxInUse,gfxSpare")]
+        [InlineData(DeviceOperationType.Uninstallation, false, "", "", "gfxInUse,gfxSpare")]
+        [InlineData(DeviceOperationType.Uninstallation, false, "--nouninstall", "", "gfxInUse")]
+        [InlineData(DeviceOperationType.Update, false, "", "audNew", "audSpare", DeviceSetupClassType.Media)]
+        [InlineData(DeviceOperationType.Uninstallation, false, "--nouninstall", "", "audInUse", DeviceSetupClassType.Media)]
+        public async Task PreOperations_SelectTheDriversToInstallAndToUninstall(DeviceOperationType operation, bool legacyInUse, string switches,
+            string toInstall, string toUninstall, DeviceSetupClassType deviceType = DeviceSetupClassType.Display)
+        {
+            var args = ContainerConfig.Container.Resolve<IArgsParserService>();
+            args.RawArgs = switches.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            args.ParseResult();
+            var gfx = new[] { "gfxNew", "gfxInUse", "gfxSpare" }.Select(n => Inf<DisplayInfFile>(n, "31.0", ThisSystem, Gpu)).ToArray();
+            gfx[0].IsGfxDriver = true;
+            gfx[0].DesignType = gfx[1].DesignType = legacyInUse ? InfFileDesignType.Dc : InfFileDesignType.Dch;
+            var aud = new[] { "audNew", "audInUse", "audSpare" }.Select(n => Inf<MediaInfFile>(n, "10.0", ThisSystem, Audio)).ToArray();
+            Array.ForEach(aud, a => a.IsIntelAudioDriver = true);
+            var gpu = GpuDevice("gpu", gfx[1].InfFilePath);
+            var audio = new MediaDevice { DisplayName = "audio", HardwareIds = Ids(Audio), DriverStoreLocationPath = aud[1].InfFilePath };
+            var sources = new Sources(new IDevice[] { gpu, audio }, new IInfFile[] { gfx[0], aud[0] }, new IInfFile[] { gfx[1], gfx[2], aud[1], aud[2] });
+            using var scope = ContainerConfig.Container.BeginLifetimeScope(b =>
+                b.RegisterInstance(sources).As<IDevicesCollector, IDriverStoreDriverCollector, IInstallerDriverCollector>());
+            var devices = scope.Resolve<IBehaviourDeviceSelector>().GetProperDeviceBundles(
+                new List<DeviceDataBundle> { new(gfx[1], gpu, gfx[0]), new(aud[1], audio, aud[0]) }, deviceType);
+            var bundle = new BehaviourDataBundle(devices, new OperationTypeBundle(operation, deviceType));
+
+            await scope.Resolve<IGeneralPreOpsExecutor>().ExecuteAsync(bundle);
+
+            Assert.Equal(toInstall, Names(bundle.DriversToInstall));
+            Assert.Equal(toUninstall, Names(bundle.DriversToUninstall));
+        }
+
+        [Theory]
+        [InlineData(new[] { "Success/NoReboot", "Success/FinalReboot" }, "Success/FinalReboot/")]
+        [InlineData(new[] { "Success/NoReboot", "FailureButContinue/NoReboot" }, "FailureButContinue/NoReboot/")]
+        [InlineData(new[] { "Success/FinalReboot", "FatalFailure/NoReboot/5", "FailureButContinue/NoReboot" }, "FatalFailure/FinalReboot/5")]
+        [InlineData(new string[0], "FatalFailure/NoReboot/")]
+        public void FinalResult_TakesTheWorstResultTheStrongestRebootAndTheDriverErrorCode(string[] results, string expected)
+        {
+            var operationResults = results.Select(r => r.Split('/')).Select(r => r.Length == 3
+                ? ResultHelpers.GetDriverResult(Enum.Parse<OperationResult>(r[0]), Enum.Parse<RebootType>(r[1]), int.Parse(r[2]))
+                : ResultHelpers.GetGeneralResult(Enum.Parse<OperationResult>(r[0]), Enum.Parse<RebootType>(r[1]))).ToList();
+
+            var final = ContainerConfig.Container.Resolve<IFinalResultGetter>().GetInstallerProcessResult(operationResults);
+
+            Assert.Equal(expected, $"{final.OperationResult}/{final.Reboot}/{(final as DriverResult)?.WinApiReturnCode}");
+        }
+
+        private static string Names(IEnumerable<DriverDataBundle> drivers) =>
+            string.Join(",", drivers.Select(d => Path.GetFileNameWithoutExtension(d.InfFile.InfFilePath)).Order());
+
+        /// <summary>
+        /// A plan of the given operations, in the given order.
+        /// </summary>
+        private sealed class Plan : IOperationsDefinition
+        {
+            private readonly IList<DriverOperation> _operations;
+
+            public Plan(IList<DriverOperation> operations) => _operations = operations;
+
+            public DriverOperationType DriverOperationType => DriverOperationType.Installation;
+
+            public IEnumerable<DriverOperation> GetOrderedOperations(ICollection<DriverDataBundle> driverData) => _operations;
+        }
+    }
+}
