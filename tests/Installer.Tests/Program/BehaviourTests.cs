@@ -45,8 +45,8 @@ namespace Installer.Tests.Program
 
             Assert.Equal(new[]
             {
-                "-100 CreateRegistryEntry", "-100 CreateRegistryEntry", "-10 RunProcess", "-9 CreateRegistryEntry", "-9 CreateRegistryEntry",
-                "-5 DecompressFile", "-3 InstallInf", "-2 DeleteRegistrySubKey", "-2 DeleteRegistrySubKey", "100 CreateRegistryEntry",
+                "-100 CreateRegistryEntry", "-100 CreateRegistryEntry", "-9 CreateRegistryEntry", "-9 CreateRegistryEntry",
+                "-5 DecompressFile", "-3 InstallInf", "-2 DeleteRegistrySubKey", "-2 DeleteRegistrySubKey", "0 RunProcess", "100 CreateRegistryEntry",
                 "100 CreateRegistryEntry", "100 CreateRegistryEntry", "1035 CopyFileOverwrite", "1035 CopyFileOverwrite",
                 "1035 CopyFileOverwrite", "1061 RunProcess", "1400 CopyFileOverwrite",
             }, operations.Select(o => $"{o.ExecutionOrder} {o.GetType().Name.Replace("Operation", "")}"));

@@ -25,11 +25,6 @@ namespace Installer.Tests.Program
     /// </summary>
     public sealed class SpecialModeTests : IDisposable
     {
-        /// <summary>
-        /// The finder builds every mode, and silent mode needs the behaviour executor's parts.
-        /// </summary>
-        private const string NeedsBehaviourExecutor = "Needs the behaviour executor's parts (issue 9).";
-
         private readonly InstallerFolder _installer = new InstallerFolder();
         private readonly string _target = Directory.CreateTempSubdirectory().FullName;
 
@@ -57,7 +52,7 @@ namespace Installer.Tests.Program
             Assert.Equal(ParserResultType.Parsed, argsParserService.ParserSummaryResult);
         }
 
-        [Theory(Skip = NeedsBehaviourExecutor)]
+        [Theory]
         [InlineData("", null)]
         [InlineData("-?", typeof(HelpMode))]
         [InlineData("--help", typeof(HelpMode))]
@@ -82,7 +77,7 @@ namespace Installer.Tests.Program
         /// <summary>
         /// No device is read here, so update, start over and uninstall all find none.
         /// </summary>
-        [Theory(Skip = NeedsBehaviourExecutor)]
+        [Theory]
         [InlineData("-s")]
         [InlineData("-s -f")]
         [InlineData("-s -u")]

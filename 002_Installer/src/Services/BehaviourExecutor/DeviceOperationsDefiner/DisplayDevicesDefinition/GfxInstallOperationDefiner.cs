@@ -398,7 +398,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DisplayDe
         private void AddVulkanRtOperations()
         {
             // Has only an uninstall order (-10) and no ExecutionOrder, so during install it takes
-            // that order as well.
+            // the property's default value, which this class does not set.
             var operation = new RunProcessOperation(Path.Combine(_installerVariableCollector.InstalledDriverDirectoryPath, @"uninstall\UninstallVulkanRT.exe"))
             {
                 CommandLineArguments = "/S",

@@ -85,9 +85,10 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DisplayDe
 
                 Setup(FirstInfFromBaseList.IsLegacyInfFile());
 
-                // The returned list is sorted by UninstallationExecutionOrder only. Operations
-                // here that set only ExecutionOrder are sorted by that value, because
-                // UninstallationExecutionOrder falls back to it.
+                // The returned list is sorted by UninstallationExecutionOrder only.
+                // ExecutionOrder, which several operations here set, is not part of this sort, so
+                // operations that set only ExecutionOrder keep whatever
+                // UninstallationExecutionOrder they already have.
                 var result = _operations
                   .OrderBy(operation => operation.UninstallationExecutionOrder).ToList();
                 // After this definer's own operations, the matching install plan is reversed and

@@ -9,27 +9,15 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
 {
     /// <summary>
     /// Base of every driver operation. Install plans sort by ExecutionOrder and uninstall plans by
-    /// UninstallationExecutionOrder; the definers often set only one of the two, so an order left
-    /// unset takes the other one.
+    /// UninstallationExecutionOrder.
     /// </summary>
     public abstract class DriverOperation
     {
         public const string LoggerMessageOnSuccess = "The operation has been executed successfully.";
 
-        private int? _executionOrder;
-        private int? _uninstallationExecutionOrder;
+        public int ExecutionOrder { get; set; }
 
-        public int ExecutionOrder
-        {
-            get => _executionOrder ?? _uninstallationExecutionOrder ?? 0;
-            set => _executionOrder = value;
-        }
-
-        public int UninstallationExecutionOrder
-        {
-            get => _uninstallationExecutionOrder ?? _executionOrder ?? 0;
-            set => _uninstallationExecutionOrder = value;
-        }
+        public int UninstallationExecutionOrder { get; set; }
 
         public OperationsGroup RelatedGroup { get; set; }
 
