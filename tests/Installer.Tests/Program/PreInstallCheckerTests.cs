@@ -11,6 +11,7 @@ using Installer.Core.Resources.Languages;
 using Installer.Core.Services.CommandLineArgsParser;
 using Installer.Core.Services.Readers.DevicesReader.DeviceModels;
 using Installer.Core.Services.Readers.InfFilesReader.InfFileModels;
+using Installer.Services.ApplicationServices.SpecialModeServices.SpecialModeFinder.Modes.SilentMode.Helpers;
 using Installer.Services.UserInterfaceServices.PreCheckProtectors.ErrorProtectors;
 using Installer.Services.UserInterfaceServices.PreCheckProtectors.ErrorProtectors.DeviceCorruptionChecker;
 using Installer.Services.UserInterfaceServices.PreCheckProtectors.ErrorProtectors.DeviceSupportChecker;
@@ -86,6 +87,27 @@ namespace Installer.Tests.Program
 
             Assert.Equal(HandledExceptionType.InsufficientDiskSpace, Assert.IsType<ErrorStageViewModel>(page).HandledExceptionType);
             Assert.InRange(InsufficientDiskSpace.MissingSpaceInMb.Value, 1, 1L << 23);
+
+            var silentChecker = (IPreInstallSilentModeChecker)ContainerConfig.Container.Resolve<IPlatformPreparationChecker>();
+            await silentChecker.StartCheckingInSilentAsync(new List<DeviceDataBundle> { Bundle(true, null, "30.0", folder: huge) });
+            Assert.Equal(WinExitCodes.INSUFFICIENT_DISK_SPACE, silentChecker.ExitCodeOnFailure);
+        }
+
+        /// <summary>
+        /// The device support check runs first, so a list without a display device fails it even
+        /// when its package does not fit on the disk. Before Windows 10 every list fails it.
+        /// </summary>
+        [Theory]
+        [InlineData(false, 1L << 43, WinExitCodes.PLATFORM_UNSUPPORTED)]
+        [InlineData(true, 1024, null)]
+        public async Task SilentModePossibilityChecker_RunsTheDeviceSupportThenThePlatformChecks(bool display, long packageSize, WinExitCodes? expected)
+        {
+            using var folder = new InstallerFolder();
+            var devices = new List<DeviceDataBundle> { Bundle(display, null, "30.0", folder: Package(folder.Path, "gfx", packageSize)) };
+
+            var exitCode = await ContainerConfig.Container.Resolve<ISilentModePossibilityChecker>().CheckPossibilityOfInstallationAsync(devices);
+
+            Assert.Equal(Environment.OSVersion.Version.Major < 10 ? WinExitCodes.PLATFORM_UNSUPPORTED : expected, exitCode);
         }
 
         [Theory]

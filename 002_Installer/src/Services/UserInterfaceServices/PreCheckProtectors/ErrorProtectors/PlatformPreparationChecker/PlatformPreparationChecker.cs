@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Installer.Core.Models;
+using Installer.Core.Models.Enums;
 using Installer.Core.Resources.Languages;
 using Installer.Services.UserInterfaceServices.PreCheckProtectors.ErrorProtectors.PlatformPreparationChecker.Validators;
 using Installer.ViewModels;
@@ -10,9 +11,9 @@ namespace Installer.Services.UserInterfaceServices.PreCheckProtectors.ErrorProte
 {
     /// <summary>
     /// Runs the platform validators in turn; the first that finds the platform unprepared gives
-    /// the page.
+    /// the page, or in silent mode the exit code.
     /// </summary>
-    public class PlatformPreparationChecker : IPlatformPreparationChecker
+    public class PlatformPreparationChecker : IPlatformPreparationChecker, IPreInstallSilentModeChecker
     {
         private readonly IEnumerable<IPlatformValidator> _platformValidators;
 
@@ -25,16 +26,29 @@ namespace Installer.Services.UserInterfaceServices.PreCheckProtectors.ErrorProte
 
         public BaseViewModel ViewModelOnFailure { get; private set; }
 
+        public WinExitCodes? ExitCodeOnFailure { get; private set; }
+
         public async Task StartCheckingWithUIAsync(ICollection<DeviceDataBundle> devicesToCheck)
+        {
+            ViewModelOnFailure = (await FindUnpreparedAsync(devicesToCheck).ConfigureAwait(false))?.ViewModelOnFailure;
+        }
+
+        public async Task StartCheckingInSilentAsync(ICollection<DeviceDataBundle> devicesToCheck)
+        {
+            ExitCodeOnFailure = (await FindUnpreparedAsync(devicesToCheck).ConfigureAwait(false))?.ExitCodeOnError;
+        }
+
+        private async Task<IPlatformValidator> FindUnpreparedAsync(ICollection<DeviceDataBundle> devicesToCheck)
         {
             foreach (var platformValidator in _platformValidators)
             {
                 if (!await platformValidator.IsPlatformPreparedAsync(devicesToCheck).ConfigureAwait(false))
                 {
-                    ViewModelOnFailure = platformValidator.ViewModelOnFailure;
-                    return;
+                    return platformValidator;
                 }
             }
+
+            return null;
         }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using Installer.Core.Models;
 using Installer.Core.Models.Enums;
@@ -22,7 +23,10 @@ namespace Installer.Services.ApplicationServices.SpecialModeServices.SpecialMode
 
         public async Task<WinExitCodes?> CheckPossibilityOfInstallationAsync(ICollection<DeviceDataBundle> devices)
         {
-            foreach (var checker in _preInstallSilentModeCheckers)
+            // The scan registers the checkers in source-file order, which the file system gives
+            // (by name on Windows, unordered on Linux); ordering by name keeps device support
+            // before platform preparation, as on the preparing-drivers page.
+            foreach (var checker in _preInstallSilentModeCheckers.OrderBy(c => c.GetType().FullName, StringComparer.Ordinal))
             {
                 await checker.StartCheckingInSilentAsync(devices).ConfigureAwait(false);
 
