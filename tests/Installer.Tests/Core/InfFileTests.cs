@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using Autofac;
 using Installer.Core;
 using Installer.Core.Models.Enums;
 using Installer.Core.Models.InfFileApiModels.Directives;
@@ -8,6 +9,8 @@ using Installer.Core.Models.InfFileApiModels.Sections;
 using Installer.Core.Models.InfFileApiModels.Sections.Models;
 using Installer.Core.Models.InfFileApiModels.Sections.Models.Identifiers.IdentifierTypes;
 using Installer.Core.Models.InfFileApiModels.Sections.Version;
+using Installer.Core.Services.Locators.FileLocator;
+using Installer.Core.Services.Locators.InstallerLocator;
 using Installer.Core.Services.Readers.InfFilesReader.InfFileHelpers.GfxCoreFamilyReader;
 using Installer.Core.Services.Readers.InfFilesReader.InfFileHelpers.IntelGfxDriverDefiner;
 using Installer.Core.Services.Readers.InfFilesReader.InfFileLoader.Loaders.DisplayInfFileLoader.Loaders;
@@ -92,6 +95,29 @@ namespace Installer.Tests.Core
             Assert.IsType<PciIdentifier>(entry.HardwareId);
             Assert.Equal(new PnpIdentifier(@"pci\ven_1234&dev_0001"), entry.HardwareId);
             Assert.Equal(@"PCI\VEN_1234&CC_0300", entry.CompatibleIds.Single().ToString());
+        }
+
+        /// <summary>
+        /// The installer's INF files are searched as the installer driver collector searches them:
+        /// four levels below the installer folder, nothing beside it.
+        /// </summary>
+        [Fact]
+        public void InstallerInfSearch_FindsTheInfFilesOfTheInstallerFolderTreeOnly()
+        {
+            using var installer = new InstallerFolder();
+            var outside = Directory.CreateTempSubdirectory().FullName;
+            File.WriteAllText(Path.Combine(outside, "beside.inf"), string.Empty);
+            foreach (var path in new[] { "root.inf", "a/one.inf", "a/b/c/d/four.inf", "a/b/c/d/e/five.inf", "a/readme.txt" })
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(installer.Path, path)));
+                File.WriteAllText(Path.Combine(installer.Path, path), string.Empty);
+            }
+
+            var infs = ContainerConfig.Container.Resolve<IFileLocator>()
+                .GetFiles(ContainerConfig.Container.Resolve<IInstallerLocator>().LocateInstallerDirectory().FullName, "*.inf", 4);
+
+            Assert.Equal(new[] { "four.inf", "one.inf", "root.inf" }, infs.Select(Path.GetFileName).OrderBy(n => n));
+            Directory.Delete(outside, true);
         }
 
         internal static SectionBase Section(string name, params string[] lines) => new()
