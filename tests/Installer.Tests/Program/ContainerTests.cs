@@ -20,5 +20,19 @@ namespace Installer.Tests.Program
             Assert.True(argsParserService.ParsedSwitches.SilentFreshMode);
             Assert.Equal("report.log", argsParserService.ParsedSwitches.Report);
         }
+
+        /// <summary>
+        /// The test's output folder holds the en-US satellite, as the program's folder does.
+        /// </summary>
+        [Fact]
+        public void TheShippedLanguage_IsAccepted()
+        {
+            var argsParserService = ContainerConfig.Container.Resolve<IArgsParserService>();
+            argsParserService.RawArgs = new[] { "-g", "en-US" };
+
+            argsParserService.ParseResult();
+
+            Assert.Equal(ParserResultType.Parsed, argsParserService.ParserSummaryResult);
+        }
     }
 }
