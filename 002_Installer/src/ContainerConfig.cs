@@ -33,6 +33,7 @@ using Installer.Services.ComponentsServices.ComponentsHelpers.IdcaComponentHelpe
 using Installer.Services.UserInterfaceServices.PreCheckProtectors.ErrorProtectors;
 using Installer.Services.UserInterfaceServices.PreCheckProtectors.ErrorProtectors.DeviceCorruptionChecker.Validators;
 using Installer.Services.UserInterfaceServices.PreCheckProtectors.ErrorProtectors.PlatformPreparationChecker.Validators;
+using Installer.Services.UserInterfaceServices.PreCheckProtectors.WarningProtector.Protectors;
 using Installer.Services.UserInterfaceServices.ViewModelServices.ConsentStageViewModelServices.ConsentModelCreator.Creators;
 using Installer.Services.UserInterfaceServices.ViewModelServices.ConsentStageViewModelServices.ConsentStageModelSetter.Setters;
 using Installer.Services.UserInterfaceServices.ViewModelServices.ErrorStageViewModelServices.ExceptionViewLoader.Loaders;
@@ -233,6 +234,10 @@ namespace Installer
             containerBuilder.RegisterAssemblyTypes(assembly)
                 .Where(t => t.GetInterfaces().Contains(typeof(IPreInstallSilentModeChecker)))
                 .As<IPreInstallSilentModeChecker>();
+
+            containerBuilder.RegisterAssemblyTypes(assembly)
+                .Where(t => t.GetInterfaces().Contains(typeof(IWarningPreInstallProtector)))
+                .As<IWarningPreInstallProtector>();
         }
 
         /// <summary>

@@ -17,6 +17,8 @@ using Installer.Services.UserInterfaceServices.PreCheckProtectors.ErrorProtector
 using Installer.Services.UserInterfaceServices.PreCheckProtectors.ErrorProtectors.DeviceSupportChecker;
 using Installer.Services.UserInterfaceServices.PreCheckProtectors.ErrorProtectors.PlatformPreparationChecker;
 using Installer.Services.UserInterfaceServices.PreCheckProtectors.ErrorProtectors.UninstallationNeedChecker;
+using Installer.Services.UserInterfaceServices.PreCheckProtectors.WarningProtector;
+using Installer.Services.UserInterfaceServices.PreCheckProtectors.WarningProtector.Protectors;
 using Installer.Services.UserInterfaceServices.ViewModelServices.ErrorStageViewModelServices.ExceptionViewLoader.Loaders;
 using Installer.Tests.Core;
 using Installer.ViewModels;
@@ -31,22 +33,26 @@ namespace Installer.Tests.Program
         /// Devices are given as "driver in use|installer driver" versions.
         /// </summary>
         [Theory]
-        [InlineData("", "31.0|30.0,20.0|20.0", typeof(UninstallStageViewModel))]
-        [InlineData("", "30.0|30.0,20.0|20.0", typeof(StartOverInstallationStageViewModel))]
+        [InlineData("", "31.0|30.0,20.0|20.0", nameof(UninstallStageViewModel))]
+        [InlineData("", "30.0|30.0,20.0|20.0", nameof(StartOverInstallationStageViewModel))]
         [InlineData("", "30.0|30.0,|20.0", null)]
         [InlineData("", "29.0|30.0", null)]
         [InlineData("-o", "31.0|30.0,20.0|20.0", null)]
-        public async Task UninstallationNeedChecker_OffersUninstallForANewerDriverAndStartOverForTheSameOnes(string switches, string devices, Type expected)
+        public async Task UninstallationNeedChecker_OffersUninstallForANewerDriverAndStartOverForTheSameOnes(string switches, string devices, string expected)
         {
             Parse(switches.Split(' ', StringSplitOptions.RemoveEmptyEntries));
             var bundles = devices.Split(',').Select(d => d.Split('|')).Select(v => Bundle(true, v[0], v[1])).ToList();
 
             var page = await Check<IUninstallationNeedChecker>(bundles);
 
-            Assert.Equal(expected, page?.GetType());
+            Assert.Equal(expected, page?.GetType().Name);
             if (page is UninstallStageViewModel uninstall)
             {
                 Assert.Same(bundles[0], Assert.Single(uninstall.AvailableDevicesToUninstall, d => d.IsSelected).DeviceData);
+                var rechecks = 0;
+                uninstall.UninstallDriverCmd.CanExecuteChanged += (sender, e) => rechecks++;
+                uninstall.SwitchSpecificDeviceToUninstallCheckboxCmd.Execute(uninstall.AvailableDevicesToUninstall[0]);
+                Assert.Equal((1, false), (rechecks, uninstall.UninstallDriverCmd.CanExecute(null)));
             }
             else if (page is StartOverInstallationStageViewModel startOver)
             {
@@ -73,6 +79,21 @@ namespace Installer.Tests.Program
             var page = await Check<IDeviceSupportChecker>(displayDevices.Select(d => Bundle(d, null, "30.0")).ToList());
 
             Assert.Equal(expected, (page as ErrorStageViewModel)?.HandledExceptionType);
+        }
+
+        [Theory]
+        [InlineData(InfFileDesignType.Dc, nameof(Legacy4IdToDchDriverUpdateProtector))]
+        [InlineData(InfFileDesignType.Dch, null)]
+        public async Task WarningProtector_AsksBeforeAnIntelLegacyDriverInUseIsReplacedWithADchOne(InfFileDesignType designInUse, string expected)
+        {
+            var bundle = Bundle(true, "30.0", "31.0");
+            var infInUse = (DisplayInfFile)bundle.InfUsedByDevice;
+            (infInUse.DesignType, infInUse.IsIntelManufacturer) = (designInUse, true);
+            ((DisplayInfFile)bundle.MatchingInstallerInf).DesignType = InfFileDesignType.Dch;
+
+            var broken = await ContainerConfig.Container.Resolve<IWarningPreInstallationProtector>().GetBrokenProtectorsAsync(new List<DeviceDataBundle> { bundle });
+
+            Assert.Equal(expected, broken.SingleOrDefault()?.GetType().Name);
         }
 
         [Fact]

@@ -158,6 +158,10 @@ namespace Installer.ViewModels.InstallerStages
             foreach (INotifyPropertyChanged item in e.NewItems ?? e.OldItems)
                 if (item != null)
                     item.PropertyChanged += Item_PropertyChanged;
+
+            // Raised on every tick, the first one of each device included, which
+            // Item_PropertyChanged misses because the items are hooked only here.
+            UninstallDriverCmd.OnCanExecuteChanged();
         }
 
         private void Item_PropertyChanged(object sender, PropertyChangedEventArgs e) 
