@@ -9,7 +9,7 @@ namespace Installer.ViewModels
 {
     /// <summary>
     /// View model for the startup error window. Both commands end the application with the
-    /// HandledError exit code.
+    /// ERROR exit code.
     /// </summary>
     public class HandledStartupErrorViewModel : INotifyPropertyChanged
     {
@@ -42,7 +42,7 @@ namespace Installer.ViewModels
             _errorModel = errorModel;
 
             // The close button and OK make the same call, so either way the process exits with
-            // HandledError.
+            // ERROR.
             CloseAppCmd = new RelayCommand(() => _appCloser.CloseApp(false, WinExitCodes.ERROR, false));
             OkCmd = new RelayCommand(() => _appCloser.CloseApp(false, WinExitCodes.ERROR, false));
         }

@@ -275,7 +275,7 @@ namespace Installer.ViewModels
                 }
             }
 
-            // The RebootRequired switch always gives the Success code, whether or not this
+            // The RebootRequired switch always gives the SUCCESS code, whether or not this
             // operation needs a reboot.
             if (_argsParserService.ParsedSwitches.RebootRequired)
             {
@@ -321,7 +321,7 @@ namespace Installer.ViewModels
             }
             catch (Exception exc)
             {
-                // Any failure while closing still ends the process, with the HandledError code.
+                // Any failure while closing still ends the process, with the ERROR code.
                 Logger.Exception(exc, $"Something went wrong while closing app.");
                 _appCloser.CloseApp(true, WinExitCodes.ERROR);
             }

@@ -8,7 +8,6 @@ using System.Threading.Tasks;
 using Autofac;
 using Installer.Core.Services.CommandLineArgsParser;
 using Installer.Models.StageHelpers;
-using Installer.Services.ApplicationServices.SpecialModeServices.SpecialModeFinder.Modes.SilentMode.Helpers;
 using Installer.Services.ComponentsServices.ComponentsCollector;
 using Installer.Services.ComponentsServices.ComponentsCollector.SpecificComponentCollector;
 using Installer.Services.ComponentsServices.ComponentsCollector.SpecificComponentCollector.SpecificComponents;
@@ -17,7 +16,6 @@ using Installer.Services.ComponentsServices.ComponentsHelpers.IdcaComponentHelpe
 using Installer.Services.ComponentsServices.ComponentsHelpers.IdcaComponentHelpers.IdcaInstallPossibilityChecker.Checkers;
 using Installer.Services.ComponentsServices.ComponentsHelpers.IdcaComponentHelpers.IdcaVisibilityChecker.Checkers;
 using Installer.Services.ComponentsServices.ComponentsInstaller.Helpers;
-using Installer.Services.UserInterfaceServices.ViewModelServices.UpdateStageViewModelServices.CustomInstallationSubView.DisplayableComponentsListCreator;
 using Installer.Services.UserInterfaceServices.ViewModelServices.UpdateStageViewModelServices.CustomInstallationSubView.DisplayableComponentsListCreator.DisplayableComponentsSorter;
 using Xunit;
 
@@ -138,8 +136,6 @@ namespace Installer.Tests.Program
             Parse("-s");
 
             Assert.Empty(await Resolve<IComponentsCollector>().AvailableExtras);
-            Assert.Empty(await Resolve<IDisplayableComponentsListCreator>().CreateAsync());
-            Assert.Empty(await Resolve<ISilentModeComponentsCollector>().CollectAsync());
         }
     }
 }

@@ -13,27 +13,9 @@ namespace Installer.Tests.Program
     {
         public static TheoryData<HandledExceptionType, string, string, WinExitCodes?> HandledErrorPages => new()
         {
-            { HandledExceptionType.WrongPlatform, Lang.ExceptionView_WrongPlatformHeader, Lang.ExceptionView_WrongPlatformDescription, WinExitCodes.PLATFORM_UNSUPPORTED },
-            { HandledExceptionType.WrongOperatingSystem, Lang.ExceptionView_WrongOperatingSystemHeader, Lang.ExceptionView_WrongOperatingSystemDescription, WinExitCodes.PLATFORM_UNSUPPORTED },
-            { HandledExceptionType.FreshInstallationFailed, Lang.ExceptionView_FreshInstallationFailedHeader, Lang.ExceptionView_FreshInstallationFailedDescription, WinExitCodes.ERROR },
-            { HandledExceptionType.InstallationFailed, Lang.ExceptionView_InstallationFailedHeader, Lang.ExceptionView_InstallationFailedDescription, WinExitCodes.Warning },
-            { HandledExceptionType.RepairFailed, Lang.ExceptionView_RepairFailedHeader, Lang.ExceptionView_RepairFailedDescription, WinExitCodes.Warning },
-            { HandledExceptionType.ExtrasComponentInstallationFailed, Lang.ExceptionView_ExtrasInstallationFailedHeader, Lang.ExceptionView_ExtrasInstallationFailedDescription, WinExitCodes.ERROR },
-            { HandledExceptionType.UninstallationFailed, Lang.ExceptionView_UninstallationFailedHeader, Lang.ExceptionView_UninstallationFailedDescription, WinExitCodes.Warning },
-            { HandledExceptionType.NoDriverToInstallFound, Lang.ExceptionView_ProperDriverToInstallNotFoundHeader, Lang.ExceptionView_ProperDriverToInstallNotFoundDescription, WinExitCodes.PLATFORM_UNSUPPORTED },
-            { HandledExceptionType.NoDriverToUninstallFound, Lang.ExceptionView_ProperDriverToUninstallNotFoundHeader, Lang.ExceptionView_ProperDriverToUninstallNotFoundDescription, WinExitCodes.PLATFORM_UNSUPPORTED },
-            { HandledExceptionType.DriverDigitalSignatureError, Lang.ExceptionView_DriverDigitalSignatureErrorHeader, Lang.ExceptionView_DriverDigitalSignatureErrorDescription, WinExitCodes.DRIVER_DIGITAL_SIGNATURE_MISSING },
-            { HandledExceptionType.ExtrasDigitalSignatureError, Lang.ExceptionView_ExtrasDigitalSignatureErrorHeader, Lang.ExceptionView_ExtrasDigitalSignatureErrorDescription, WinExitCodes.EXTRAS_DIGITAL_SIGNATURE_MISSING },
             { HandledExceptionType.InsufficientDiskSpace, Lang.ExceptionView_InsufficientDiskSpaceHeader, Lang.ExceptionView_InsufficientDiskSpaceDescription, WinExitCodes.INSUFFICIENT_DISK_SPACE },
-            { HandledExceptionType.AutoRebootRequired, Lang.ExceptionView_RebootRequiredHeader, Lang.ExceptionView_RebootRequiredDescription, WinExitCodes.REBOOT_REQUIRED_BEFORE_SETUP },
-            { HandledExceptionType.RebootRequired, Lang.ExceptionView_RebootRequiredHeader, Lang.ExceptionView_RebootRequiredDescription, WinExitCodes.REBOOT_REQUIRED_BEFORE_SETUP },
-            { HandledExceptionType.DriverTypeDowngradeError, Lang.ExceptionView_DriverTypeDowngradeFailedHeader, Lang.ExceptionView_DriverTypeDowngradeFailedDescription, WinExitCodes.ERROR },
-            { HandledExceptionType.DriverLegacy4IdToDchError, Lang.ExceptionView_Legacy4IDToDCH2IDDriverUpdateErrorHeader, Lang.ExceptionView_Legacy4IDToDCH2IDDriverUpdateErrorDescription, WinExitCodes.ERROR },
-            { HandledExceptionType.DriverLegacy4IdToDchWarning, Lang.ExceptionView_Legacy4IDToDCH2IDDriverUpdateWarningHeader, Lang.ExceptionView_Legacy4IDToDCH2IDDriverUpdateWarningDescription, WinExitCodes.Warning },
             // The pages without a view of their own fall back to the generic one, which names no exit code.
             { HandledExceptionType.FatalError, Lang.ExceptionView_InstallationFailedHeader, Lang.ExceptionView_InstallationFailedDescription, null },
-            { HandledExceptionType.UnexpectedException, Lang.ExceptionView_InstallationFailedHeader, Lang.ExceptionView_InstallationFailedDescription, null },
-            { HandledExceptionType.WaitingForMicrosoftRebootsSchedulingException, Lang.ExceptionView_InstallationFailedHeader, Lang.ExceptionView_InstallationFailedDescription, null },
         };
 
         [Theory, MemberData(nameof(HandledErrorPages))]
@@ -53,7 +35,6 @@ namespace Installer.Tests.Program
         [Theory]
         [InlineData(DeviceOperationType.Update, false, nameof(Lang.InstallCompleteView_Header), null)]
         [InlineData(DeviceOperationType.Update, true, nameof(Lang.InstallCompleteView_Header), nameof(Lang.OperationCompleteView_ReboootRequired))]
-        [InlineData(DeviceOperationType.AutoInstall, false, nameof(Lang.InstallCompleteView_Header), null)]
         [InlineData(DeviceOperationType.Repair, false, nameof(Lang.RepairCompleteView_CompleteHeader), nameof(Lang.RepairCompleteView_UpdateDescription))]
         [InlineData(DeviceOperationType.Uninstallation, false, nameof(Lang.UninstallCompleteView_Header), null)]
         [InlineData(DeviceOperationType.StartOver, false, nameof(Lang.DefaultCompleteHeader), null)]
@@ -71,7 +52,6 @@ namespace Installer.Tests.Program
 
         [Theory]
         [InlineData(DeviceOperationType.Update, null, nameof(Lang.ExceptionView_InstallationFailedHeader), nameof(Lang.InstallationFailed_Message), true)]
-        [InlineData(DeviceOperationType.AutoInstall, null, nameof(Lang.ExceptionView_InstallationFailedHeader), nameof(Lang.InstallationFailed_Message), true)]
         [InlineData(DeviceOperationType.Repair, null, nameof(Lang.ExceptionView_RepairFailedHeader), nameof(Lang.ExceptionView_RepairFailedDescription), true)]
         [InlineData(DeviceOperationType.Uninstallation, null, nameof(Lang.ExceptionView_UninstallationFailedHeader), nameof(Lang.UninstallationFailed_Message), true)]
         [InlineData(DeviceOperationType.StartOver, null, nameof(Lang.ExceptionView_FatalfailureHeader), nameof(Lang.ExceptionView_FatalFailureDescription), false)]

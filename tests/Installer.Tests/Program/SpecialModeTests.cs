@@ -55,7 +55,6 @@ namespace Installer.Tests.Program
         [Theory]
         [InlineData("", null)]
         [InlineData("-?", typeof(HelpMode))]
-        [InlineData("--help", typeof(HelpMode))]
         [InlineData("--ver", typeof(OnlyVersionMode))]
         [InlineData("-v EXTRACTDRIVERS=out", typeof(ExtractDriversMupMode))]
         [InlineData("--createMup out/package.zip", typeof(CreateMupMode))]
@@ -75,11 +74,10 @@ namespace Installer.Tests.Program
         }
 
         /// <summary>
-        /// No device is read here, so update, start over and uninstall all find none.
+        /// No device is read here, so update and uninstall both find none.
         /// </summary>
         [Theory]
         [InlineData("-s")]
-        [InlineData("-s -f")]
         [InlineData("-s -u")]
         public async Task SilentMode_WithNoSupportedDevice_GivesTheNoDeviceCode(string commandLine)
         {

@@ -128,7 +128,7 @@ namespace Installer.Services.BehaviourExecutor
         #region Private methods
 
         /// <summary>
-        /// Any outcome except Fail lets the next executor run.
+        /// Any outcome except FatalFailure lets the next executor run.
         /// </summary>
         private static bool CanExecuteNextBehavior(IOperationResult operationResult)
         {

@@ -361,7 +361,7 @@ namespace Installer.ViewModels.InstallerStages
 
         private async Task StartExecutingInstallationAsync()
         {
-            // InProgress is announced before the null check, so observers see it even when the
+            // InitializingInstallation is announced before the null check, so observers see it even when the
             // operation fails immediately.
             this._installationStatusInformer.NotifyObservers(InstallationStatus.InitializingInstallation);
 
@@ -439,7 +439,7 @@ namespace Installer.ViewModels.InstallerStages
                     default:
                         // Both Microsoft-scheduled and mandatory reboots ask the completion view
                         // to show a reboot. The first of these is only reached here for
-                        // non-Success results that are not FatalError.
+                        // non-Success results that are not FatalFailure.
                         var isReboot = result.Reboot == RebootType.ScheduledByMicrosoft || result.Reboot == RebootType.FinalReboot;
                         vm = new DriverMainOperationCompleteViewModel(this._operationType, isReboot);
                         break;
@@ -539,7 +539,7 @@ namespace Installer.ViewModels.InstallerStages
 
         private void CancelExecution()
         {
-            // The button is hidden first, so a second click cannot issue another cancel. Cancel is
+            // The button is hidden first, so a second click cannot issue another cancel. RevertingDriverOperations is
             // announced to observers even if no director exists yet.
             this.IsInstallationCancelButtonVisible = false;
             this._installationStatusInformer.NotifyObservers(InstallationStatus.RevertingDriverOperations);

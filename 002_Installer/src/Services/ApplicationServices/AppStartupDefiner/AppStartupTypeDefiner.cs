@@ -14,7 +14,7 @@ namespace Installer.Services.ApplicationServices.AppStartupDefiner
         private readonly IArgsParserService _argsParserService;
 
         /// <summary>
-        /// Filled on first read and kept; Unknown is cached too, so the parent process is inspected
+        /// Filled on first read and kept; Undefined is cached too, so the parent process is inspected
         /// at most once.
         /// </summary>
         private StartUpType? _startUpMode;
@@ -36,7 +36,7 @@ namespace Installer.Services.ApplicationServices.AppStartupDefiner
             StartUpType startUp;
 
             // Matches the bare process name case-sensitively; any other launcher, or no parent
-            // (null), maps to Unknown.
+            // (null), maps to Undefined.
             switch (processName)
             {
                 case "devenv":

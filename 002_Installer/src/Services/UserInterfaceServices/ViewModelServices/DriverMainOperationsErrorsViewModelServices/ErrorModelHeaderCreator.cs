@@ -8,7 +8,7 @@ using System.ComponentModel;
 namespace Installer.Services.UserInterfaceServices.ViewModelServices.DriverMainOperationsErrorsViewModelServices
 {
     /// <summary>
-    /// Maps each operation type to its failure header; AutoInstall and Install share the install
+    /// Maps each operation type to its failure header; AutoInstall and Update share the install
     /// header.
     /// </summary>
     public class ErrorModelHeaderCreator : IErrorModelHeaderCreator

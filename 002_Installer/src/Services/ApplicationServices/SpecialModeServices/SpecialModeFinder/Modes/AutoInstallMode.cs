@@ -44,7 +44,7 @@ namespace Installer.Services.ApplicationServices.SpecialModeServices.SpecialMode
 
         /// <summary>
         /// Shows a summary for the completed or failed stages, or hands a start-installation stage
-        /// on to passive mode. An unknown operation or stage falls through to OtherIssue.
+        /// on to passive mode. An unknown operation or stage falls through to ERROR.
         /// </summary>
         public async Task<WinExitCodes> ExecuteModeAsync()
         {
@@ -56,7 +56,7 @@ namespace Installer.Services.ApplicationServices.SpecialModeServices.SpecialMode
                     // it again.
                     if (InstallationStage == Constants.AutoInstallMode_InstallationStage_Completed)
                     {
-                        // Showing a summary returns Success even though the run being summarised
+                        // Showing a summary returns SUCCESS even though the run being summarised
                         // may have failed.
                         await DisplayInstallationSummaryViewAsync(new DriverMainOperationCompleteViewModel((DeviceOperationType)InstallationOperation!, false)).ConfigureAwait(true);
                         return WinExitCodes.SUCCESS;

@@ -66,7 +66,7 @@ namespace Installer.Services.ApplicationServices.SpecialModeServices.SpecialMode
                 CleanTempFolder();
                 var directoryInfo = Directory.CreateDirectory(TempMupDirectory);
 
-                // Copiers run one after another, and the first failure returns Failure. The
+                // Copiers run one after another, and the first failure returns ERROR. The
                 // finally block still removes the temporary folder.
                 foreach (var copier in _copiers)
                 {

@@ -267,7 +267,7 @@ namespace Installer.Services.ApplicationServices.SpecialModeServices.SpecialMode
         private async Task<WinExitCodes> GetSummaryExitCodeAsync(bool operationStatus)
         {
             // The reboot-required text counts only if it exists and is on screen. If it is
-            // missing, the result is plain Success.
+            // missing, the result is plain SUCCESS.
             var isRebootNeeded = await Task.Run(() => IsElementVisible("tbRebootRequired", ControlType.Text)).ConfigureAwait(false);
 
             if (operationStatus && isRebootNeeded)
@@ -318,7 +318,7 @@ namespace Installer.Services.ApplicationServices.SpecialModeServices.SpecialMode
             catch (Exception e)
             {
                 Logger.Exception(e);
-                // A missing window closes the whole application with Failure rather than returning
+                // A missing window closes the whole application with ERROR rather than returning
                 // to the caller.
                 _appCloser.CloseApp(true, WinExitCodes.ERROR);
             }

@@ -43,7 +43,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceBehaviourExecutor.Executors
                     throw new ArgumentNullException(nameof(driversToInstall));
                 }
 
-                // An empty list counts as an error. The outer catch turns it into a general Error
+                // An empty list counts as an error. The outer catch turns it into a general FatalFailure
                 // result instead of throwing.
                 if (driversToInstall.Count == 0)
                 {

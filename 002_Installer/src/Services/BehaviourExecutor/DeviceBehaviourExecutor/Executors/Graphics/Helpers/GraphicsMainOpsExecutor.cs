@@ -64,7 +64,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceBehaviourExecutor.Executors
             {
                 Logger.Exception(ex, "Something went wrong while executing main operation.");
                 // Results added before the failure stay in the list, followed by one general
-                // Error.
+                // FatalFailure.
                 behaviourDataBundle?.OperationResults.Add(ResultHelpers.GetGeneralResult(OperationResult.FatalFailure));
             }
         }

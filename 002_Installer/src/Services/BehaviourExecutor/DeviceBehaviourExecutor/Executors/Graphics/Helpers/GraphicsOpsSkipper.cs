@@ -27,7 +27,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceBehaviourExecutor.Executors
                 if (deviceOperationType != DeviceOperationType.Uninstallation && behaviourDataBundle.DriversToInstall.Count == 0)
                 {
                     Logger.Error("There is no graphics driver to install. Skipping graphics execution.");
-                    // The throw only routes into the catch, which adds the Error result. The
+                    // The throw only routes into the catch, which adds the FatalFailure result. The
                     // cancel exception never reaches the caller.
                     throw new OperationCanceledException();
                 }
@@ -40,7 +40,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceBehaviourExecutor.Executors
                 behaviourDataBundle.OperationResults.Add(ResultHelpers.GetGeneralResult(OperationResult.FatalFailure));
             }
 
-            // Reached only after a failure: the run is skipped and an Error result has already
+            // Reached only after a failure: the run is skipped and a FatalFailure result has already
             // been recorded.
             return true;
         }

@@ -6,7 +6,7 @@ using System;
 namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOperationExecutor.Executors.ExecutorHelpers
 {
     /// <summary>
-    /// Chooses the log level from the result kind; anything other than Warning or Error is logged
+    /// Chooses the log level from the result kind; anything other than FailureButContinue or FatalFailure is logged
     /// as a plain message.
     /// </summary>
     public class OperationResultLogger : IOperationResultLogger

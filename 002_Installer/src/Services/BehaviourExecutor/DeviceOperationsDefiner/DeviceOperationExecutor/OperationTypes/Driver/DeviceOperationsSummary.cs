@@ -22,7 +22,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
         public int OperationsAmount { get; }
 
         /// <summary>
-        /// Only HardFailed results count as fatal; SoftFailed ones are counted separately.
+        /// Only FatalFailure results count as fatal; FailureButContinue ones are counted separately.
         /// </summary>
         public int FatalFailedOperationsAmount => OperationsResults.Count(o =>
             o.fromResult.OperationResult == OperationResult.FatalFailure);

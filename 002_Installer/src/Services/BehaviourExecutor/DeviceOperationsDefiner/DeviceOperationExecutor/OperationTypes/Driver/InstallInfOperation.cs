@@ -153,7 +153,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
         #region Installation messages loggers
 
         /// <summary>
-        /// Results other than Success or Failed are neither logged nor reported here.
+        /// Results other than Success or FatalFailure are neither logged nor reported here.
         /// </summary>
         private void ReactOnOperationResultForMultipleInfsInstall(IInfFile infFile, DriverResult result)
         {

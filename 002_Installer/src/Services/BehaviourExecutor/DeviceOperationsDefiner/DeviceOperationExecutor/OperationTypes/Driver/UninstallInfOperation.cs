@@ -118,7 +118,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
         #region Uninstallation messages loggers
 
         /// <summary>
-        /// Unlike install, every non-Success result, not only Failed, is logged as a failure.
+        /// Unlike install, every non-Success result, not only FatalFailure, is logged as a failure.
         /// </summary>
         private void ReactOnOperationResultForMultipleInfsUninstall(IInfFile infFile, DriverResult result)
         {

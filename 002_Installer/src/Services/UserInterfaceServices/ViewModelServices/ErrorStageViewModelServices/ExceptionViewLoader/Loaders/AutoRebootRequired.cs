@@ -97,7 +97,7 @@ namespace Installer.Services.UserInterfaceServices.ViewModelServices.ErrorStageV
 
         /// <summary>
         /// Reboot now without setting up the automatic resume, and close with the
-        /// success-with-reboot code.
+        /// REBOOT_REQUIRED code.
         /// </summary>
         private void Reboot()
         {

@@ -44,7 +44,7 @@ namespace Installer.Services.UserInterfaceServices.ViewModelServices.ErrorStageV
 
     /// <summary>
     /// Shown when no driver matching the device was found to install. It closes with
-    /// NoCompatibleDevice rather than Warning.
+    /// PLATFORM_UNSUPPORTED rather than Warning.
     /// </summary>
     public class NoDriverToInstallFound : IExceptionViewable
     {
@@ -68,7 +68,7 @@ namespace Installer.Services.UserInterfaceServices.ViewModelServices.ErrorStageV
     }
 
     /// <summary>
-    /// Shown when there is no driver to uninstall. It shares the NoCompatibleDevice exit code with
+    /// Shown when there is no driver to uninstall. It shares the PLATFORM_UNSUPPORTED exit code with
     /// the install case, so only HandledExceptionType tells the two apart.
     /// </summary>
     public class NoDriverToUninstallFound : IExceptionViewable
@@ -117,7 +117,7 @@ namespace Installer.Services.UserInterfaceServices.ViewModelServices.ErrorStageV
     }
 
     /// <summary>
-    /// Closes with PendingReboot. The reboot itself is not started here; CloseApp's last argument
+    /// Closes with REBOOT_REQUIRED_BEFORE_SETUP. The reboot itself is not started here; CloseApp's last argument
     /// stays false.
     /// </summary>
     public class RebootRequired : IExceptionViewable
@@ -190,7 +190,7 @@ namespace Installer.Services.UserInterfaceServices.ViewModelServices.ErrorStageV
     }
 
     /// <summary>
-    /// Host operating system not supported. It shares the WrongOperatingSystem exit code with
+    /// Host operating system not supported. It shares the PLATFORM_UNSUPPORTED exit code with
     /// WrongPlatform.
     /// </summary>
     public class WrongOperatingSystem : IExceptionViewable

@@ -8,7 +8,7 @@ namespace Installer.Services.ApplicationServices.SpecialModeServices.SpecialMode
     public interface ISilentModePossibilityChecker
     {
         /// <summary>
-        /// Null or Success means the installation can go on; any other code is the reason it
+        /// Null or SUCCESS means the installation can go on; any other code is the reason it
         /// cannot.
         /// </summary>
         Task<WinExitCodes?> CheckPossibilityOfInstallationAsync(ICollection<DeviceDataBundle> devices);

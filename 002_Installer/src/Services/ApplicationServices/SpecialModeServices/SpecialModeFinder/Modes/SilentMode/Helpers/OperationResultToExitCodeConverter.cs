@@ -17,7 +17,7 @@ namespace Installer.Services.ApplicationServices.SpecialModeServices.SpecialMode
             {
                 if (operationsResult is null)
                 {
-                    // Thrown only so that the catch below logs it and returns OtherIssue.
+                    // Thrown only so that the catch below logs it and returns ERROR.
                     throw new ArgumentNullException(nameof(operationsResult));
                 }
 

@@ -37,7 +37,7 @@ namespace Installer.Services.ApplicationServices.SpecialModeServices.SpecialMode
         {
             try
             {
-                // Started is reported before the checks, so the observers see it even when the
+                // InitializingInstallation is reported before the checks, so the observers see it even when the
                 // operation type is rejected or no device is found.
                 _installationStatusInformer.NotifyObservers(InstallationStatus.InitializingInstallation);
 
@@ -53,7 +53,7 @@ namespace Installer.Services.ApplicationServices.SpecialModeServices.SpecialMode
                 }
 
                 var possibilityOfInstallationResult = await _silentModePossibilityChecker.CheckPossibilityOfInstallationAsync(devices).ConfigureAwait(false);
-                // A null result from the checker means no objection, the same as Success.
+                // A null result from the checker means no objection, the same as SUCCESS.
                 if (possibilityOfInstallationResult is null or WinExitCodes.SUCCESS)
                 {
                     // The check uses display and other devices, but the install runs on display

@@ -53,7 +53,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
         public override async Task<IOperationResult> RunAsync()
         {
             // A missing source is reported as a result rather than thrown, so a non-stopping
-            // operation ends as SoftFailed and the run goes on.
+            // operation ends as FailureButContinue and the run goes on.
             if (!SourceFile.Exists)
             {
                 var resultOnMissingSourceFile = StopOnErrors ? OperationResult.FatalFailure : OperationResult.FailureButContinue;

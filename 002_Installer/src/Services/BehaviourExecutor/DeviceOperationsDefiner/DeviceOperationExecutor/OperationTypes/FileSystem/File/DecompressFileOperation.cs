@@ -142,7 +142,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
             catch (Exception decompressionException)
             {
                 // Without StopOnErrors the extraction error is swallowed and RunAsync reports
-                // FullSuccess.
+                // Success.
                 if (StopOnErrors)
                     throw new DriverOperationException(
                         $"Problem with extracting the {SourceArchive.FullName} archive. " +
