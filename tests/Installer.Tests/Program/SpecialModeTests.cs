@@ -54,14 +54,14 @@ namespace Installer.Tests.Program
 
         [Theory]
         [InlineData("", null)]
-        [InlineData("-?", typeof(HelpMode))]
-        [InlineData("--ver", typeof(OnlyVersionMode))]
-        [InlineData("-v EXTRACTDRIVERS=out", typeof(ExtractDriversMupMode))]
-        [InlineData("--createMup out/package.zip", typeof(CreateMupMode))]
-        [InlineData("-s -u --noExtras", typeof(SilentMode))]
-        [InlineData("-p", typeof(PassiveMode))]
-        [InlineData("--autoinstall Update=Initialize", typeof(AutoInstallMode))]
-        public void Finder_PicksTheModeTheSwitchAsksFor(string commandLine, Type mode)
+        [InlineData("-?", nameof(HelpMode))]
+        [InlineData("--ver", nameof(OnlyVersionMode))]
+        [InlineData("-v EXTRACTDRIVERS=out", nameof(ExtractDriversMupMode))]
+        [InlineData("--createMup out/package.zip", nameof(CreateMupMode))]
+        [InlineData("-s -u --noExtras", nameof(SilentMode))]
+        [InlineData("-p", nameof(PassiveMode))]
+        [InlineData("--autoinstall Update=Initialize", nameof(AutoInstallMode))]
+        public void Finder_PicksTheModeTheSwitchAsksFor(string commandLine, string mode)
         {
             Parse(commandLine);
             var finder = ContainerConfig.Container.Resolve<ISpecialModeFinder>();
@@ -69,7 +69,7 @@ namespace Installer.Tests.Program
             Assert.Equal(mode != null, finder.IsAnySpecialModeToExecute() && finder.CanRunSpecialMode());
             if (mode != null)
             {
-                Assert.IsType(mode, finder.ModeToExecute);
+                Assert.Equal(mode, finder.ModeToExecute.GetType().Name);
             }
         }
 
