@@ -88,7 +88,6 @@ namespace Installer.Tests.Core
             var entry = models.ModelsEntries.Single();
 
             Assert.Equal(new Version(31, 0, 101, 3222), inf.Version);
-            Assert.Equal(new DateTime(2022, 7, 28), inf.VersionSection.DriverDate);
             Assert.Equal(("amd64", 10, 0, 16299), (models.Architecture, models.OsMajorVersion, models.OsMinorVersion, models.BuildNumber));
             Assert.Equal((null, null), (generic.Architecture, generic.OsMajorVersion));
             Assert.Equal("Inst_DS", entry.InstallSectionName);

@@ -29,7 +29,7 @@ namespace Installer.Tests.Core
             }
         }
 
-        private sealed class StatusRecorder : IInstallationStatusObserver
+        internal sealed class StatusRecorder : IInstallationStatusObserver
         {
             public List<string> Texts { get; } = new List<string>();
             public List<string[]> Parameters { get; } = new List<string[]>();

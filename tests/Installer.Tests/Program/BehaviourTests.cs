@@ -11,7 +11,9 @@ using Installer.Core.Models.Results;
 using Installer.Core.Services.Collectors.DeviceCollector;
 using Installer.Core.Services.Collectors.DriverCollector;
 using Installer.Core.Services.Collectors.DriverCollector.InstallerDriverCollector;
+using Installer.Core.Resources.Languages;
 using Installer.Core.Services.CommandLineArgsParser;
+using Installer.Core.Services.InstallationStatusInformer;
 using Installer.Core.Services.Readers.DevicesReader.DeviceModels;
 using Installer.Core.Services.Readers.InfFilesReader.InfFileModels;
 using Installer.Core.Services.ResourcesManagers.Helpers.TemporaryFolderManager;
@@ -19,6 +21,7 @@ using Installer.Core.Utilities;
 using Installer.Services.BehaviourExecutor.DeviceBehaviourExecutor;
 using Installer.Services.BehaviourExecutor.DeviceBehaviourExecutor.BehaviourDeviceSelector;
 using Installer.Services.BehaviourExecutor.DeviceBehaviourExecutor.Executors.GeneralPreOpsExecutor;
+using Installer.Services.BehaviourExecutor.DeviceBehaviourExecutor.Executors.Graphics.Helpers;
 using Installer.Services.BehaviourExecutor.DeviceOperationsDefiner;
 using Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOperationExecutor;
 using Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOperationExecutor.Executors.ExecutorHelpers;
@@ -132,6 +135,27 @@ namespace Installer.Tests.Program
             var final = ContainerConfig.Container.Resolve<IFinalResultGetter>().GetInstallerProcessResult(operationResults);
 
             Assert.Equal(expected, $"{final.OperationResult}/{final.Reboot}/{(final as DriverResult)?.WinApiReturnCode}");
+        }
+
+        [Theory]
+        [InlineData(OperationResult.FatalFailure, 3)]
+        [InlineData(OperationResult.FailureButContinue, 7)]
+        public async Task PostOperations_AfterAFatalFailure_OnlyStoreTheFinalMarkers(OperationResult mainResult, int resultsAfter)
+        {
+            var bundle = new BehaviourDataBundle(new List<DeviceDataBundle>(), new OperationTypeBundle(DeviceOperationType.Update, DeviceSetupClassType.Display))
+            {
+                DriversToInstall = new List<DriverDataBundle>()
+            };
+            bundle.OperationResults.Add(ResultHelpers.GetGeneralResult(mainResult, RebootType.NoReboot));
+            var informer = ContainerConfig.Container.Resolve<IInstallationStatusInformer>();
+            var recorder = new InstallationStatusInformerTests.StatusRecorder();
+            informer.RegisterObserver(recorder);
+
+            await ContainerConfig.Container.Resolve<IGraphicsPostOpsExecutor>().ExecuteAsync(bundle);
+            informer.UnregisterObserver(recorder);
+
+            Assert.Equal(resultsAfter, bundle.OperationResults.Count);
+            Assert.Equal(Lang.InstallationStatus_FinalizingDriverMessage, recorder.Texts.First());
         }
 
         private static string Names(IEnumerable<DriverDataBundle> drivers) =>

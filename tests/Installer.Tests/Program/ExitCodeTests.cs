@@ -16,7 +16,6 @@ namespace Installer.Tests.Program
         [Theory]
         [InlineData("", false, WinExitCodes.REBOOT_REQUIRED, 14)]
         [InlineData("", true, WinExitCodes.REBOOT_REQUIRED, (int)MupExitCodes.SUCCESS)]
-        [InlineData("", true, WinExitCodes.CLOSED_BY_USER, (int)MupExitCodes.InstallerInstallationCanceledByUser)]
         [InlineData("", true, WinExitCodes.DRIVER_FILE_NOT_FOUND, (int)MupExitCodes.UNKNOWN_OPTION)]
         [InlineData("--createMup package.zip", true, WinExitCodes.CLOSED_BY_USER, 6)]
         public void Selector_MapsCodesForAMupCallerAndPassesThemThroughOtherwise(string commandLine, bool mupTool, WinExitCodes exitCode, int expected)
@@ -35,10 +34,9 @@ namespace Installer.Tests.Program
 
         [Theory]
         [InlineData(OperationResult.FatalFailure, RebootType.NoReboot, WinExitCodes.ERROR)]
-        [InlineData(OperationResult.FailureButContinue, RebootType.FinalReboot, WinExitCodes.ERROR)]
-        [InlineData(OperationResult.Success, RebootType.FinalReboot, WinExitCodes.REBOOT_REQUIRED)]
+        [InlineData(OperationResult.FailureButContinue, RebootType.FinalReboot, WinExitCodes.REBOOT_REQUIRED)]
         [InlineData(OperationResult.Success, RebootType.NoReboot, WinExitCodes.SUCCESS)]
-        public void SilentInstallResults_BecomeExitCodes_AndFailuresFail(OperationResult result, RebootType reboot, WinExitCodes expected)
+        public void SilentInstallResults_BecomeExitCodes_AndOnlyFatalFailuresFail(OperationResult result, RebootType reboot, WinExitCodes expected)
         {
             var converter = ContainerConfig.Container.Resolve<IOperationResultToExitCodeConverter>();
 

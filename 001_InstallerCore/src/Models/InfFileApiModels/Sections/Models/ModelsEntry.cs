@@ -15,13 +15,10 @@ namespace Installer.Core.Models.InfFileApiModels.Sections.Models
 
         public ModelsEntry(DirectiveBase directive)
         {
-            Description = directive.Key;
             InstallSectionName = directive.Values.FirstOrDefault();
             HardwareId = Identifiers.CreateIdentifier(directive.Values.ElementAtOrDefault(1));
             CompatibleIds = directive.Values.Skip(2).Select(Identifiers.CreateIdentifier).Where(id => id != null).ToList();
         }
-
-        public string Description { get; }
 
         public string InstallSectionName { get; }
 

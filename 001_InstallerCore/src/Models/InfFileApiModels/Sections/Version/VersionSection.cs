@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 using System.Linq;
 
 namespace Installer.Core.Models.InfFileApiModels.Sections.Version
@@ -15,17 +14,12 @@ namespace Installer.Core.Models.InfFileApiModels.Sections.Version
             Provider = GetValue("Provider", 0);
             ClassGuid = Guid.TryParse(GetValue("ClassGuid", 0), out var classGuid) ? classGuid : Guid.Empty;
             // DriverVer = mm/dd/yyyy,w.x.y.z
-            DriverDate = DateTime.TryParseExact(GetValue("DriverVer", 0), "M/d/yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out var driverDate)
-                ? driverDate
-                : null;
             DriverVersion = System.Version.TryParse(GetValue("DriverVer", 1), out var driverVersion) ? driverVersion : null;
         }
 
         public string Provider { get; }
 
         public Guid ClassGuid { get; }
-
-        public DateTime? DriverDate { get; }
 
         public System.Version DriverVersion { get; }
 

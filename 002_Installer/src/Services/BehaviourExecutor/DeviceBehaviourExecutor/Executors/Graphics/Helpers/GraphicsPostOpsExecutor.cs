@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using Installer.Core.Models;
 using Installer.Core.Models.Enums;
 using Installer.Core.Models.Results;
+using Installer.Core.Services.InstallationStatusInformer;
 using Installer.Services.BehaviourExecutor.DeviceBehaviourExecutor.BehaviourHelpers;
 using Installer.Services.BehaviourExecutor.DeviceBehaviourExecutor.BehaviourHelpers.Checkers;
 using Installer.Services.BehaviourExecutor.DeviceBehaviourExecutor.BehaviourHelpers.Loggers;
@@ -12,10 +14,11 @@ using Installer.Services.BehaviourExecutor.DeviceBehaviourExecutor.BehaviourHelp
 namespace Installer.Services.BehaviourExecutor.DeviceBehaviourExecutor.Executors.Graphics.Helpers
 {
     /// <summary>
-    /// After an install: checks the devices, applies the requested display setting, stores the
-    /// driver version and prepares the graphics control app. Then, after any operation, stores the
-    /// final result and reboot type for outside tools and logs the outcome. Every step adds its
-    /// result to the bundle; the registry markers are taken from the results gathered before them.
+    /// After an install that did not fail fatally: checks the devices, applies the requested display
+    /// setting, stores the driver version and prepares the graphics control app. Then, after any
+    /// operation, stores the final result and reboot type for outside tools and logs the outcome.
+    /// Every step adds its result to the bundle; the registry markers are taken from the results
+    /// gathered before them.
     /// </summary>
     public class GraphicsPostOpsExecutor : IGraphicsPostOpsExecutor
     {
@@ -26,6 +29,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceBehaviourExecutor.Executors
         private readonly IFinalResultSetter _finalResultSetter;
         private readonly IFinalRebootTypeSetter _finalRebootTypeSetter;
         private readonly IBehaviourResultLogger _behaviourResultLogger;
+        private readonly IInstallationStatusInformer _installationStatusInformer;
 
         public GraphicsPostOpsExecutor(
             IDeviceStatusChecker deviceStatusChecker,
@@ -34,7 +38,8 @@ namespace Installer.Services.BehaviourExecutor.DeviceBehaviourExecutor.Executors
             IIgccClassicPreparer igccClassicPreparer,
             IFinalResultSetter finalResultSetter,
             IFinalRebootTypeSetter finalRebootTypeSetter,
-            IBehaviourResultLogger behaviourResultLogger)
+            IBehaviourResultLogger behaviourResultLogger,
+            IInstallationStatusInformer installationStatusInformer)
         {
             _deviceStatusChecker = deviceStatusChecker ?? throw new ArgumentNullException(nameof(deviceStatusChecker));
             _displaySettingSetter = displaySettingSetter ?? throw new ArgumentNullException(nameof(displaySettingSetter));
@@ -43,6 +48,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceBehaviourExecutor.Executors
             _finalResultSetter = finalResultSetter ?? throw new ArgumentNullException(nameof(finalResultSetter));
             _finalRebootTypeSetter = finalRebootTypeSetter ?? throw new ArgumentNullException(nameof(finalRebootTypeSetter));
             _behaviourResultLogger = behaviourResultLogger ?? throw new ArgumentNullException(nameof(behaviourResultLogger));
+            _installationStatusInformer = installationStatusInformer ?? throw new ArgumentNullException(nameof(installationStatusInformer));
         }
 
         public async Task ExecuteAsync(BehaviourDataBundle behaviourDataBundle)
@@ -52,8 +58,10 @@ namespace Installer.Services.BehaviourExecutor.DeviceBehaviourExecutor.Executors
                 throw new ArgumentNullException(nameof(behaviourDataBundle));
             }
 
+            _installationStatusInformer.NotifyObservers(InstallationStatus.FinalizingOperations);
             var results = behaviourDataBundle.OperationResults;
-            if (behaviourDataBundle.OperationTypeBundle.DeviceOperationType != DeviceOperationType.Uninstallation)
+            if (behaviourDataBundle.OperationTypeBundle.DeviceOperationType != DeviceOperationType.Uninstallation
+                && results.All(result => result.OperationResult != OperationResult.FatalFailure))
             {
                 results.Add(await _deviceStatusChecker.CheckDeviceStatusAsync(behaviourDataBundle.OperationDeviceBundle).ConfigureAwait(false));
                 results.Add(await _displaySettingSetter.SetNewDisplaySettingsAsync().ConfigureAwait(false));

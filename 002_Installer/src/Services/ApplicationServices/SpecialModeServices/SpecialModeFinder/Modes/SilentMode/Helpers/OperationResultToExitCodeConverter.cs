@@ -8,8 +8,8 @@ namespace Installer.Services.ApplicationServices.SpecialModeServices.SpecialMode
     public class OperationResultToExitCodeConverter : IOperationResultToExitCodeConverter
     {
         /// <summary>
-        /// Canceled, null and failures map to ERROR. Success with a reboot now or later maps to
-        /// REBOOT_REQUIRED, and any other success to SUCCESS.
+        /// Canceled, null and fatal failures map to ERROR. Success or FailureButContinue, as the
+        /// completion page shows them, map to REBOOT_REQUIRED with a reboot now or later, else SUCCESS.
         /// </summary>
         public WinExitCodes ConvertOpsResultToWinExitCode(IOperationResult? operationsResult)
         {
@@ -26,7 +26,7 @@ namespace Installer.Services.ApplicationServices.SpecialModeServices.SpecialMode
                     return WinExitCodes.ERROR;
                 }
 
-                if (operationsResult.OperationResult == OperationResult.Success)
+                if (operationsResult.OperationResult is OperationResult.Success or OperationResult.FailureButContinue)
                 {
                     if ((operationsResult.Reboot == RebootType.BeforeContinuationReboot) || (operationsResult.Reboot == RebootType.FinalReboot))
                     {
