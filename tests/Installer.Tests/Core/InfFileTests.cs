@@ -119,6 +119,18 @@ namespace Installer.Tests.Core
             Directory.Delete(outside, true);
         }
 
+        [Fact]
+        public void FileSearchWithUnlimitedDepth_FindsFilesAtEveryLevel()
+        {
+            using var folder = new InstallerFolder();
+            Directory.CreateDirectory(Path.Combine(folder.Path, "a", "b"));
+            File.WriteAllText(Path.Combine(folder.Path, "a", "b", "deep.inf"), string.Empty);
+
+            var infs = ContainerConfig.Container.Resolve<IFileLocator>().GetFiles(folder.Path, "*.inf", -1);
+
+            Assert.Equal(new[] { "deep.inf" }, infs.Select(Path.GetFileName));
+        }
+
         internal static SectionBase Section(string name, params string[] lines) => new()
         {
             SectionName = name,

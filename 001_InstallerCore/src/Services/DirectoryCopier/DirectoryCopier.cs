@@ -28,6 +28,8 @@ namespace Installer.Core.Services.DirectoryCopier
                     throw new ArgumentNullException(nameof(target));
                 }
 
+                target.Create();
+
                 foreach (DirectoryInfo directory in source.GetDirectories())
                 {
                     // CreateSubdirectory does nothing if the folder already exists, so copying

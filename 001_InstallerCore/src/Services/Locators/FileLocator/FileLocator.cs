@@ -28,8 +28,9 @@ namespace Installer.Core.Services.Locators.FileLocator
                 foreach (string directory in Directory.EnumerateDirectories(rootDirectory))
                 {
                     // Depth counts the levels below the root that are searched: 0 reads only the
-                    // root's own files, and 2 reads the root, its children and their children.
-                    if (depth > 0)
+                    // root's own files, 2 reads the root, its children and their children, and a
+                    // negative depth never reaches 0, so the whole tree is read.
+                    if (depth != 0)
                     {
                         ICollection<string> foundFiles = GetFiles(directory, filesSearchPattern, depth - 1);
                         filesPath.AddRange(foundFiles);
