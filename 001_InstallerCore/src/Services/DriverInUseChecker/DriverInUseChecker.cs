@@ -31,12 +31,12 @@ namespace Installer.Core.Services.DriverInUseChecker
             }
             catch (Exception exception)
             {
-                // Any failure reports "not in use", so a caller may treat an in-use driver as
-                // removable.
+                // Any failure reports "in use", so a driver whose devices could not be checked is
+                // never treated as removable.
                 Logger.Exception(exception, $"Something went wrong while checking if INF file is in use by any device.");
             }
 
-            return false;
+            return true;
         }
     }
 }

@@ -34,7 +34,7 @@ namespace Installer.Core.Services.Collectors.AppsCollector.InstalledAppInfoColle
 
                 // The key name is the upgrade code in packed registry form, so it has to be
                 // converted before the lookup.
-                var regKey = GetRegistryKey(Path.Combine(Constants.UpgradeCodesRegKey, regCode));
+                using var regKey = GetRegistryKey(Path.Combine(Constants.UpgradeCodesRegKey, regCode));
                 if (regKey == null) return null;
 
                 // Only the first value name is used. If several products share the upgrade code,
@@ -61,6 +61,7 @@ namespace Installer.Core.Services.Collectors.AppsCollector.InstalledAppInfoColle
             var regKey = localMachine64.OpenSubKey(registryPath);
             if (regKey?.GetValueNames()?.Any() == true)
                 return regKey;
+            regKey?.Dispose();
 
             using var localMachine32 = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
             return localMachine32.OpenSubKey(registryPath);

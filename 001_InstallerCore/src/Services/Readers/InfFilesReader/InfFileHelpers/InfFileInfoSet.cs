@@ -48,14 +48,12 @@ namespace Installer.Core.Services.Readers.InfFilesReader.InfFileHelpers
 
         protected virtual void Dispose(bool disposing)
         {
-            // The finalizer passes false, so a finalized instance never calls Release.
-            if (disposing)
+            // Release closes only the unmanaged INF handle, so the finalizer, which passes false,
+            // runs it too.
+            if (!Disposed)
             {
-                if (!Disposed)
-                {
-                    Disposed = true;
-                    Release();
-                }
+                Disposed = true;
+                Release();
             }
         }
 

@@ -25,12 +25,12 @@ namespace Installer.Core.Services.Collectors.AppsCollector.InstalledAppInfoColle
 
             using var localMachine64 = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry64);
 
-            var upgradeCodesKey = localMachine64.OpenSubKey(Constants.UpgradeCodesRegKey);
+            using var upgradeCodesKey = localMachine64.OpenSubKey(Constants.UpgradeCodesRegKey);
             if (upgradeCodesKey == null) return null;
 
             foreach (var subKeyName in upgradeCodesKey.GetSubKeyNames())
             {
-                var subKey = upgradeCodesKey.OpenSubKey(subKeyName);
+                using var subKey = upgradeCodesKey.OpenSubKey(subKeyName);
                 if (subKey == null) continue;
 
                 // A substring match with case ignored: the first key holding a matching value name
