@@ -44,12 +44,12 @@ namespace Installer.Core.Services.CommandLineArgsParser
         private ParserResult<Switches> ParserResult { get; set; }
 
         /// <summary>
-        /// Parser.Default's settings with the library's own help and version handling off, so
-        /// "--help" reaches the Help switch.
+        /// Parser.Default's settings with the library's own help, error output and version handling
+        /// off, so "--help" reaches the Help switch and only DisplayHelp prints help and errors.
         /// </summary>
         private static Parser ArgsParser { get; } = new Parser(settings =>
         {
-            settings.HelpWriter = Console.Error;
+            settings.HelpWriter = null;
             settings.AutoHelp = false;
             settings.AutoVersion = false;
         });

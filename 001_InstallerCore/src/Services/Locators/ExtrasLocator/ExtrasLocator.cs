@@ -48,9 +48,8 @@ namespace Installer.Core.Services.Locators.ExtrasLocator
             // null instead of throwing.
             List<FileInfo>? extras = extrasDirectory?.GetFiles().ToList() ?? new List<FileInfo>();
 
-            // The match is a suffix test on the full path and ignores case, and the first match in
-            // enumeration order wins, so "a.exe" also matches "data.exe".
-            return extras.FirstOrDefault(i => i.FullName.EndsWith(fileName, StringComparison.OrdinalIgnoreCase))?.FullName;
+            // The file name must match whole, ignoring case, so "a.exe" does not match "data.exe".
+            return extras.FirstOrDefault(i => i.Name.Equals(fileName, StringComparison.OrdinalIgnoreCase))?.FullName;
         }
 
         private static string GetExtrasDirectoryPath(string installerDirectoryPath)

@@ -98,15 +98,14 @@ namespace Installer.Core.Services.ResourcesManagers.ComponentResourcesManager
 
         private static bool IsSupportedExtrasFile(FileInfo extrasFile)
         {
-            // The comparison is ordinal and case-sensitive, so ".EXE" does not match here,
-            // although the archive check below ignores case.
-            if (extrasFile.Extension.Equals(Constants.ExeExtension, StringComparison.Ordinal) ||
-                extrasFile.Extension.Equals(Constants.MsiExtension, StringComparison.Ordinal))
+            // The comparison ignores case, so ".EXE" matches, as in the archive check below.
+            if (extrasFile.Extension.Equals(Constants.ExeExtension, StringComparison.OrdinalIgnoreCase) ||
+                extrasFile.Extension.Equals(Constants.MsiExtension, StringComparison.OrdinalIgnoreCase))
             {
                 return true;
             }
 
-            return extrasFile.Extension.Equals(Constants.ZipExtension, StringComparison.Ordinal) &&
+            return extrasFile.Extension.Equals(Constants.ZipExtension, StringComparison.OrdinalIgnoreCase) &&
                    IsSupportedZipFile(extrasFile);
         }
 
@@ -138,7 +137,7 @@ namespace Installer.Core.Services.ResourcesManagers.ComponentResourcesManager
                 // Only the text after the last dot is compared, ignoring case: "setup.EXE"
                 // matches. An entry name without a dot is compared as a whole.
                 return zip.Entries.FirstOrDefault(entry =>
-                    entry.FullName.Split('.').Last().Equals(Constants.ExeExtension.TrimStart('.'), StringComparison.OrdinalIgnoreCase))?.Name;
+                    entry.FullName.Split('.').Last().Equals(Constants.ExeExtension.TrimStart('.'), StringComparison.OrdinalIgnoreCase))?.FullName;
             }
         }
 
@@ -171,8 +170,8 @@ namespace Installer.Core.Services.ResourcesManagers.ComponentResourcesManager
 
         private async Task<FileInfo> GetExtrasFileInTempAsync(FileInfo sourceFileInfo)
         {
-            if (sourceFileInfo.Extension.Equals(Constants.ExeExtension, StringComparison.Ordinal) ||
-                sourceFileInfo.Extension.Equals(Constants.MsiExtension, StringComparison.Ordinal))
+            if (sourceFileInfo.Extension.Equals(Constants.ExeExtension, StringComparison.OrdinalIgnoreCase) ||
+                sourceFileInfo.Extension.Equals(Constants.MsiExtension, StringComparison.OrdinalIgnoreCase))
             {
                 // All extras share one subdirectory, so files with the same name overwrite each
                 // other.
@@ -180,7 +179,7 @@ namespace Installer.Core.Services.ResourcesManagers.ComponentResourcesManager
                     Constants.InstallerExtrasResourcesTargetTempSubDirectory);
             }
 
-            if (!sourceFileInfo.Extension.Equals(Constants.ZipExtension, StringComparison.Ordinal))
+            if (!sourceFileInfo.Extension.Equals(Constants.ZipExtension, StringComparison.OrdinalIgnoreCase))
             {
                 throw new NotSupportedException("Unsupported extras file extension");
             }
