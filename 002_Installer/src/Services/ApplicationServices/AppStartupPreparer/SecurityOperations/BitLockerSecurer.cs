@@ -54,17 +54,22 @@ namespace Installer.Services.ApplicationServices.AppStartupPreparer.SecurityOper
                     using var encryptableVolumesCollection = new ManagementObjectSearcher(@"root\cimv2\Security\MicrosoftVolumeEncryption",
                                                                                           "SELECT * FROM Win32_EncryptableVolume");
 
-                    foreach (ManagementObject encryptableVolumeInstance in encryptableVolumesCollection.Get().OfType<ManagementObject>())
+                    using var encryptableVolumes = encryptableVolumesCollection.Get();
+
+                    foreach (ManagementObject encryptableVolumeInstance in encryptableVolumes.OfType<ManagementObject>())
                     {
                         try
                         {
+                            using var encryptableVolume = encryptableVolumeInstance;
+
                             // Each volume is opened by its DeviceID key so that
-                            // GetProtectionStatus can be invoked on that instance.
+                            // GetProtectionStatus can be invoked on that instance. The backslashes
+                            // of the DeviceID are escaped, as a WMI object path needs.
                             using var managementObject = new ManagementObject(@"root\cimv2\Security\MicrosoftVolumeEncryption",
-                                                                              "Win32_EncryptableVolume.DeviceID='" + encryptableVolumeInstance["DeviceID"] + "'",
+                                                                              "Win32_EncryptableVolume.DeviceID='" + encryptableVolumeInstance["DeviceID"]?.ToString()?.Replace(@"\", @"\\") + "'",
                                                                               null);
 
-                            ManagementBaseObject returnValueObject = managementObject.InvokeMethod("GetProtectionStatus", null, null);
+                            using ManagementBaseObject returnValueObject = managementObject.InvokeMethod("GetProtectionStatus", null, null);
 
                             if (returnValueObject?["ProtectionStatus"] is null)
                             {

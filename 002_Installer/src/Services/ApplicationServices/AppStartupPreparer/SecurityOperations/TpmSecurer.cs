@@ -52,7 +52,7 @@ namespace Installer.Services.ApplicationServices.AppStartupPreparer.SecurityOper
 
                 try
                 {
-                    ManagementObjectCollection win32TpmCollect = GetWin32TpmCollection();
+                    using ManagementObjectCollection win32TpmCollect = GetWin32TpmCollection();
 
                     try
                     {
