@@ -40,6 +40,7 @@ namespace Installer
             {
                 // Marking the exception handled keeps the dispatcher running; otherwise WPF ends
                 // the process after any unhandled UI-thread exception.
+                Logger.Exception(e.Exception, "Unhandled exception on the UI thread.");
                 e.Handled = true;
             }
             catch (Exception ex)
