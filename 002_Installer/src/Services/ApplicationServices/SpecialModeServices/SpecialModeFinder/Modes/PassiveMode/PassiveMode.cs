@@ -223,24 +223,22 @@ namespace Installer.Services.ApplicationServices.SpecialModeServices.SpecialMode
             {
                 var startBtnWaitTask = Task.Run(() =>
                 {
-                    WaitUntilElementIsNotVisible(StartBtnId, ControlType.Button, ct);
-                    return StartBtnId;
+                    return WaitUntilElementIsNotVisible(StartBtnId, ControlType.Button, ct) ? StartBtnId : null;
                 });
 
                 var startOverBtnWaitTask = Task.Run(() =>
                 {
-                    WaitUntilElementIsNotVisible(StartOverBtnId, ControlType.Button, ct);
-                    return StartOverBtnId;
+                    return WaitUntilElementIsNotVisible(StartOverBtnId, ControlType.Button, ct) ? StartOverBtnId : null;
                 });
 
                 var uninstallBtnWaitTask = Task.Run(() =>
                 {
-                    WaitUntilElementIsNotVisible(UninstallBtnId, ControlType.Button, ct);
-                    return UninstallBtnId;
+                    return WaitUntilElementIsNotVisible(UninstallBtnId, ControlType.Button, ct) ? UninstallBtnId : null;
                 });
 
                 // The waits never throw on cancellation, they return false. So each task completes
-                // with its own id, and the first to finish decides the button.
+                // with its own id, or null when its wait ended without the button, and the first to
+                // finish decides the button.
                 var task = await Task.WhenAny(startBtnWaitTask, startOverBtnWaitTask, uninstallBtnWaitTask).ConfigureAwait(false);
 
                 var btnId = await task.ConfigureAwait(false);
@@ -252,14 +250,16 @@ namespace Installer.Services.ApplicationServices.SpecialModeServices.SpecialMode
                 // cancellationSource is disposed in the finally block.
                 await Task.WhenAll(startBtnWaitTask, startOverBtnWaitTask, uninstallBtnWaitTask).ConfigureAwait(false);
 
-                ClickButton(btnId);
+                ThrowExceptionIfOperationFailed(ClickButton(btnId));
             }
             catch (Exception e)
             {
                 Logger.Exception(e);
+                throw;
             }
             finally
             {
+                cancellationSource.Cancel();
                 cancellationSource.Dispose();
             }
         }
