@@ -20,8 +20,9 @@ namespace Installer.Services.ApplicationServices.AppCloser
             {
                 Logger.Message("Closing the user interface window.");
                 // ToList takes a snapshot, because each closed window leaves Application.Windows
-                // during the loop.
-                GetAppWindows()?.ToList().ForEach(win => win?.Close());
+                // during the loop. Windows are reached on the dispatcher thread, as CloseApp may
+                // be called from a worker thread.
+                Application.Current?.Dispatcher.Invoke(() => GetAppWindows()?.ToList().ForEach(win => win?.Close()));
             }
             catch (Exception ex)
             {

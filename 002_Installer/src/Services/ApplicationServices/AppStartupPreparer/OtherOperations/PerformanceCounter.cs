@@ -27,8 +27,11 @@ namespace Installer.Services.ApplicationServices.AppStartupPreparer.OtherOperati
             try
             {
 	            // Raises process and thread priority to reduce scheduling noise in the timing.
-	            // Nothing here restores either priority afterwards.
-	            Process.GetCurrentProcess().PriorityClass = ProcessPriorityClass.High;
+	            // Both are restored once the measured run ends.
+	            var process = Process.GetCurrentProcess();
+	            var priorityClass = process.PriorityClass;
+	            var threadPriority = Thread.CurrentThread.Priority;
+	            process.PriorityClass = ProcessPriorityClass.High;
 	            Thread.CurrentThread.Priority = ThreadPriority.Highest;
 
 	            var benchmarkStopwatch = new Stopwatch();
@@ -47,6 +50,8 @@ namespace Installer.Services.ApplicationServices.AppStartupPreparer.OtherOperati
 	            benchmarkStopwatch.Start();
 	            FillArray(BenchTestIterations);
 	            benchmarkStopwatch.Stop();
+	            process.PriorityClass = priorityClass;
+	            Thread.CurrentThread.Priority = threadPriority;
 
 	            BenchmarkTestResult = benchmarkStopwatch.Elapsed;
 

@@ -55,7 +55,7 @@ namespace Installer.Services.ComponentsServices.ComponentsCollector.SpecificComp
         /// </summary>
         public Version? ExistingVersion => _existingVersion ??= _installedMsiAppVersionCollector.GetVersionUsingInstallerPath(InstallerPath);
 
-        public string Link => Lang.Link_IntelDriverSupportAssistant;
+        public string Link => Lang.Link_IntelGraphicsCommandCenter;
 
         public bool IsCheckboxBlocked => false;
 

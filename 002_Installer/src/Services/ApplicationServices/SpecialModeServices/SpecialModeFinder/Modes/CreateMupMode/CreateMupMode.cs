@@ -79,7 +79,7 @@ namespace Installer.Services.ApplicationServices.SpecialModeServices.SpecialMode
 
                 // mupDestination is a file path, so its parent directory is what must exist. A
                 // bare root path gives null here, and CreateDirectory then throws.
-                var targetPackageDir = Path.GetDirectoryName(mupDestination);
+                var targetPackageDir = Path.GetDirectoryName(Path.GetFullPath(mupDestination));
                 if (Directory.Exists(targetPackageDir) == false)
                 {
                     Directory.CreateDirectory(targetPackageDir);
