@@ -18,12 +18,9 @@ namespace Installer.ViewModels.Behaviors
 
         protected override void OnAttached()
         {
-            // The window is looked up once, at attach time. If the element is not yet inside a
-            // window, no handler is hooked and this instance never drags.
+            // The window is looked up at attach time, and again on the first click if the element
+            // was not yet inside a window then.
             _window = Window.GetWindow(AssociatedObject);
-
-            if (_window is null)
-                return;
 
             // The preview event is used so that dragging starts even when a child element handles
             // the click.
@@ -38,7 +35,7 @@ namespace Installer.ViewModels.Behaviors
 
         private void AssociatedObject_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            _window?.DragMove();
+            (_window ??= Window.GetWindow(AssociatedObject))?.DragMove();
         }
     }
 }

@@ -120,6 +120,9 @@ namespace Installer.ViewModels.Behaviors
 
             // The anchor is the point of the middle click, in ScrollViewer coordinates.
             _actualPosPoint = e.MouseDevice.GetPosition(_scrollViewer);
+            // The capture brings the button release here even when the pointer has left the
+            // ScrollViewer.
+            _scrollViewer.CaptureMouse();
 
             if (_scrollViewer.ComputedHorizontalScrollBarVisibility == Visibility.Visible)
             {
@@ -143,9 +146,10 @@ namespace Installer.ViewModels.Behaviors
         {
             if (e is not null && e.MouseDevice.MiddleButton == MouseButtonState.Released)
             {
-                // Disposing the timers stops the scroll ticks.
-                _horizontalTimer?.Dispose();
-                _verticalTimer?.Dispose();
+                // Disposing the timers stops the scroll ticks; clearing them keeps OnMouseMove from
+                // showing cursors for an axis the next click does not scroll.
+                HorizontalTimer = null;
+                VerticalTimer = null;
 
                 if (_scrollViewer is not null)
                 {
@@ -153,6 +157,7 @@ namespace Installer.ViewModels.Behaviors
                     // middle click.
                     _actualPosPoint = null;
                     _scrollViewer.Cursor = null;
+                    _scrollViewer.ReleaseMouseCapture();
                 }
             }
         }
