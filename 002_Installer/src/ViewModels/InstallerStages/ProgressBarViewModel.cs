@@ -46,6 +46,7 @@ namespace Installer.ViewModels.InstallerStages
         private readonly IInstallationStatusInformer _installationStatusInformer = ContainerConfig.Container.Resolve<IInstallationStatusInformer>();
         private readonly IBrowserLinkOpener _browerLinkOpener = ContainerConfig.Container.Resolve<IBrowserLinkOpener>();
         private readonly IComponentsInstaller _componentsInstaller = ContainerConfig.Container.Resolve<IComponentsInstaller>();
+        private readonly EventLogObserver _eventLogObserver = new EventLogObserver();
 
         private readonly InstallationInProgressModel _installProgressBarModel;
         private readonly DeviceOperationType _operationType;
@@ -100,7 +101,13 @@ namespace Installer.ViewModels.InstallerStages
         {
             // Each get returns a fresh copy, so the view binds to a snapshot and never to the list
             // that the logger keeps appending to.
-            get => new ObservableCollection<LoggerMessage>(this._installProgressBarModel.InstallationDetails);
+            get
+            {
+                lock (this._installProgressBarModel)
+                {
+                    return new ObservableCollection<LoggerMessage>(this._installProgressBarModel.InstallationDetails);
+                }
+            }
             set
             {
                 this._installProgressBarModel.InstallationDetails = value;
@@ -214,7 +221,13 @@ namespace Installer.ViewModels.InstallerStages
                 yield return this.StartDisplayingAdvertsAsync;
 
                 yield return this.InitializeExecutionDirectorAsync;
-                yield return this.StartExecutingInstallationAsync;
+
+                // A failed initialization has already shown the error stage, so the installation
+                // is not started.
+                if (this._executionDirector != null)
+                {
+                    yield return this.StartExecutingInstallationAsync;
+                }
             }
         }
 
@@ -237,17 +250,20 @@ namespace Installer.ViewModels.InstallerStages
 
         /// <summary>
         /// This can be called from a worker thread. The shared list is appended on the calling
-        /// thread, and the bound snapshot is replaced only on the UI thread.
+        /// thread under a lock, and the bound snapshot is refreshed only on the UI thread.
         /// </summary>
         public void ReactOnNewLogMessage(LoggerMessage message)
         {
-            this._installProgressBarModel.InstallationDetails.Add(message);
+            lock (this._installProgressBarModel)
+            {
+                this._installProgressBarModel.InstallationDetails.Add(message);
+            }
 
             // This does nothing if there is no application or dispatcher, for example during
             // shutdown. The message is then kept in the model but not shown.
             Application.Current?.Dispatcher?.InvokeIfRequired(() =>
             {
-                this.InstallationDetailsLines = new ObservableCollection<LoggerMessage>(this._installProgressBarModel.InstallationDetails);
+                this.OnPropertyChanged(nameof(this.InstallationDetailsLines));
             });
         }
 
@@ -280,8 +296,8 @@ namespace Installer.ViewModels.InstallerStages
 
 
         /// <summary>
-        /// Only the execution director is disposed. The advert timer handler and the observer
-        /// registrations stay attached.
+        /// Disposes the execution director and detaches the advert timer handler and the observer
+        /// registrations.
         /// </summary>
         protected virtual void Dispose(bool disposing)
         {
@@ -290,6 +306,10 @@ namespace Installer.ViewModels.InstallerStages
                 if (disposing)
                 {
                     this._executionDirector?.Dispose();
+                    SingletonBase<MainWindowViewModel>.Instance.AdvertisementsChangeTimer.Elapsed -= this.DisplayAnotherAdvert;
+                    (ContainerConfig.Container.Resolve<IInstallationDetailsLogger>() as ILoggerSubject)?.UnregisterObserver(this);
+                    this._installationStatusInformer.UnregisterObserver(this);
+                    this._installationStatusInformer.UnregisterObserver(this._eventLogObserver);
                 }
 
                 this._disposedValue = true;
@@ -310,9 +330,8 @@ namespace Installer.ViewModels.InstallerStages
             // register observers
             ContainerConfig.Container.Resolve<IInstallationDetailsLogger>().RegisterObserver(this);
             this._installationStatusInformer.RegisterObserver(this);
-            // A new EventLogObserver is registered every time this view model is constructed, so a
-            // repair or start-over adds one more observer each time.
-            this._installationStatusInformer.RegisterObserver(new EventLogObserver());
+            // Each instance registers its own EventLogObserver, which Dispose unregisters again.
+            this._installationStatusInformer.RegisterObserver(this._eventLogObserver);
         }
 
 
@@ -332,8 +351,7 @@ namespace Installer.ViewModels.InstallerStages
                 // init advert changing related stuff  
                 SingletonBase<MainWindowViewModel>.Instance.AdvertisementsChangeTimer.Interval =
                     TimeSpan.FromSeconds(Constants.AdvertsChangeIntervalInSeconds).TotalMilliseconds;
-                // The handler is added to the shared main-window timer and is never removed here.
-                // Each new instance of this stage adds another handler.
+                // The handler is added to the shared main-window timer and removed in Dispose.
                 SingletonBase<MainWindowViewModel>.Instance.AdvertisementsChangeTimer.Elapsed += this.DisplayAnotherAdvert;
             });
         }
@@ -410,8 +428,7 @@ namespace Installer.ViewModels.InstallerStages
             catch (Exception ex)
             {
                 Logger.Exception(ex, "Something went wrong while initializing execution director.");
-                // After this error stage is displayed, StartExecutingInstallationAsync still runs
-                // and throws on the null director. That shows the error stage a second time.
+                // The director stays null, so StartExecutingInstallationAsync is not run after this.
                 await this.DisplayDriverMainOperationErrorsViewAsync().ConfigureAwait(true);
             }
         }
