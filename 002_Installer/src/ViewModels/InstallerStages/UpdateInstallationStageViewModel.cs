@@ -166,7 +166,7 @@ namespace Installer.ViewModels.InstallerStages
         private async Task InitializeExtrasAsync()
         {
             var sourceComponents = _displayableComponentsListCreator.CreateAsync().
-                ConfigureAwait(false);
+                ConfigureAwait(true);
 
             //this must be done in main thread, otherwise we will get 'The calling
             //thread cannot access this object because a different thread owns it'.
