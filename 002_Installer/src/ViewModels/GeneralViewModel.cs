@@ -113,55 +113,55 @@ namespace Installer.ViewModels
 
 
         /// <summary>Gets the font size of the control</summary>
-        public double ComponentsListFontSize => string.IsNullOrEmpty(Lang.Properties_ComponentsListFontSize) || !double.TryParse(Lang.Properties_ComponentsListFontSize, out var fontSize) ? Constants.DefaultComponentsListFontSize : fontSize;
+        public double ComponentsListFontSize => string.IsNullOrEmpty(Lang.Properties_ComponentsListFontSize) || !double.TryParse(Lang.Properties_ComponentsListFontSize, NumberStyles.Float, CultureInfo.InvariantCulture, out var fontSize) ? Constants.DefaultComponentsListFontSize : fontSize;
 
 
         /// <summary>Gets the font size of the control</summary>
-        public double LoadingStepFontSize => string.IsNullOrEmpty(Lang.Properties_LoadingStepFontSize) || !double.TryParse(Lang.Properties_LoadingStepFontSize, out var fontSize) ? Constants.DefaultLoadingStepFontSize : fontSize;
+        public double LoadingStepFontSize => string.IsNullOrEmpty(Lang.Properties_LoadingStepFontSize) || !double.TryParse(Lang.Properties_LoadingStepFontSize, NumberStyles.Float, CultureInfo.InvariantCulture, out var fontSize) ? Constants.DefaultLoadingStepFontSize : fontSize;
 
 
         /// <summary>Gets the font size of the control</summary>
-        public double ControlsFontSize => string.IsNullOrEmpty(Lang.Properties_ControlsFontSize) || !double.TryParse(Lang.Properties_ControlsFontSize, out var fontSize) ? Constants.DefaultControlsFontSize : fontSize;
+        public double ControlsFontSize => string.IsNullOrEmpty(Lang.Properties_ControlsFontSize) || !double.TryParse(Lang.Properties_ControlsFontSize, NumberStyles.Float, CultureInfo.InvariantCulture, out var fontSize) ? Constants.DefaultControlsFontSize : fontSize;
 
 
         /// <summary>Gets the font size of the text block</summary>
-        public double DescriptionFontSize => string.IsNullOrEmpty(Lang.Properties_DescriptionFontSize) || !double.TryParse(Lang.Properties_DescriptionFontSize, out var fontSize) ? Constants.DefaultDescriptionFontSize : fontSize;
+        public double DescriptionFontSize => string.IsNullOrEmpty(Lang.Properties_DescriptionFontSize) || !double.TryParse(Lang.Properties_DescriptionFontSize, NumberStyles.Float, CultureInfo.InvariantCulture, out var fontSize) ? Constants.DefaultDescriptionFontSize : fontSize;
 
 
         /// <summary>Gets the font size of the text block</summary>
-        public double HeaderFontSize => string.IsNullOrEmpty(Lang.Properties_HeaderFontSize) || !double.TryParse(Lang.Properties_HeaderFontSize, out var fontSize) ? Constants.DefaultHeaderFontSize : fontSize;
+        public double HeaderFontSize => string.IsNullOrEmpty(Lang.Properties_HeaderFontSize) || !double.TryParse(Lang.Properties_HeaderFontSize, NumberStyles.Float, CultureInfo.InvariantCulture, out var fontSize) ? Constants.DefaultHeaderFontSize : fontSize;
 
 
         /// <summary>Gets the font size of the control</summary>
-        public double InstallerNameFontSize => string.IsNullOrEmpty(Lang.Properties_InstallerNameFontSize) || !double.TryParse(Lang.Properties_InstallerNameFontSize, out var fontSize) ? Constants.DefaultInstallerNameFontSize : fontSize;
+        public double InstallerNameFontSize => string.IsNullOrEmpty(Lang.Properties_InstallerNameFontSize) || !double.TryParse(Lang.Properties_InstallerNameFontSize, NumberStyles.Float, CultureInfo.InvariantCulture, out var fontSize) ? Constants.DefaultInstallerNameFontSize : fontSize;
 
 
         /// <summary>Gets the font size of the dialog text block</summary>
-        public double DialogInstallerNameFontSize => string.IsNullOrEmpty(Lang.Properties_UniversalDialogBox_CaptionFontSize) || !double.TryParse(Lang.Properties_UniversalDialogBox_CaptionFontSize, out var fontSize) ? Constants.DefaultUniversalDialogBoxCaptionFontSize : fontSize;
+        public double DialogInstallerNameFontSize => string.IsNullOrEmpty(Lang.Properties_UniversalDialogBox_CaptionFontSize) || !double.TryParse(Lang.Properties_UniversalDialogBox_CaptionFontSize, NumberStyles.Float, CultureInfo.InvariantCulture, out var fontSize) ? Constants.DefaultUniversalDialogBoxCaptionFontSize : fontSize;
 
 
         /// <summary>Gets the font size of the dialog text block</summary>
-        public double DialogBoxHeaderFontSize => string.IsNullOrEmpty(Lang.Properties_UniversalDialogBox_HeaderFontSize) || !double.TryParse(Lang.Properties_UniversalDialogBox_HeaderFontSize, out var fontSize) ? Constants.DefaultUniversalDialogBoxHeaderFontSize : fontSize;
+        public double DialogBoxHeaderFontSize => string.IsNullOrEmpty(Lang.Properties_UniversalDialogBox_HeaderFontSize) || !double.TryParse(Lang.Properties_UniversalDialogBox_HeaderFontSize, NumberStyles.Float, CultureInfo.InvariantCulture, out var fontSize) ? Constants.DefaultUniversalDialogBoxHeaderFontSize : fontSize;
 
 
         /// <summary>Gets the font size of the dialog text block</summary>
-        public double DialogBoxDescriptionFontSize => string.IsNullOrEmpty(Lang.Properties_UniversalDialogBox_DescriptionFontSize) || !double.TryParse(Lang.Properties_UniversalDialogBox_DescriptionFontSize, out var fontSize) ? Constants.DefaultUniversalDialogBoxDescriptionFontSize : fontSize;
+        public double DialogBoxDescriptionFontSize => string.IsNullOrEmpty(Lang.Properties_UniversalDialogBox_DescriptionFontSize) || !double.TryParse(Lang.Properties_UniversalDialogBox_DescriptionFontSize, NumberStyles.Float, CultureInfo.InvariantCulture, out var fontSize) ? Constants.DefaultUniversalDialogBoxDescriptionFontSize : fontSize;
 
 
         /// <summary>Gets the font size of the text block</summary>
-        public double DialogBoxControlsFontSize => string.IsNullOrEmpty(Lang.Properties_UniversalDialogBox_ControlsFontSize) || !double.TryParse(Lang.Properties_UniversalDialogBox_ControlsFontSize, out var fontSize) ? Constants.DefaultUniversalDialogBoxControlsFontSize : fontSize;
+        public double DialogBoxControlsFontSize => string.IsNullOrEmpty(Lang.Properties_UniversalDialogBox_ControlsFontSize) || !double.TryParse(Lang.Properties_UniversalDialogBox_ControlsFontSize, NumberStyles.Float, CultureInfo.InvariantCulture, out var fontSize) ? Constants.DefaultUniversalDialogBoxControlsFontSize : fontSize;
 
 
         /// <summary>Gets the font size of the text block</summary>
-        public double TermsAndConditionsFontSize => string.IsNullOrEmpty(Lang.Properties_TermsAndConditionsFontSize) || !double.TryParse(Lang.Properties_TermsAndConditionsFontSize, out var fontSize) ? Constants.DefaultTermsAndConditionsFontSize : fontSize;
+        public double TermsAndConditionsFontSize => string.IsNullOrEmpty(Lang.Properties_TermsAndConditionsFontSize) || !double.TryParse(Lang.Properties_TermsAndConditionsFontSize, NumberStyles.Float, CultureInfo.InvariantCulture, out var fontSize) ? Constants.DefaultTermsAndConditionsFontSize : fontSize;
 
 
         /// <summary>Gets the font size of the consent text block</summary>
-        public double ConsentHeaderFontSize => string.IsNullOrEmpty(Lang.Properties_ConsentHeaderFontSize) || !double.TryParse(Lang.Properties_ConsentHeaderFontSize, out var fontSize) ? Constants.DefaultConsentHeaderFontSize : fontSize;
+        public double ConsentHeaderFontSize => string.IsNullOrEmpty(Lang.Properties_ConsentHeaderFontSize) || !double.TryParse(Lang.Properties_ConsentHeaderFontSize, NumberStyles.Float, CultureInfo.InvariantCulture, out var fontSize) ? Constants.DefaultConsentHeaderFontSize : fontSize;
 
 
         /// <summary>Gets the font size of the text block</summary>
-        public double ConsentDescriptionFontSize => string.IsNullOrEmpty(Lang.Properties_ConsentDescriptionFontSize) || !double.TryParse(Lang.Properties_ConsentDescriptionFontSize, out var fontSize) ? Constants.DefaultConsentDescriptionFontSize : fontSize;
+        public double ConsentDescriptionFontSize => string.IsNullOrEmpty(Lang.Properties_ConsentDescriptionFontSize) || !double.TryParse(Lang.Properties_ConsentDescriptionFontSize, NumberStyles.Float, CultureInfo.InvariantCulture, out var fontSize) ? Constants.DefaultConsentDescriptionFontSize : fontSize;
 
 
         /// <summary>Gets a value indicating whether the static background image needs to be printed instead of video</summary>
@@ -278,6 +278,9 @@ namespace Installer.ViewModels
             OnPropertyChanged(nameof(DialogBoxDescriptionFontSize));
             OnPropertyChanged(nameof(DialogBoxHeaderFontSize));
             OnPropertyChanged(nameof(DialogInstallerNameFontSize));
+            OnPropertyChanged(nameof(TermsAndConditionsFontSize));
+            OnPropertyChanged(nameof(ConsentHeaderFontSize));
+            OnPropertyChanged(nameof(ConsentDescriptionFontSize));
         }
 
 
