@@ -80,8 +80,9 @@ namespace Installer.ViewModels
             if (_disposedValue)
                 return;
 
-            // Task.Dispose throws InvalidOperationException if the task has not completed.
-            if (disposing)
+            // Task.Dispose throws InvalidOperationException if the task has not completed, so an
+            // unstarted or running task is left to the garbage collector.
+            if (disposing && _prepareNextWindowTask.IsCompleted)
                 _prepareNextWindowTask.Dispose();
 
             _disposedValue = true;

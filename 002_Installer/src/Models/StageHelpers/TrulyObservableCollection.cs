@@ -39,6 +39,19 @@ namespace Installer.Models.StageHelpers
             CollectionChanged += FullObservableCollectionCollectionChanged;
         }
 
+        /// <summary>
+        /// Clear raises a Reset that carries no old items, so the items are unhooked here first.
+        /// </summary>
+        protected override void ClearItems()
+        {
+            foreach (var item in this)
+            {
+                item.PropertyChanged -= ItemPropertyChanged;
+            }
+
+            base.ClearItems();
+        }
+
         private void FullObservableCollectionCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
             if (e.NewItems is { })

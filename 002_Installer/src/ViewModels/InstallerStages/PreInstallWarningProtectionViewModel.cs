@@ -249,8 +249,8 @@ namespace Installer.ViewModels.InstallerStages
             {
                 try
                 {
-                    // The index is incremented only after LoadModel succeeds, so a failed load
-                    // leaves the previous warning as current and its buttons keep acting on it.
+                    // The index is incremented only after LoadModel succeeds; a failed load is
+                    // rethrown, so YesAsync shows the fatal error page.
                     IWarningPreInstallProtector protector = _protectorsToDisplay.ElementAt(_indexOfCurrentDisplayedProtector + 1);
                     LoadModel(protector);
 
@@ -259,6 +259,7 @@ namespace Installer.ViewModels.InstallerStages
                 catch (Exception ex)
                 {
                     Logger.Exception(ex, "Something went wrong while loading next protector model.");
+                    throw;
                 }
             });
         }
