@@ -45,9 +45,8 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DisplayDe
         private readonly Gfx _gfx = new Gfx();
         private readonly GfxInstallation _gfxInstallationOnly = new GfxInstallation();
         /// <summary>
-        /// Set on every GetOrderedOperations call, and the properties below read it; nothing clears
-        /// _operations, so a second call on the same instance returns the earlier operations as
-        /// well.
+        /// Set on every GetOrderedOperations call, and the properties below read it; each call
+        /// clears _operations first, so a second call returns only its own operations.
         /// </summary>
         private ICollection<DriverDataBundle> _driverData;
 
@@ -82,8 +81,9 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DisplayDe
                 }
 
                 _driverData = driverData;
+                _operations.Clear();
                 // The legacy check runs before any operation is added, so a missing Intel display
-                // INF throws before the bag is touched.
+                // INF throws before anything is added to the bag.
                 Setup(FirstInfFromBaseList.IsLegacyInfFile());
 
                 // Operations with equal ExecutionOrder (the AudioFix entries at -9, the three

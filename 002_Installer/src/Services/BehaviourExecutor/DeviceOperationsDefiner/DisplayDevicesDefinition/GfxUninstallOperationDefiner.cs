@@ -79,9 +79,10 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DisplayDe
                     throw new InvalidOperationException("Some of drivers are not type of \"DisplayInfFile\". Definition = \"GfxUninstallOperationDefiner\".");
 
                 // This is kept in a field because the Add* methods and the properties below read
-                // it. Running GetOrderedOperations a second time on the same instance adds to
-                // _operations without clearing it.
+                // it. _operations is cleared so that a second call on the same instance returns
+                // only its own operations.
                 _driverData = driverData;
+                _operations.Clear();
 
                 Setup(FirstInfFromBaseList.IsLegacyInfFile());
 
@@ -293,9 +294,9 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DisplayDe
             var updateManagerPath = Path.Combine(_installerVariableCollector.InstalledDriverDirectoryPath, @"Update Manager");
             AddUninstallOperation(new DeleteFolderOperation(_tempFolderManager, updateManagerPath, true) { RelatedGroup = _gfx, UninstallationExecutionOrder = 11030 });
 
-            // This one passes false instead of true and has the same order, 11030, as Update
-            // Manager. The sort gives no fixed order between the two.
-            AddUninstallOperation(new DeleteFolderOperation(_tempFolderManager, _installerVariableCollector.InstalledDriverDirectoryPath, false) { RelatedGroup = _gfx, UninstallationExecutionOrder = 11030 });
+            // This one passes false instead of true, so it deletes the folder only once it is
+            // empty; at 11040 it runs after Update Manager is removed.
+            AddUninstallOperation(new DeleteFolderOperation(_tempFolderManager, _installerVariableCollector.InstalledDriverDirectoryPath, false) { RelatedGroup = _gfx, UninstallationExecutionOrder = 11040 });
 
             var x64Path = Path.Combine(_installerVariableCollector.InstalledDriverDirectoryPath, @"uninstall\x64");
             AddUninstallOperation(new DeleteFolderOperation(_tempFolderManager, x64Path, true) { RelatedGroup = _gfx, UninstallationExecutionOrder = 11010, OperationOwnConditions = { OperatingSystemArchitectureCondition.Is64BitSystem() } });

@@ -18,8 +18,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.MediaDevi
     public class AudioInstallOperationDefiner : IAudioInstallOperationDefiner
     {
         /// <summary>
-        /// Operations pile up in the bag because each call adds another one and nothing is ever
-        /// removed. Repeated calls therefore return duplicate operations.
+        /// Cleared on each call, so repeated calls do not return duplicate operations.
         /// </summary>
         private readonly ConcurrentBag<DriverOperation> _operations = new ConcurrentBag<DriverOperation>();
 
@@ -41,6 +40,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.MediaDevi
                 }
 
                 _driverData = driverData;
+                _operations.Clear();
                 Setup();
 
                 // The ordering is deferred, so the bag is read only when the caller enumerates the

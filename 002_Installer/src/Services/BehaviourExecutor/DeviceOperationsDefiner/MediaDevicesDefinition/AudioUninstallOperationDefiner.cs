@@ -29,10 +29,10 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.MediaDevi
                     throw new InvalidOperationException("Some of drivers are not type of \"MediaInfFile\". Definition = \"AudioUninstallOperationDefiner\".");
 
                 _driverData = driverData;
+                _operations.Clear();
                 Setup();
 
-                // OrderBy is deferred, so the sort runs only when the caller enumerates; the bag
-                // keeps every operation added by earlier calls.
+                // OrderBy is deferred, so the sort runs only when the caller enumerates.
                 return _operations.OrderBy(operation => operation.UninstallationExecutionOrder);
             }
             catch (Exception exception) { Logger.Exception(exception, "Something went wrong while getting audio uninstall operations."); }
@@ -50,8 +50,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.MediaDevi
 
         private void Setup()
         {
-            // Each call adds another uninstall step to the shared bag, so a second call returns
-            // two steps, each with order 1.
+            // The bag was cleared by GetOrderedOperations, so each call returns one step.
             _operations.Add(new UninstallInfOperation(AudioDriverDataBundles.ToList(), _audio) { UninstallationExecutionOrder = 1 });
         }
     }
