@@ -45,16 +45,15 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
             o.fromResult.OperationResult == OperationResult.Success);
 
         /// <summary>
-        /// Picks the highest enum value as the summary; throws on an empty list because First is
-        /// used.
+        /// Picks the highest enum value as the summary; an empty list gives null.
         /// </summary>
         public OperationResult? SummaryOperationResult => OperationsResults
             .OrderByDescending(o => o.fromResult.OperationResult)
-            .First().fromResult?.OperationResult;
+            .FirstOrDefault().fromResult?.OperationResult;
 
         public RebootType? SummaryRebootType => OperationsResults
             .OrderByDescending(o => o.fromResult.Reboot)
-            .First().fromResult?.Reboot;
+            .FirstOrDefault().fromResult?.Reboot;
 
         public void Reset()
         {

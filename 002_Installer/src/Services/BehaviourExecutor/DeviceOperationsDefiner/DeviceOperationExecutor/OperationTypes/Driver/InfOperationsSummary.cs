@@ -40,15 +40,15 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
             o.fromResult.OperationResult == OperationResult.Success);
 
         /// <summary>
-        /// Highest enum value wins as the summary; First throws when no results have been added.
+        /// Highest enum value wins as the summary; null when no results have been added.
         /// </summary>
         public OperationResult? SummaryOperationResult => OperationsResults
             .OrderByDescending(o => o.fromResult.OperationResult)
-            .First().fromResult?.OperationResult;
+            .FirstOrDefault().fromResult?.OperationResult;
 
         public RebootType? SummaryRebootType => OperationsResults
             .OrderByDescending(o => o.fromResult.Reboot)
-            .First().fromResult?.Reboot;
+            .FirstOrDefault().fromResult?.Reboot;
 
         public void Reset()
         {
