@@ -8,12 +8,11 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
         public static string CorrectKeyFormatExample => "{61EDE4EB-E98C-47FE-BDA0-783067AE9770}";
 
         /// <summary>
-        /// The pattern is not anchored, so any name that contains a braced 8-4-4-4-12 group passes,
-        /// and \w also accepts letters beyond hex and underscores.
+        /// The whole name must be one braced 8-4-4-4-12 group of hex digits.
         /// </summary>
         public static bool VerifyKeyName(string uninstallKeyName)
         {
-            return Regex.IsMatch(uninstallKeyName, @"\{\w{8}\-\w{4}\-\w{4}\-\w{4}\-\w{12}\}");
+            return Regex.IsMatch(uninstallKeyName, @"^\{[0-9A-Fa-f]{8}\-[0-9A-Fa-f]{4}\-[0-9A-Fa-f]{4}\-[0-9A-Fa-f]{4}\-[0-9A-Fa-f]{12}\}$");
         }
     }
 }

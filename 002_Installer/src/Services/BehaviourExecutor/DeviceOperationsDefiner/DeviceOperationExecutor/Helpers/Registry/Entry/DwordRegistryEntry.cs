@@ -54,13 +54,14 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
     {
         public static long ConvertVersionToDwordValue(Version version)
         {
-            // A null version or 0.0 gives 0.
+            // A null version or 0.0 gives 0. The major version takes the high byte, the minor the
+            // next one and the build the low word; a missing build counts as 0.
             if (version == null || version.Equals(new Version()))
             {
                 return 0;
             }
 
-            return (version.Major << 24) + (version.Minor << 16) + version.Revision;
+            return ((long)version.Major << 24) + (version.Minor << 16) + Math.Max(version.Build, 0);
         }
     }
 }

@@ -55,9 +55,9 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
             get
             {
                 using var rootHive = this.GetRootHive();
+                using var subKey = rootHive.OpenSubKey(this.SubKeyName);
 
-                // The handle from OpenSubKey is not disposed here; only the null check is used.
-                return rootHive.OpenSubKey(this.SubKeyName) != null;
+                return subKey != null;
             }
         }
 
@@ -80,7 +80,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
             await Task.Run(() =>
             {
                 using var rootHive = this.GetRootHive();
-                rootHive.CreateSubKey(this.SubKeyName);
+                rootHive.CreateSubKey(this.SubKeyName).Dispose();
             }).ConfigureAwait(false);
         }
 
@@ -185,9 +185,8 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
                 throw new InvalidOperationException("The SubKey for " + entryName + " is NULL.");
             }
 
-            // Uses a substring match, so a search for "Ver" also matches "Version"; this is not an
-            // exact name test.
-            return this.Exists && subKey.GetValueNames().Any(entry => entry.Contains(entryName, StringComparison.Ordinal));
+            // Value names are compared whole and, as in the registry, without regard to case.
+            return this.Exists && subKey.GetValueNames().Any(entry => entry.Equals(entryName, StringComparison.OrdinalIgnoreCase));
         }
 
         public bool EntryExists(RegistryEntry entry)
