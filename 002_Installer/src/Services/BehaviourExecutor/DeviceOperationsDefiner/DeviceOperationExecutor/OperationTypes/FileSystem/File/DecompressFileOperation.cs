@@ -141,12 +141,10 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
             }
             catch (Exception decompressionException)
             {
-                // Without StopOnErrors the extraction error is swallowed and RunAsync reports
-                // Success.
-                if (StopOnErrors)
-                    throw new DriverOperationException(
-                        $"Problem with extracting the {SourceArchive.FullName} archive. " +
-                        $"Reason: {decompressionException.Message}.", decompressionException);
+                // RunAsync turns this into FailureButContinue when errors are ignored.
+                throw new DriverOperationException(
+                    $"Problem with extracting the {SourceArchive.FullName} archive. " +
+                    $"Reason: {decompressionException.Message}.", decompressionException);
             }
         }
     }

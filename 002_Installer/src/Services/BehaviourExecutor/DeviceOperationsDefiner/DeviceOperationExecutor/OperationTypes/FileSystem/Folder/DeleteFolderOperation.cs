@@ -130,14 +130,10 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
             }
             catch (Exception e)
             {
-                // With IgnoreErrors set, a backup or delete error is swallowed,
-                // OperationHasBeenExecuted is still set, and the step reports a pass.
-                if (this.StopOnErrors)
-                {
-                    throw new DriverOperationException(
-                        $"Problem with deleting the {this.DestinationPath} folder. Reason: {e.Message}.",
-                        e);
-                }
+                // RunAsync turns this into FailureButContinue when errors are ignored.
+                throw new DriverOperationException(
+                    $"Problem with deleting the {this.DestinationPath} folder. Reason: {e.Message}.",
+                    e);
             }
         }
 
