@@ -112,6 +112,17 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
                 using var process = new Process { StartInfo = processStartInfo };
                 process.Start();
 
+                // Redirected output is read and dropped, so a full pipe cannot block the program.
+                if (processStartInfo.RedirectStandardOutput)
+                {
+                    process.BeginOutputReadLine();
+                }
+
+                if (processStartInfo.RedirectStandardError)
+                {
+                    process.BeginErrorReadLine();
+                }
+
                 // Without waiting, the exit code is never checked, and any start that succeeds
                 // counts as a pass.
                 if (this.WaitOnProcessClose)

@@ -4,8 +4,9 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
     using System.Diagnostics;
 
     /// <summary>
-    /// Runs the path and arguments as a single cmd /C line, with no window and with output
-    /// redirected. For example, "x.bat" with "-q" becomes "/C x.bat -q".
+    /// Runs the quoted path and arguments as a single cmd /C line, with no window and with output
+    /// redirected. For example, "x.bat" with "-q" becomes "/C ""x.bat" -q"", which cmd reads as
+    /// "x.bat" -q.
     /// </summary>
     public class CommandLineProcess : IProcessRunMethod
     {
@@ -14,7 +15,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
             return new ProcessStartInfo
             {
                 FileName = "cmd.exe",
-                Arguments = $"/C {filePath} {arguments}",
+                Arguments = $"/C \"\"{filePath}\" {arguments}\"",
                 RedirectStandardOutput = true,
                 RedirectStandardError = true,
                 UseShellExecute = false,
