@@ -31,7 +31,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.Operation
         /// Always points under the native Program Files folder, whatever bitness the process has.
         /// </summary>
         public string InstalledDriverDirectoryPath =>
-            Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles), "Intel", ProductName);
+            Path.Combine(Environment.GetEnvironmentVariable("ProgramW6432") ?? Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles), "Intel", ProductName);
 
         /// <summary>
         /// This is the OS install language, not the current user's UI language.

@@ -18,9 +18,10 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.Operation
         public string ProgramFilesDirectory => Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles);
 
         /// <summary>
-        /// Same value as ProgramFilesDirectory, so it follows the process bitness.
+        /// The native Program Files folder, which a 64-bit OS names in ProgramW6432 for 32-bit
+        /// processes too; without that variable, the same value as ProgramFilesDirectory.
         /// </summary>
-        public string ProgramFilesDirectoryForCurrentOs => ProgramFilesDirectory;
+        public string ProgramFilesDirectoryForCurrentOs => Environment.GetEnvironmentVariable("ProgramW6432") ?? ProgramFilesDirectory;
 
         public string WindowsDirectory => Environment.GetFolderPath(Environment.SpecialFolder.Windows);
     }
