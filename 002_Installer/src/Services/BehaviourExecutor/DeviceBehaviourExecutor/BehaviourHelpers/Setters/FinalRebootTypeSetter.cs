@@ -59,7 +59,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceBehaviourExecutor.Behaviour
         {
             // CreateSubKey opens the key if it already exists and creates it if not, and writing
             // under the local machine hive needs administrator rights.
-            var key = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(subKey, true);
+            using var key = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(subKey, true);
 
             key.SetValue("reboot", "reboot");
         }

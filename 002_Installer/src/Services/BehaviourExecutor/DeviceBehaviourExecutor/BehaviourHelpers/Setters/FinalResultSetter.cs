@@ -40,7 +40,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceBehaviourExecutor.Behaviour
 
                     foreach (string subKey in registrySubKeys)
                     {
-                        var key = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(subKey, true);
+                        using var key = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(subKey, true);
                         key.SetValue("install", value);
                     }
 

@@ -52,7 +52,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceBehaviourExecutor.Behaviour
         private static void SetVersionInRegistry(Version version)
         {
             const string key = "SOFTWARE\\Intel\\GFX\\";
-            var regKey = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(key, true);
+            using var regKey = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(key, true);
 
             // The Version object is stored as a string through its ToString form.
             regKey.SetValue("version", version);

@@ -62,8 +62,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceBehaviourExecutor.Executors
                 };
 
                 // WPF rendering runs in software for this process while display drivers change. If
-                // ExecuteOperationsAsync throws, this line's effect is not undone, because the
-                // restore below is skipped.
+                // ExecuteOperationsAsync throws, the catches below restore the default.
                 RenderOptions.ProcessRenderMode = RenderMode.SoftwareOnly;
                 var result = await _operationExecutor.ExecuteOperationsAsync(executionInfo, cancellationToken).ConfigureAwait(false);
                 RenderOptions.ProcessRenderMode = RenderMode.Default;
@@ -75,11 +74,13 @@ namespace Installer.Services.BehaviourExecutor.DeviceBehaviourExecutor.Executors
             }
             catch (OperationCanceledException)
             {
+                RenderOptions.ProcessRenderMode = RenderMode.Default;
                 Logger.Warning("Operation has been canceled while installing graphics drivers.");
                 throw;
             }
             catch (Exception ex)
             {
+                RenderOptions.ProcessRenderMode = RenderMode.Default;
                 Logger.Exception(ex);
                 return ResultHelpers.GetGeneralResult(OperationResult.FatalFailure);
             }

@@ -76,11 +76,10 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
                 var message = new StringBuilder();
                 message.AppendLine("\n\n[" + GetOperationStatus(operations, driverOperation) + "]");
                 var reverseOperationNames = GetReversedOperationNames(driverOperation);
-                // Names are appended with no separator between them, so several reverse operations
-                // end up on one line.
+                // Each reverse operation gets a line of its own.
                 foreach (var reverseOperationName in reverseOperationNames)
                 {
-                    message.Append("Reverse operation: " + reverseOperationName);
+                    message.AppendLine("Reverse operation: " + reverseOperationName);
                 }
 
                 Logger.Message(message.ToString());

@@ -33,7 +33,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
             processStartInfo.ArgumentList.Add("start=");
             processStartInfo.ArgumentList.Add("demand");
 
-            var process = Process.Start(processStartInfo);
+            using var process = Process.Start(processStartInfo);
 
             if (process == null)
             {

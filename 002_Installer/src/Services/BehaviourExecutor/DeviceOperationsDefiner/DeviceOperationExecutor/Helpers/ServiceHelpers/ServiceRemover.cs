@@ -70,7 +70,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
             processStartInfo.ArgumentList.Add("queryex");
             processStartInfo.ArgumentList.Add(serviceName ?? string.Empty);
 
-            var process = Process.Start(processStartInfo);
+            using var process = Process.Start(processStartInfo);
 
             if (process == null)
             {
@@ -110,15 +110,15 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
                 CreateNoWindow = true
             };
 
-            process = Process.Start(processStartInfo);
+            using var killProcess = Process.Start(processStartInfo);
 
-            if (process == null)
+            if (killProcess == null)
             {
                 throw new ServiceOperationException("Problem with killing the service. The process is NULL.");
             }
 
-            await process.WaitForExitAsync().ConfigureAwait(false);
-            processOutput = await process.StandardOutput.ReadToEndAsync().ConfigureAwait(false);
+            await killProcess.WaitForExitAsync().ConfigureAwait(false);
+            processOutput = await killProcess.StandardOutput.ReadToEndAsync().ConfigureAwait(false);
 
             // Success is judged by the phrase "has been terminated" in the output of taskkill.
             if (processOutput?.Contains("has been terminated", StringComparison.OrdinalIgnoreCase) != true)

@@ -10,7 +10,10 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
         {
             // Compares names case-sensitively with ==, so a name whose case differs from the
             // registered one is reported as missing.
-            return ServiceController.GetServices().FirstOrDefault(s => s.ServiceName == serviceName) != null;
+            var services = ServiceController.GetServices();
+            var exists = services.FirstOrDefault(s => s.ServiceName == serviceName) != null;
+            Array.ForEach(services, s => s.Dispose());
+            return exists;
         }
 
         public bool IsServiceStopped(string serviceName)
@@ -34,7 +37,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
                 throw new ArgumentException($"The '{serviceName}' service doesn't exist.");
             }
 
-            var service = new ServiceController(serviceName);
+            using var service = new ServiceController(serviceName);
 
             return service.Status;
         }

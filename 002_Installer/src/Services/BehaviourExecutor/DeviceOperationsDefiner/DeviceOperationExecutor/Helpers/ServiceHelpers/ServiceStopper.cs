@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using Installer.Core.Models.Exceptions;
 
@@ -66,22 +67,26 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
         }
 
         /// <summary>
-        /// Returns true if the condition became true before the timeout. The polling task is not
+        /// Returns true if the condition became true before the timeout. The polling task is
         /// cancelled on timeout, and the default timeout of -1 waits forever.
         /// </summary>
         private static async Task<bool> WaitUntilAsync(Func<bool> condition, int frequency = 25, int timeout = -1)
         {
+            using var pollingCts = new CancellationTokenSource();
+            var pollingToken = pollingCts.Token;
             var waitTask = Task.Run(async () =>
             {
                 while (!condition())
                 {
-                    await Task.Delay(frequency).ConfigureAwait(false);
+                    await Task.Delay(frequency, pollingToken).ConfigureAwait(false);
                 }
             });
 
             var emptyTask = Task.Delay(timeout);
 
-            return waitTask == await Task.WhenAny(waitTask, emptyTask).ConfigureAwait(false);
+            var finishedTask = await Task.WhenAny(waitTask, emptyTask).ConfigureAwait(false);
+            pollingCts.Cancel();
+            return waitTask == finishedTask;
         }
     }
 }
