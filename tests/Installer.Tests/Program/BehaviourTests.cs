@@ -14,6 +14,7 @@ using Installer.Core.Services.Collectors.DriverCollector.InstallerDriverCollecto
 using Installer.Core.Resources.Languages;
 using Installer.Core.Services.CommandLineArgsParser;
 using Installer.Core.Services.InstallationStatusInformer;
+using Installer.Core.Services.Locators.DriverStoreLocator;
 using Installer.Core.Services.Readers.DevicesReader.DeviceModels;
 using Installer.Core.Services.Readers.InfFilesReader.InfFileModels;
 using Installer.Core.Services.ResourcesManagers.Helpers.TemporaryFolderManager;
@@ -26,12 +27,18 @@ using Installer.Services.BehaviourExecutor.DeviceOperationsDefiner;
 using Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOperationExecutor;
 using Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOperationExecutor.Executors.ExecutorHelpers;
 using Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOperationExecutor.Executors.OperationExecutors;
+using Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOperationExecutor.Helpers.Registry.Entry;
 using Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOperationExecutor.OperationTypes;
+using Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOperationExecutor.OperationTypes.Driver;
 using Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOperationExecutor.OperationTypes.FileSystem.File;
+using Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOperationExecutor.OperationTypes.Process;
 using Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DisplayDevicesDefinition;
+using Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.MediaDevicesDefinition;
+using Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.OperationVariableCollector;
 using Installer.Tests.Core;
 using Xunit;
 using static Installer.Tests.Core.DeviceMatchingTests;
+using Gfx = Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOperationExecutor.OperationGroups.Gfx;
 
 namespace Installer.Tests.Program
 {
@@ -53,6 +60,86 @@ namespace Installer.Tests.Program
                 "100 CreateRegistryEntry", "100 CreateRegistryEntry", "1035 CopyFileOverwrite", "1035 CopyFileOverwrite",
                 "1035 CopyFileOverwrite", "1061 RunProcess", "1400 CopyFileOverwrite",
             }, operations.Select(o => $"{o.ExecutionOrder} {o.GetType().Name.Replace("Operation", "")}"));
+        }
+
+        [Theory]
+        [InlineData(nameof(IGfxInstallOperationDefiner))]
+        [InlineData(nameof(IGfxUninstallOperationDefiner))]
+        [InlineData(nameof(IAudioInstallOperationDefiner))]
+        [InlineData(nameof(IAudioUninstallOperationDefiner))]
+        public void Definers_GiveTheSameOperationsWhenAskedAgain(string definerName)
+        {
+            using var scope = WithTempDriverStore();
+            var definer = (IOperationsDefinition)scope.Resolve(new[] { typeof(IGfxInstallOperationDefiner),
+                typeof(IGfxUninstallOperationDefiner), typeof(IAudioInstallOperationDefiner), typeof(IAudioUninstallOperationDefiner) }
+                .Single(t => t.Name == definerName));
+            var gfx = Inf<DisplayInfFile>("gfx", "31.0", ThisSystem, Gpu);
+            gfx.DesignType = InfFileDesignType.Dch;
+            var audio = Inf<MediaInfFile>("audio", "10.0", ThisSystem, Audio);
+            audio.IsIntelAudioDriver = true;
+            var data = new List<DriverDataBundle> { definerName.Contains("Gfx")
+                ? new(GpuDevice("gpu"), gfx, true)
+                : new(new MediaDevice { DisplayName = "audio", HardwareIds = Ids(Audio) }, audio, true) };
+
+            var first = definer.GetOrderedOperations(data).Count();
+
+            Assert.Equal(first, definer.GetOrderedOperations(data).Count());
+        }
+
+        [Fact]
+        public void GfxUninstallDefiner_DeletesTheDriverFolderAfterItsSubfolders()
+        {
+            using var scope = WithTempDriverStore();
+            var folder = scope.Resolve<IInstallerVariableCollector>().InstalledDriverDirectoryPath;
+            var inf = Inf<DisplayInfFile>("gfx", "31.0", ThisSystem, Gpu);
+            inf.DesignType = InfFileDesignType.Dch;
+
+            var operations = scope.Resolve<IGfxUninstallOperationDefiner>().GetOrderedOperations(
+                new List<DriverDataBundle> { new(GpuDevice("gpu"), inf, true) })
+                .Select(o => o.OperationLoggerDescription).ToList();
+
+            Assert.InRange(operations.IndexOf($"Delete \"{Path.Combine(folder, "Update Manager")}\" folder"), 0, operations.IndexOf($"Delete \"{folder}\" folder"));
+        }
+
+        [Fact]
+        public void VersionDword_PacksMajorMinorAndBuild()
+        {
+            Assert.Equal(3355574275, RegistryDwordValueConverter.ConvertVersionToDwordValue(new Version(200, 2, 3)));
+        }
+
+        [Fact]
+        public async Task InfOperations_OverNoDevicesOrDrivers_Succeed()
+        {
+            var none = new List<DriverDataBundle>();
+
+            foreach (var operation in new DriverOperation[] { new RollbackInfOperation(none, new Gfx()), new UninstallInfOperation(none, new Gfx()) })
+            {
+                Assert.Equal(OperationResult.Success, (await operation.RunAsync()).OperationResult);
+            }
+        }
+
+        [Fact]
+        public async Task DecompressFile_WithErrorsIgnored_ReportsABrokenArchiveAsAFailure()
+        {
+            using var folder = new InstallerFolder();
+            var archive = Path.Combine(folder.Path, "broken.zip");
+            File.WriteAllText(archive, "not a zip");
+            var operation = new DecompressFileOperation(ContainerConfig.Container.Resolve<ITempFolderManager>(), archive, Path.Combine(folder.Path, "out"))
+            {
+                IgnoreErrors = true
+            };
+
+            Assert.Equal(OperationResult.FailureButContinue, (await operation.RunAsync()).OperationResult);
+        }
+
+        [Fact]
+        public async Task RunProcess_WaitsForAProgramThatWritesMuchToStandardError()
+        {
+            var operation = new RunProcessOperation("/bin/sh") { CommandLineArguments = "-c \"head -c 1000000 /dev/zero >&2\"", WaitOnProcessClose = true };
+
+            var result = await operation.RunAsync().WaitAsync(TimeSpan.FromSeconds(30));
+
+            Assert.Equal(OperationResult.Success, result.OperationResult);
         }
 
         [Theory]
@@ -158,8 +245,19 @@ namespace Installer.Tests.Program
             Assert.Equal(Lang.InstallationStatus_FinalizingDriverMessage, recorder.Texts.First());
         }
 
+        private static ILifetimeScope WithTempDriverStore() =>
+            ContainerConfig.Container.BeginLifetimeScope(b => b.RegisterType<TempDriverStore>().As<IDriverStoreLocator>());
+
         private static string Names(IEnumerable<DriverDataBundle> drivers) =>
             string.Join(",", drivers.Select(d => Path.GetFileNameWithoutExtension(d.InfFile.InfFilePath)).Order());
+
+        /// <summary>
+        /// A driver store without CUI packages: the temp folder stands in for the Windows one, which is not here.
+        /// </summary>
+        private sealed class TempDriverStore : DriverStoreLocator
+        {
+            public override DirectoryInfo LocateDriverStoreDirectory() => new(Path.GetTempPath());
+        }
 
         /// <summary>
         /// A plan of the given operations, in the given order.
