@@ -43,33 +43,33 @@ namespace Installer.Core.Extensions
         {
             var processName = Process.GetProcessById(pid).ProcessName;
             var processesByName = Process.GetProcessesByName(processName);
-            string processIndexdName = string.Empty;
+            string processIndexedName = string.Empty;
 
             for (int i = 0; i  < processesByName.Length; i++)
             {
                 // Counter instances of same-named processes are named name, name#1, name#2 and so
                 // on. Each is probed until its ID matches the pid.
-                processIndexdName = i == 0 ? processName : processName + "#" + i;
-                using (var processId = new PerformanceCounter("Process", "ID Process", processIndexdName))
+                processIndexedName = i == 0 ? processName : processName + "#" + i;
+                using (var processIdCounter = new PerformanceCounter("Process", "ID Process", processIndexedName))
                 {
-                    if ((int)processId.NextValue() == pid)
+                    if ((int)processIdCounter.NextValue() == pid)
                     {
-                        return processIndexdName;
+                        return processIndexedName;
                     }
                 }
             }
 
             // If no instance matches, this returns the last name probed. If no process has that
             // name, it returns the empty string.
-            return processIndexdName;
+            return processIndexedName;
         }
 
         private static Process FindPidFromIndexedProcessName(string indexedProcessName)
         {
-            using (var parentId = new PerformanceCounter("Process", "Creating Process ID", indexedProcessName))
+            using (var parentIdCounter = new PerformanceCounter("Process", "Creating Process ID", indexedProcessName))
             {
                 // The counter value is a float, so it is cast to int to get the process ID.
-                return Process.GetProcessById((int)parentId.NextValue());
+                return Process.GetProcessById((int)parentIdCounter.NextValue());
             }
         }
     }

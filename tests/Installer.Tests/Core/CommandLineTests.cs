@@ -30,7 +30,7 @@ namespace Installer.Tests.Core
             var decoder = new DisplaySettingDecoder();
             _customChecker = new ArgsParserCustomChecker(new ICustomParserChecker[]
             {
-                new CreateMupModeCustomChecker(pathChecker, new MupFileExistanceChecker(new MupFileLocator(new InstallerLocator(), new FileLocator()))),
+                new CreateMupModeCustomChecker(pathChecker, new MupFileExistenceChecker(new MupFileLocator(new InstallerLocator(), new FileLocator()))),
                 new LanguageCustomChecker(new LanguageCollector()),
                 new LogFileCustomChecker(pathChecker),
                 new MupModeCustomChecker(),

@@ -144,7 +144,7 @@ namespace Installer.Core.Services.CommandLineArgsParser
                 ParserResult.WithParsed(
                     opt =>
                     {
-                        RunCustomCheckerAndIfSSuccessfulSetSwitches(opt, adjustedArgs);
+                        RunCustomCheckerAndIfSuccessfulSetSwitches(opt, adjustedArgs);
                     });
 
                 ParserResult.WithNotParsed(
@@ -172,7 +172,7 @@ namespace Installer.Core.Services.CommandLineArgsParser
                    && !adjustedArgs.Any(arg => arg.Equals("--", StringComparison.OrdinalIgnoreCase));
         }
 
-        private void RunCustomCheckerAndIfSSuccessfulSetSwitches(Switches switches, ICollection<string> adjustedArgs)
+        private void RunCustomCheckerAndIfSuccessfulSetSwitches(Switches switches, ICollection<string> adjustedArgs)
         {
             // The structure check runs before the custom checkers so an empty argument reports its
             // own message.

@@ -37,8 +37,8 @@ namespace Installer.Core.Services.InstallationStatusInformer
         public void NotifyObservers(InstallationStatus status, params string[] messageParameters)
         {
             // An unsupported status is only logged and no observer is called.
-            string? observerAction = ReactOnStatusChange(status, messageParameters);
-            if (observerAction is null)
+            string? statusMessage = GetStatusMessage(status, messageParameters);
+            if (statusMessage is null)
             {
                 return;
             }
@@ -47,15 +47,15 @@ namespace Installer.Core.Services.InstallationStatusInformer
             {
                 // An exception thrown by an observer stops the loop, so the observers after it are
                 // not notified.
-                observer.ReactOnInstallationStatus(observerAction, messageParameters);
+                observer.ReactOnInstallationStatus(statusMessage, messageParameters);
             }
         }
 
-        private static string? ReactOnStatusChange(InstallationStatus status, params string[] messageParameters)
+        private static string? GetStatusMessage(InstallationStatus status, params string[] messageParameters)
         {
             // Each new status value must also be added here, or its notifications are silently
             // dropped apart from an error entry in the log.
-            string? observerAction = status switch
+            string? statusMessage = status switch
             {
                 InstallationStatus.PreparingDriverResources                         => Lang.InstallationStatus_PreparingDriverResourcesMessage,
                 InstallationStatus.InitializingInstallation                         => Lang.InstallationStatus_InitializingInstallationMessage,
@@ -70,7 +70,7 @@ namespace Installer.Core.Services.InstallationStatusInformer
                 _                                                                   => null
             };
 
-            if (observerAction is null)
+            if (statusMessage is null)
             {
                 Logger.Error($"Status {status} is not supported by {nameof(InstallationStatusInformer)}.");
                 return null;
@@ -78,7 +78,7 @@ namespace Installer.Core.Services.InstallationStatusInformer
 
             // If the parameters supply fewer values than the resource text's placeholders, such as
             // {1} with a single value, string.Format throws FormatException.
-            return string.Format(CultureInfo.InvariantCulture, observerAction, messageParameters);
+            return string.Format(CultureInfo.InvariantCulture, statusMessage, messageParameters);
         }
     }
 }

@@ -10,8 +10,8 @@ namespace Installer.Core.Services.ResourcesManagers
     /// Shared state for managers that collect files or folders. Each PrepareResourcesAsync call
     /// replaces PreparedResources, and PrepareResourcesForBeingUsedAsync fills it.
     /// </summary>
-    public abstract class ComponentsResourcesManagerBase<TUtility> : IResourcesManager
-        where TUtility : ComponentsResourcesManagerBase<TUtility>
+    public abstract class ComponentsResourcesManagerBase<TManager> : IResourcesManager
+        where TManager : ComponentsResourcesManagerBase<TManager>
     {
         protected ICollection<FileSystemInfo> PreparedResources;
 
@@ -30,7 +30,7 @@ namespace Installer.Core.Services.ResourcesManagers
         {
             var tempPath = Path.GetTempPath();
             var preparedResourceIsInTemp =
-                PreparedResources.Any(directoryPath => directoryPath.FullName.Contains(tempPath, StringComparison.InvariantCulture));
+                PreparedResources.Any(resource => resource.FullName.Contains(tempPath, StringComparison.InvariantCulture));
             return preparedResourceIsInTemp;
         }
     }

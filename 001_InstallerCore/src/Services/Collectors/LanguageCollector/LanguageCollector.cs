@@ -13,7 +13,7 @@ namespace Installer.Core.Services.Collectors.LanguageCollector
     /// </summary>
     public class LanguageCollector : ILanguageCollector
     {
-        private ICollection<CultureInfo> _pSupportedCultures = new List<CultureInfo>();
+        private ICollection<CultureInfo> _supportedCultures = new List<CultureInfo>();
         private CultureInfo _installerCulture;
 
         /// <summary>
@@ -28,12 +28,12 @@ namespace Installer.Core.Services.Collectors.LanguageCollector
             get
             {
                 // Collected on first use; an empty result is collected again on the next read.
-                if (!_pSupportedCultures.Any())
+                if (!_supportedCultures.Any())
                 {
-                    _pSupportedCultures = CollectAvailableCultures();
+                    _supportedCultures = CollectAvailableCultures();
                 }
 
-                return _pSupportedCultures;
+                return _supportedCultures;
             }
         }
 

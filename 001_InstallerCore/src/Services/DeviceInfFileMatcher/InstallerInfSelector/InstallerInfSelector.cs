@@ -15,22 +15,22 @@ namespace Installer.Core.Services.DeviceInfFileMatcher.InstallerInfSelector
     /// </summary>
     public class InstallerInfSelector : IInstallerInfSelector
     {
-        private readonly IEnumerable<IClassSelector> _installerInfSelectors;
+        private readonly IEnumerable<IClassSelector> _classSelectors;
         private readonly IGeneralClassSelector _generalClassSelector;
         private readonly IInstallerDriverCollector _installerDriverCollector;
 
         /// <summary>
         /// Constructor with IOC container.
         /// </summary>
-        /// <param name="installerInfSelectors"></param>
+        /// <param name="classSelectors"></param>
         /// <param name="generalClassSelector"></param>
         /// <param name="installerDriverCollector"></param>
         public InstallerInfSelector(
-            IEnumerable<IClassSelector> installerInfSelectors,
+            IEnumerable<IClassSelector> classSelectors,
             IGeneralClassSelector generalClassSelector,
             IInstallerDriverCollector installerDriverCollector)
         {
-            _installerInfSelectors = installerInfSelectors;
+            _classSelectors = classSelectors;
             _generalClassSelector = generalClassSelector;
             _installerDriverCollector = installerDriverCollector;
         }
@@ -48,7 +48,7 @@ namespace Installer.Core.Services.DeviceInfFileMatcher.InstallerInfSelector
                 ICollection<IInfFile> availableInfFiles = await _installerDriverCollector.InstallerInfFiles;
                 // The selector is matched on the device's exact runtime type, so a subclass of
                 // MediaDevice does not use MediaClassSelector.
-                var infSelectorsForDevice = _installerInfSelectors.Where(s => s.TargetDeviceType == device.GetType()).ToList();
+                var infSelectorsForDevice = _classSelectors.Where(s => s.TargetDeviceType == device.GetType()).ToList();
 
                 switch (infSelectorsForDevice.Count)
                 {

@@ -18,21 +18,21 @@ namespace Installer.Core.Services.Locators.DriverStoreLocator
         }
 
         private static string GetDriverStorePath()
-            => Path.Combine(GetSystemHardDriverPath(), Constants.DriverStorePathWithoutSystemDirectory);
+            => Path.Combine(GetSystemDrivePath(), Constants.DriverStorePathWithoutSystemDirectory);
 
-        private static string GetSystemHardDriverPath()
+        private static string GetSystemDrivePath()
         {
             var systemDirectoryPath = Environment.GetFolderPath(Environment.SpecialFolder.System);
-            string? systemHardDriverName = Path.GetPathRoot(systemDirectoryPath);
+            string? systemDriveName = Path.GetPathRoot(systemDirectoryPath);
 
             // Path.GetPathRoot returns null only for a null path, and reaching this point means
             // the system folder path could not be read.
-            if (systemHardDriverName is null)
+            if (systemDriveName is null)
             {
                 throw new InvalidOperationException($"An error occurred while getting the system disk name.");
             }
 
-            return systemHardDriverName;
+            return systemDriveName;
         }
 
         private static void ThrowExceptionWhenDirectoryDoesNotExist(DirectoryInfo directory)

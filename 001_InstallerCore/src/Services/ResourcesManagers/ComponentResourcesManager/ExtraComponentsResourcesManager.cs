@@ -185,14 +185,14 @@ namespace Installer.Core.Services.ResourcesManagers.ComponentResourcesManager
             }
 
             var tempFolderInfo = await _tempFolderManager.ExtractFilesToTempSubDirectoryAsync(sourceFileInfo, Constants.InstallerExtrasResourcesTargetTempSubDirectory).ConfigureAwait(false);
-            var zipExecutableFile = GetNameOfExeFileInZipArchive(sourceFileInfo);
+            var zipExecutableFileName = GetNameOfExeFileInZipArchive(sourceFileInfo);
 
-            if (zipExecutableFile == null)
+            if (zipExecutableFileName == null)
             {
                 throw new NotSupportedException("Unsupported extras file extension");
             }
 
-            return new FileInfo(Path.Combine(tempFolderInfo.FullName, zipExecutableFile));
+            return new FileInfo(Path.Combine(tempFolderInfo.FullName, zipExecutableFileName));
         }
 
         private async Task CopyExtrasFileToTempAsync(string filePath)

@@ -31,13 +31,13 @@ namespace Installer.Core.Services.Collectors.AppsCollector.InstalledAppInfoColle
                     .Replace("-", string.Empty, StringComparison.OrdinalIgnoreCase);
                 var sb = new StringBuilder();
                 var startIndex = 0;
-                foreach (var section in GuidRegistryFormatPattern)
+                foreach (var sectionLength in GuidRegistryFormatPattern)
                 {
                     // Input with fewer than 32 digits throws here and is logged, giving null.
                     // Digits beyond 32 are dropped.
-                    var sectionString = tmpCode.Substring(startIndex, section);
+                    var sectionString = tmpCode.Substring(startIndex, sectionLength);
                     sb.Append(sectionString.Reverse().ToArray());
-                    startIndex += section;
+                    startIndex += sectionLength;
                 }
 
                 return sb.ToString();

@@ -14,13 +14,13 @@ namespace Installer.Core.Services.CommandLineArgsParser.ArgsParserCustomChecker.
     public class CreateMupModeCustomChecker : ICustomParserChecker
     {
         private readonly IPathSecureLocationChecker _pathSecureLocationChecker;
-        private readonly IMupFileExistanceChecker _mupFileExistanceChecker;
+        private readonly IMupFileExistenceChecker _mupFileExistenceChecker;
         private string _errorMessage;
 
-        public CreateMupModeCustomChecker(IPathSecureLocationChecker pathSecureLocationChecker, IMupFileExistanceChecker mupFileExistanceChecker)
+        public CreateMupModeCustomChecker(IPathSecureLocationChecker pathSecureLocationChecker, IMupFileExistenceChecker mupFileExistenceChecker)
         {
             _pathSecureLocationChecker = pathSecureLocationChecker;
-            _mupFileExistanceChecker = mupFileExistanceChecker;
+            _mupFileExistenceChecker = mupFileExistenceChecker;
         }
 
         public string GenerateMessageOnError()
@@ -52,7 +52,7 @@ namespace Installer.Core.Services.CommandLineArgsParser.ArgsParserCustomChecker.
                 return false;
             }
 
-            if (!_mupFileExistanceChecker.MupFileExists)
+            if (!_mupFileExistenceChecker.MupFileExists)
             {
                 _errorMessage = Lang.CommandLineParser_CreateMupModeMupFileMissing;
                 return false;

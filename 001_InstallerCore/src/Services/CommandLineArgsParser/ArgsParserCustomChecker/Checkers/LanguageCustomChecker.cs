@@ -22,10 +22,10 @@ namespace Installer.Core.Services.CommandLineArgsParser.ArgsParserCustomChecker.
         /// </summary>
         public string GenerateMessageOnError()
         {
-            var builder = Lang.CommandLineParser_LanguageCodeError + Environment.NewLine;
+            var message = Lang.CommandLineParser_LanguageCodeError + Environment.NewLine;
             List<string> cultureNames = _languageCollector.SupportedCultures.Select(culture => culture.Name).ToList();
 
-            return builder + string.Join(',', cultureNames);
+            return message + string.Join(',', cultureNames);
         }
 
         public bool IsParsingSuccessful(Switches switches)

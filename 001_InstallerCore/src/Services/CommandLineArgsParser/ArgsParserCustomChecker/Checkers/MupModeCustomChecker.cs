@@ -26,14 +26,14 @@ namespace Installer.Core.Services.CommandLineArgsParser.ArgsParserCustomChecker.
             return actualArgStr == null || IsValidExtractDriverMode(actualArgStr) || IsValidLogFileMode(actualArgStr);
         }
 
-        private static bool IsValidLogFileMode(string extractDriversMode)
+        private static bool IsValidLogFileMode(string specialMupMode)
         {
-            return extractDriversMode.Contains("LOGFILE", StringComparison.OrdinalIgnoreCase);
+            return specialMupMode.Contains("LOGFILE", StringComparison.OrdinalIgnoreCase);
         }
 
-        private static bool IsValidExtractDriverMode(string extractDriversMode)
+        private static bool IsValidExtractDriverMode(string specialMupMode)
         {
-            return extractDriversMode.Contains("EXTRACTDRIVERS", StringComparison.OrdinalIgnoreCase);
+            return specialMupMode.Contains("EXTRACTDRIVERS", StringComparison.OrdinalIgnoreCase);
         }
     }
 }

@@ -25,11 +25,11 @@ namespace Installer.Core.Services.CommandLineArgsParser.ArgsParserCustomChecker.
 
         public string GenerateMessageOnError()
         {
-            var builder = Lang.CommandLineParser_ResolutionCodeError + Environment.NewLine;
+            var message = Lang.CommandLineParser_ResolutionCodeError + Environment.NewLine;
             var resCodes = GetAvailableResCodes();
 
             // Lazily listed; modes the decoder cannot turn into a code are skipped.
-            return builder + string.Join(',', resCodes ?? new List<string>());
+            return message + string.Join(',', resCodes ?? new List<string>());
         }
 
         public bool IsParsingSuccessful(Switches switches)

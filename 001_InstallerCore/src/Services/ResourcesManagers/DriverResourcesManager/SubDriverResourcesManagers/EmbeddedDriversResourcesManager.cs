@@ -110,18 +110,18 @@ namespace Installer.Core.Services.ResourcesManagers.DriverResourcesManager.SubDr
             return new DirectoryInfo(assemblyDirectory);
         }
 
-        private async Task ExtractDriverZipToTempAsync(FileInfo filePath)
+        private async Task ExtractDriverZipToTempAsync(FileInfo driverArchive)
         {
             // The subdirectory name is the text before the first dot: "gfx.v2.zip" gives "gfx".
             // Archives sharing that prefix extract into the same folder and overwrite each other's
             // files.
-            var targetSubDirectoryName = filePath.Name.Split('.').First();
+            var targetSubDirectoryName = driverArchive.Name.Split('.').First();
 
             try
             {
-                Logger.Message($"Extracting driver \"{filePath.FullName}\" to the temporary directory.");
-                _installationDetailsLogger.Log(Lang.ExtractingDriverFilesToTemp, filePath.FullName);
-                var extractedDirectoryInfo = await _tempFolderManager.ExtractFilesToTempSubDirectoryAsync(filePath, targetSubDirectoryName).ConfigureAwait(false);
+                Logger.Message($"Extracting driver \"{driverArchive.FullName}\" to the temporary directory.");
+                _installationDetailsLogger.Log(Lang.ExtractingDriverFilesToTemp, driverArchive.FullName);
+                var extractedDirectoryInfo = await _tempFolderManager.ExtractFilesToTempSubDirectoryAsync(driverArchive, targetSubDirectoryName).ConfigureAwait(false);
                 // A folder is added only after its extraction succeeds.
                 PreparedResources.Add(extractedDirectoryInfo);
             }

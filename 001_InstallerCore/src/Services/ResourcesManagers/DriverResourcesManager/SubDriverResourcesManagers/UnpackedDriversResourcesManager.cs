@@ -104,13 +104,13 @@ namespace Installer.Core.Services.ResourcesManagers.DriverResourcesManager.SubDr
         {
             var assemblyDirectory = _installerLocator.GetInstallerExeLocation();
 
-            var suitableDictionaries = await Task.Run(() => DiskManagementHelpers
+            var suitableDirectories = await Task.Run(() => DiskManagementHelpers
                     .SearchForDirectoriesThatSatisfyCondition(assemblyDirectory, IsGraphicsDirectoryWithDriver, 2).ToList())
                 .ConfigureAwait(false);
 
             // Results are filtered again with the same predicate, so only qualifying folders are
             // returned.
-            return suitableDictionaries.Where(IsGraphicsDirectoryWithDriver).ToList();
+            return suitableDirectories.Where(IsGraphicsDirectoryWithDriver).ToList();
         }
     }
 }

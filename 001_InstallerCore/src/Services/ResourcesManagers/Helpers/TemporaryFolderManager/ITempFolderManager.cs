@@ -18,7 +18,7 @@ namespace Installer.Core.Services.ResourcesManagers.Helpers.TemporaryFolderManag
         /// <summary>
         /// Unpacks the zip into the named temp subfolder and returns that folder.
         /// </summary>
-        Task<DirectoryInfo> ExtractFilesToTempSubDirectoryAsync(FileInfo zipFilePath, string targetSubDirectoryName);
+        Task<DirectoryInfo> ExtractFilesToTempSubDirectoryAsync(FileInfo zipFile, string targetSubDirectoryName);
 
         /// <summary>
         /// Removes the whole temp folder, including every subfolder made above.

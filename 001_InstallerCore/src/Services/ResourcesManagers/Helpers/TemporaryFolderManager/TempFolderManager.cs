@@ -67,17 +67,17 @@ namespace Installer.Core.Services.ResourcesManagers.Helpers.TemporaryFolderManag
             }
         }
 
-        public async Task<DirectoryInfo> ExtractFilesToTempSubDirectoryAsync(FileInfo zipFilePath, string targetSubDirectoryName)
+        public async Task<DirectoryInfo> ExtractFilesToTempSubDirectoryAsync(FileInfo zipFile, string targetSubDirectoryName)
         {
             try
             {
-                ThrowExceptionIfFileIsNullOrDoesNotExist(zipFilePath);
+                ThrowExceptionIfFileIsNullOrDoesNotExist(zipFile);
                 PrepareSubDirectory(targetSubDirectoryName);
 
                 var tempSubDirectory = GetTempSubDirectory(targetSubDirectoryName);
                 // Existing files are overwritten. The subdirectory itself is returned, not a
                 // folder named after the archive.
-                await Task.Run(() => ZipFile.ExtractToDirectory(zipFilePath.FullName, tempSubDirectory.FullName, true))
+                await Task.Run(() => ZipFile.ExtractToDirectory(zipFile.FullName, tempSubDirectory.FullName, true))
                     .ConfigureAwait(false);
                 return tempSubDirectory;
             }

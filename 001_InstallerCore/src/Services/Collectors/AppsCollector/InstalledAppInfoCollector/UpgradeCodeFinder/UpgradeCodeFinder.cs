@@ -38,8 +38,8 @@ namespace Installer.Core.Services.Collectors.AppsCollector.InstalledAppInfoColle
                 if (subKey.GetValueNames().Any(s => s.IndexOf(productCodeSearchString, StringComparison.OrdinalIgnoreCase) >= 0))
                 {
                     // The last path segment of the key name is the packed upgrade code.
-                    var sKey = subKey.Name.Split('\\').LastOrDefault();
-                    return sKey == null ? (Guid?) null : ConvertFromRegistryFormat(sKey);
+                    var packedUpgradeCode = subKey.Name.Split('\\').LastOrDefault();
+                    return packedUpgradeCode == null ? (Guid?) null : ConvertFromRegistryFormat(packedUpgradeCode);
                 }
             }
 

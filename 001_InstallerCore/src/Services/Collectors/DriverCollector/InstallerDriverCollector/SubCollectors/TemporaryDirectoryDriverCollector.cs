@@ -67,8 +67,8 @@ namespace Installer.Core.Services.Collectors.DriverCollector.InstallerDriverColl
         private static async Task<string> GetDriverFilesDirectoryPathAsync(string directoryPath)
         {
             var directoryInfo = new SysIO.DirectoryInfo(directoryPath);
-            var emptyPath = await Task.Run(() => directoryInfo.GetDirectories(Constants.DriverFolderSubPath, SysIO.SearchOption.TopDirectoryOnly)).ConfigureAwait(false);
-            return (emptyPath.Any()) ? SysIO.Path.Combine(directoryPath, Constants.DriverFolderSubPath) : directoryPath;
+            var driverSubDirectories = await Task.Run(() => directoryInfo.GetDirectories(Constants.DriverFolderSubPath, SysIO.SearchOption.TopDirectoryOnly)).ConfigureAwait(false);
+            return (driverSubDirectories.Any()) ? SysIO.Path.Combine(directoryPath, Constants.DriverFolderSubPath) : directoryPath;
         }
 
         private async Task<ICollection<string>> GetInfFilesDirectoriesAsync()

@@ -34,9 +34,9 @@ namespace Installer.Core.Services.Readers.InfFilesReader.InfFileLoader.Loaders.D
 
                 // The first loader that throws stops the loop. Later loaders do not run, and the
                 // exception is logged and rethrown.
-                foreach (var infFileLoader in _displayLoaders)
+                foreach (var displayLoader in _displayLoaders)
                 {
-                    infFileLoader.Load((DisplayInfFile)infFile);
+                    displayLoader.Load((DisplayInfFile)infFile);
                 }
             }
             catch (Exception ex)

@@ -3,11 +3,11 @@ using Installer.Core.Services.Locators.MupFileLocator;
 
 namespace Installer.Core.Services.MupHelpers.MupFileExistenceChecker
 {
-    public class MupFileExistanceChecker : IMupFileExistanceChecker
+    public class MupFileExistenceChecker : IMupFileExistenceChecker
     {
         private readonly IMupFileLocator _mupFileLocator;
 
-        public MupFileExistanceChecker(IMupFileLocator mupFileLocator)
+        public MupFileExistenceChecker(IMupFileLocator mupFileLocator)
         {
             _mupFileLocator = mupFileLocator ?? throw new ArgumentNullException(nameof(mupFileLocator));
         }
