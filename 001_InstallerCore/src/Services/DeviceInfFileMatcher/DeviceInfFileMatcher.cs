@@ -46,8 +46,7 @@ namespace Installer.Core.Services.DeviceInfFileMatcher
                 // returned, even though the other devices succeeded.
                 await Task.WhenAll(devices.Select(async (IDevice dev) =>
                 {
-                    DeviceDataBundle createTrio = await MatchDriversForSingleDeviceAsync(dev).ConfigureAwait(false);
-                    deviceDataBundles.Add(createTrio);
+                    deviceDataBundles.Add(await MatchDriversForSingleDeviceAsync(dev).ConfigureAwait(false));
                 })).ConfigureAwait(false);
 
                 return deviceDataBundles.ToList();

@@ -29,9 +29,7 @@ namespace Installer.Core.Services.ResourcesManagers
         protected bool AnyPreparedResourceIsLocatedInTempFolder()
         {
             var tempPath = Path.GetTempPath();
-            var preparedResourceIsInTemp =
-                PreparedResources.Any(resource => resource.FullName.Contains(tempPath, StringComparison.InvariantCulture));
-            return preparedResourceIsInTemp;
+            return PreparedResources.Any(resource => resource.FullName.Contains(tempPath, StringComparison.InvariantCulture));
         }
     }
 }

@@ -79,9 +79,7 @@ namespace Installer.Core.Services.Readers.DevicesReader
                     return DefaultCreationFunc;
                 }
 
-                var creationFunc = DeviceCreationDefinitions[deviceSetupClassType];
-
-                return creationFunc;
+                return DeviceCreationDefinitions[deviceSetupClassType];
             }
             catch (Exception exception)
             {

@@ -37,9 +37,7 @@ namespace Installer.Core.Services.ResourcesManagers.ComponentResourcesManager
             try
             {
                 await PrepareResourcesAsync().ConfigureAwait(false);
-                var extrasComponents = GetExtrasComponents();
-
-                return extrasComponents;
+                return GetExtrasComponents();
             }
 
             catch (Exception ex)
@@ -52,8 +50,7 @@ namespace Installer.Core.Services.ResourcesManagers.ComponentResourcesManager
         public override async Task<int> GetResourcesAmountAsync()
         {
             var extrasFiles = await GetExtrasFilesAsync().ConfigureAwait(false);
-            var filesCount = extrasFiles.Count;
-            return filesCount;
+            return extrasFiles.Count;
         }
 
         public override async Task<ICollection<FileSystemInfo>> PrepareResourcesAsync()
@@ -211,8 +208,7 @@ namespace Installer.Core.Services.ResourcesManagers.ComponentResourcesManager
             {
                 try
                 {
-                    var extrasFileName = extrasFileInfo.FullName;
-                    extrasComponents.Add(extrasFileName);
+                    extrasComponents.Add(extrasFileInfo.FullName);
                 }
                 catch (Exception ex)
                 {

@@ -66,7 +66,7 @@ namespace Installer.Core.Services.CommandLineArgsParser.ArgsParserCustomChecker.
         /// </summary>
         private static bool IsPathInValidFormat(string filePath)
         {
-            return Path.GetExtension(filePath).Equals(".zip", StringComparison.OrdinalIgnoreCase);
+            return Path.GetExtension(filePath).Equals(Constants.ZipExtension, StringComparison.OrdinalIgnoreCase);
         }
     }
 }

@@ -55,8 +55,7 @@ namespace Installer.Core.Services.CommandLineArgsParser.ArgsParserCustomChecker.
                 var specialModeStrs = specialModeStr.Split('=');
                 if (specialModeStrs.Length >= 2)
                 {
-                    var validPath = specialModeStrs[1].Replace("\"", string.Empty, StringComparison.Ordinal);
-                    return validPath;
+                    return specialModeStrs[1].Replace("\"", string.Empty, StringComparison.Ordinal);
                 }
             }
 

@@ -41,8 +41,7 @@ namespace Installer.Core.Services.ResourcesManagers.DriverResourcesManager.SubDr
             var directoryInfo = GetSourceDriversDirectory();
             var driversArchiveFileNames = await Task.Run(() => _fileLocator.GetFiles(directoryInfo.FullName, "*.zip", 1))
                 .ConfigureAwait(false);
-            var driversCount = driversArchiveFileNames.Count;
-            return driversCount;
+            return driversArchiveFileNames.Count;
         }
 
         /// <summary>

@@ -28,8 +28,7 @@ namespace Installer.Core.Services.ResourcesManagers.DriverResourcesManager.SubDr
         public override async Task<int> GetResourcesAmountAsync()
         {
             var driversInAppFolder = await GetDriversInAppFolderAsync().ConfigureAwait(false);
-            var driversCount = driversInAppFolder.Count;
-            return driversCount;
+            return driversInAppFolder.Count;
         }
 
         public override async Task<ICollection<FileSystemInfo>> PrepareResourcesAsync()

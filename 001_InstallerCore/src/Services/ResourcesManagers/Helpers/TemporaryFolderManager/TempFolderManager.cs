@@ -54,7 +54,7 @@ namespace Installer.Core.Services.ResourcesManagers.Helpers.TemporaryFolderManag
                 PrepareSubDirectory(targetSubDirectoryName);
 
                 var tempSubDirectory = GetTempSubDirectory(targetSubDirectoryName);
-                var tempFolderContent = await Task.Run(() => sourceDirectory.CopyDirectoryWithContentTo(tempSubDirectory, FileOperationsExtensions.CopyOption.Overwrite))
+                await Task.Run(() => sourceDirectory.CopyDirectoryWithContentTo(tempSubDirectory, FileOperationsExtensions.CopyOption.Overwrite))
                     .ConfigureAwait(false);
                 // The returned path is the source folder name inside the subdirectory. For
                 // example, copying "Tools" into "Extras" gives <temp>\Extras\Tools.

@@ -47,9 +47,7 @@ namespace Installer.Core.Services.Readers.InfFilesReader.InfFileHelpers.GfxProdu
                     }
                 }
 
-                var getProductFamilyData = (device, inf);
-
-                var installSectionName = FindInstallSectionName(getProductFamilyData.device, getProductFamilyData.inf);
+                var installSectionName = FindInstallSectionName(device, inf);
 
                 // The lookup is case-sensitive, because the dictionary uses the default string
                 // comparer. A section name that differs only in case falls through to Unknown.

@@ -27,7 +27,7 @@ namespace Installer.Core.Services.Readers.InfFilesReader.InfFileLoader.Loaders.D
             {
                 // A null infFile also fails this type test, so it throws ArgumentException, not
                 // ArgumentNullException.
-                if (infFile is not DisplayInfFile)
+                if (infFile is not DisplayInfFile displayInfFile)
                 {
                     throw new ArgumentException("The provided INF file is in wrong format.");
                 }
@@ -36,7 +36,7 @@ namespace Installer.Core.Services.Readers.InfFilesReader.InfFileLoader.Loaders.D
                 // exception is logged and rethrown.
                 foreach (var displayLoader in _displayLoaders)
                 {
-                    displayLoader.Load((DisplayInfFile)infFile);
+                    displayLoader.Load(displayInfFile);
                 }
             }
             catch (Exception ex)

@@ -25,8 +25,7 @@ namespace Installer.Core.Services.Readers.InfFilesReader.InfFileLoader.Loaders.I
             }
 
             // Reader exceptions are logged there and rethrown, so they reach the caller.
-            var manufacturerSection = _manufacturerSectionReader.Read(infFile.InfFileInfoSet);
-            infFile.ManufacturerSection = manufacturerSection;
+            infFile.ManufacturerSection = _manufacturerSectionReader.Read(infFile.InfFileInfoSet);
         }
     }
 }
