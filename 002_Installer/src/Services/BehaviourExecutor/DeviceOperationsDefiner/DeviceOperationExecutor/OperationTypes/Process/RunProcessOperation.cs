@@ -10,7 +10,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
     using Installer.Core.Models.Results;
     using Installer.Core.Resources.Languages;
     using Installer.Core.Utilities;
-    using ProcesRunMethod;
+    using ProcessRunMethod;
 
     /// <summary>
     /// Starts a program. It is undone by stopping the process with the same path.

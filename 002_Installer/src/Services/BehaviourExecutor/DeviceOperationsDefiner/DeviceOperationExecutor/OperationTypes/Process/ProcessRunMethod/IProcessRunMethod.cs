@@ -1,6 +1,6 @@
 using System.Diagnostics;
 
-namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOperationExecutor.OperationTypes.Process.ProcesRunMethod
+namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOperationExecutor.OperationTypes.Process.ProcessRunMethod
 {
     /// <summary>
     /// Builds the start info for running a process and checks it before launch.

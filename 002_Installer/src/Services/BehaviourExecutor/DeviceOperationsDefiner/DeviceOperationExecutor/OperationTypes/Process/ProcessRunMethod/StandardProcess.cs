@@ -1,4 +1,4 @@
-namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOperationExecutor.OperationTypes.Process.ProcesRunMethod
+namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOperationExecutor.OperationTypes.Process.ProcessRunMethod
 {
     using System;
     using System.Diagnostics;
