@@ -104,11 +104,11 @@ namespace Installer
                 // Must be set before any window opens, so closing the start window cannot end the
                 // app; only an explicit shutdown or exit does.
                 Current.ShutdownMode = ShutdownMode.OnExplicitShutdown;
-                var initSucEnded = ContainerConfig.Container.Resolve<IAppStartupPreparer>().ExecuteOperations();
+                var startupPreparationResult = ContainerConfig.Container.Resolve<IAppStartupPreparer>().ExecuteOperations();
 
                 // The result has three states. True continues startup, null closes with an error
                 // code, and false does nothing here.
-                if (initSucEnded is true)
+                if (startupPreparationResult is true)
                 {
                     var startWindow = new StartWindow();
                     var isSpecialModeRun = RunSpecialModeIfNeeded(startWindow);
@@ -117,7 +117,7 @@ namespace Installer
                         RunNormalMode(startWindow);
                     }
                 }
-                else if (initSucEnded is null)
+                else if (startupPreparationResult is null)
                 {
                     ContainerConfig.Container.Resolve<IAppCloser>().CloseApp(false, WinExitCodes.ERROR, false);
                 }

@@ -88,10 +88,10 @@ namespace Installer
         public static string DefaultFontFamilyName => "IntelClear_Rg";
 
         /// <summary>
-        /// A performance score must reach at least 160 before a background video is shown; lower
-        /// scores get no video.
+        /// A start-up benchmark that takes longer than 160 milliseconds turns the background video
+        /// off; faster runs keep it.
         /// </summary>
-        public static int MinCpuPerformanceCounterScoreToDisplayVideoOnBackground => 160;
+        public static int MaxBenchmarkMillisecondsToDisplayVideoOnBackground => 160;
         /// <summary>
         /// Each advert stays on screen for 7 seconds before the next one is shown.
         /// </summary>

@@ -23,7 +23,7 @@ namespace Installer.ViewModels
     /// </summary>
     public class GeneralViewModel : SingletonBase<GeneralViewModel>, INotifyPropertyChanged
     {
-        #region Filds
+        #region Fields
 
         /// <summary>The default font family</summary>
         private FontFamily _defaultFontFamily;
@@ -176,14 +176,14 @@ namespace Installer.ViewModels
                     var benchmarkResult = PerformanceCounter.BenchmarkTestResult;
                     // The benchmark result is a duration. A result longer than the threshold turns
                     // on the static background.
-                    var hasGoodPerformance = benchmarkResult > TimeSpan.FromMilliseconds(Constants.MinCpuPerformanceCounterScoreToDisplayVideoOnBackground);
+                    var hasPoorPerformance = benchmarkResult > TimeSpan.FromMilliseconds(Constants.MaxBenchmarkMillisecondsToDisplayVideoOnBackground);
                     // The null-forgiving operator assumes the container resolved the parser.
                     var hasForceStaticBackgroundSwitch = _argsParserService!.ParsedSwitches.ForceStaticBackground;
                     // Without a media player the video cannot play, so the still image is used.
                     var isMediaPlayerMissing = !MediaPlayerExists();
 
                     // Any one of the three conditions is enough to use the static image.
-                    _forceStaticBackground = hasGoodPerformance || hasForceStaticBackgroundSwitch || isMediaPlayerMissing;
+                    _forceStaticBackground = hasPoorPerformance || hasForceStaticBackgroundSwitch || isMediaPlayerMissing;
                 }
 
                 return _forceStaticBackground.Value;

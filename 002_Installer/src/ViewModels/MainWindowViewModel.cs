@@ -293,7 +293,7 @@ namespace Installer.ViewModels
         }
 
         /// <summary>Closes an installer</summary>
-        public async Task CloseAppAsync(object objt)
+        public async Task CloseAppAsync(object parameter)
         {
             try
             {
@@ -307,7 +307,7 @@ namespace Installer.ViewModels
                         await CloseWhenCompleteAsync(deviceOperationType, isRebootRequired).ConfigureAwait(false);
                         break;
                     case ProgressBarViewModel:
-                        var result = DisplayAndGetCancelConfirmationWaringView();
+                        var result = DisplayAndGetCancelConfirmationWarningView();
                         // A dismissed dialog (null) or "No" keeps the installer running.
                         if (result == null || !result.Value)
                             return;
@@ -396,8 +396,8 @@ namespace Installer.ViewModels
 
         #region Actions
 
-        /// <summary>Displays cancel confirmation waring dependence on logo branded or not</summary>
-        private static bool? DisplayAndGetCancelConfirmationWaringView()
+        /// <summary>Displays cancel confirmation warning dependence on logo branded or not</summary>
+        private static bool? DisplayAndGetCancelConfirmationWarningView()
         {
             var message = new WarningDialogBoxModel
             {

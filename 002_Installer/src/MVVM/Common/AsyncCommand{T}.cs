@@ -25,12 +25,12 @@ namespace Installer.MVVM.Common
         /// </summary>
         /// <param name="execute">Executable algorithm.</param>
         /// <param name="canExecute">Checkout algorithm for allowing execution.</param>
-        /// <param name="errorHandler">Handler for exceptions.</param>
-        public AsyncCommand(Func<T, Task> execute, Func<T, bool>? canExecute = null, IExceptionHandler? errorHandler = null)
+        /// <param name="exceptionHandler">Handler for exceptions.</param>
+        public AsyncCommand(Func<T, Task> execute, Func<T, bool>? canExecute = null, IExceptionHandler? exceptionHandler = null)
         {
             _execute = execute;
             _canExecute = canExecute;
-            _exceptionHandler = errorHandler;
+            _exceptionHandler = exceptionHandler;
         }
 
         /// <inheritdoc/>

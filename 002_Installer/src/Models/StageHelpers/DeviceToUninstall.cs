@@ -22,10 +22,10 @@ namespace Installer.Models.StageHelpers
         /// <summary>
         /// Initializes a new instance of the <see cref="DeviceToUninstall"/> class.
         /// </summary>
-        /// <param name="devicData">Detected device info.</param>
-        public DeviceToUninstall(DeviceDataBundle devicData)
+        /// <param name="deviceData">Detected device info.</param>
+        public DeviceToUninstall(DeviceDataBundle deviceData)
         {
-            _deviceData = devicData ?? throw new ArgumentNullException(nameof(devicData));
+            _deviceData = deviceData ?? throw new ArgumentNullException(nameof(deviceData));
         }
 
         /// <summary>

@@ -36,7 +36,7 @@ namespace Installer.Models.StageHelpers
         {
             // Subscribed in the private constructor, which runs before the public one adds items,
             // so initial items get their PropertyChanged hooked too.
-            CollectionChanged += FullObservableCollectionCollectionChanged;
+            CollectionChanged += TrulyObservableCollectionCollectionChanged;
         }
 
         /// <summary>
@@ -52,7 +52,7 @@ namespace Installer.Models.StageHelpers
             base.ClearItems();
         }
 
-        private void FullObservableCollectionCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+        private void TrulyObservableCollectionCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
             if (e.NewItems is { })
             {

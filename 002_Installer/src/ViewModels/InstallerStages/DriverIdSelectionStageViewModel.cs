@@ -39,7 +39,7 @@ namespace Installer.ViewModels.InstallerStages
         {
             _driverIdSelectingModel = new DriverIDSelectingModel();
 
-            CollapseDriversListCmd = new RelayCommand(CollapseDriversList);
+            ExpandDriversListCmd = new RelayCommand(ExpandDriversList);
             GoToUpdateStageAsyncCmd = new AsyncCommand(GoToUpdateStageAsync);
         }
 
@@ -51,7 +51,7 @@ namespace Installer.ViewModels.InstallerStages
         /// The command gets triggered when the user clicks the basic or additional components list header.
         /// Expands the driver list.
         /// </summary>
-        public IRelayCommand CollapseDriversListCmd { get; private set; }
+        public IRelayCommand ExpandDriversListCmd { get; private set; }
 
         #endregion Commands
 
@@ -98,7 +98,7 @@ namespace Installer.ViewModels.InstallerStages
         /// <summary>
         /// Expand the driver list in the DriverIdSelectionStage.
         /// </summary>
-        private void CollapseDriversList() => IsDriverDetailsVisible = true;
+        private void ExpandDriversList() => IsDriverDetailsVisible = true;
 
         #endregion //Delegates
 

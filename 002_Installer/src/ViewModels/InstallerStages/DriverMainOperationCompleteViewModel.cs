@@ -189,7 +189,7 @@ namespace Installer.ViewModels.InstallerStages
         /// This method gets triggered when the user clicks the link in the uninstall complete description.
         /// The method for opening the link in the browser.
         /// </summary>
-        private Task OpenLinkInBrowserAfterUninstallAsync(object obj) => Task.Run(() => _browserLinkOpener.OpenLinkInBrowser(obj));
+        private Task OpenLinkInBrowserAfterUninstallAsync(object link) => Task.Run(() => _browserLinkOpener.OpenLinkInBrowser(link));
 
 
         /// <summary>

@@ -165,7 +165,7 @@ namespace Installer.ViewModels.InstallerStages
         /// A protector that returns no model is treated as an error, so callers fall into their
         /// catch blocks.
         /// </summary>
-        private static PreProtectionBrokenModel GetPreProtectionBrokenModelOrStopIfNull(IWarningPreInstallProtector protector)
+        private static PreProtectionBrokenModel GetPreProtectionBrokenModelOrThrowIfNull(IWarningPreInstallProtector protector)
         {
             PreProtectionBrokenModel preProtectionBrokenModel = protector.CreateProtectorModel();
 
@@ -183,9 +183,9 @@ namespace Installer.ViewModels.InstallerStages
             {
                 // Example: with 3 protectors and index 1, 3 > 2 so the third is loaded; at index
                 // 2, 3 > 3 is false and the update stage follows.
-                bool displayIsNextProtector = _protectorsToDisplay.Count > (_indexOfCurrentDisplayedProtector + 1);
+                bool hasNextProtector = _protectorsToDisplay.Count > (_indexOfCurrentDisplayedProtector + 1);
 
-                if (displayIsNextProtector)
+                if (hasNextProtector)
                 {
                     await LoadNextProtectorModelAsync().ConfigureAwait(true);
                 }
@@ -284,7 +284,7 @@ namespace Installer.ViewModels.InstallerStages
         {
             // Throws before any property changes, so a null model never leaves a half-updated
             // page.
-            PreProtectionBrokenModel model = GetPreProtectionBrokenModelOrStopIfNull(protector);
+            PreProtectionBrokenModel model = GetPreProtectionBrokenModelOrThrowIfNull(protector);
 
             HeaderText = model.Header ?? string.Empty;
             DescriptionText = model.Description ?? string.Empty;

@@ -44,7 +44,7 @@ namespace Installer.ViewModels.InstallerStages
         /// container must be configured before this view model is constructed.
         /// </summary>
         private readonly IInstallationStatusInformer _installationStatusInformer = ContainerConfig.Container.Resolve<IInstallationStatusInformer>();
-        private readonly IBrowserLinkOpener _browerLinkOpener = ContainerConfig.Container.Resolve<IBrowserLinkOpener>();
+        private readonly IBrowserLinkOpener _browserLinkOpener = ContainerConfig.Container.Resolve<IBrowserLinkOpener>();
         private readonly IComponentsInstaller _componentsInstaller = ContainerConfig.Container.Resolve<IComponentsInstaller>();
         private readonly EventLogObserver _eventLogObserver = new EventLogObserver();
 
@@ -79,7 +79,7 @@ namespace Installer.ViewModels.InstallerStages
             _components = components;
 
             this.ShowHideInstallationDetailsCmd = new RelayCommand(this.ShowHideInstallationDetails);
-            this.OpenBrowserWithAdvertLinkCmd = new RelayCommand<string>(this._browerLinkOpener.OpenLinkInBrowser);
+            this.OpenBrowserWithAdvertLinkCmd = new RelayCommand<string>(this._browserLinkOpener.OpenLinkInBrowser);
             this.CancelInstallationProcessCmd = new RelayCommand(this.CancelExecution);
 
             _installProgressBarModel = new InstallationInProgressModel();

@@ -33,11 +33,11 @@ namespace Installer.Services.ApplicationServices.AppExitCodeSelector
             {
                 // Mup mode needs both a located mup file and no CreateMupMode switch on the
                 // command line.
-                var mupFileLocator = _mupFileLocator.Locate() is { };
+                var isMupFileLocated = _mupFileLocator.Locate() is { };
                 // True when the switch is absent.
-                var createMupMode = _argsParserService.ParsedSwitches.CreateMupMode is null;
+                var isCreateMupModeAbsent = _argsParserService.ParsedSwitches.CreateMupMode is null;
 
-                return mupFileLocator && createMupMode;
+                return isMupFileLocated && isCreateMupModeAbsent;
             }
             catch (System.Exception ex)
             {

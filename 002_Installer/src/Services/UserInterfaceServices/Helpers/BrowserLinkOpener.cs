@@ -10,15 +10,15 @@ namespace Installer.Services.UserInterfaceServices.Helpers
         /// Hands the link to the shell, which opens it in the default browser; a failure is only
         /// logged.
         /// </summary>
-        public void OpenLinkInBrowser(object obj)
+        public void OpenLinkInBrowser(object link)
         {
             try
             {
-                using var process = Process.Start(new ProcessStartInfo(obj.ToString()) { UseShellExecute = true });
+                using var process = Process.Start(new ProcessStartInfo(link.ToString()) { UseShellExecute = true });
             }
             catch (Exception ex)
             {
-                Logger.Exception(ex, $"Something went wrong while opening the link \"{obj}\" in the browser.");
+                Logger.Exception(ex, $"Something went wrong while opening the link \"{link}\" in the browser.");
             }
         }
     }

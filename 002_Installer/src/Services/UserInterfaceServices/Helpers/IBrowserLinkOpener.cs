@@ -5,6 +5,6 @@ namespace Installer.Services.UserInterfaceServices.Helpers
     /// </summary>
     public interface IBrowserLinkOpener
     {
-        void OpenLinkInBrowser(object obj);
+        void OpenLinkInBrowser(object link);
     }
 }

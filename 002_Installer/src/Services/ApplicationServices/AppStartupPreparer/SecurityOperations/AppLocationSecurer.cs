@@ -45,11 +45,11 @@ namespace Installer.Services.ApplicationServices.AppStartupPreparer.SecurityOper
 	        try
 	        {
 		        // Gets the directory of the executable, not its full file name.
-		        string? pathBadge = _installerLocator.GetInstallerExeLocation();
+		        string? installerDirectory = _installerLocator.GetInstallerExeLocation();
 
-                if (pathBadge != null)
+                if (installerDirectory != null)
                 {
-	                return _pathSecureLocationChecker.IsSafeLocation(pathBadge);
+	                return _pathSecureLocationChecker.IsSafeLocation(installerDirectory);
                 }
             }
             catch (Exception ex)

@@ -89,11 +89,11 @@ namespace Installer.Services.ApplicationServices.AppStartupPreparer.SecurityOper
 
         public bool Execute()
         {
-	        bool? isMupEnable = _mupModeEnableChecker.IsEnabled();
+	        bool? isMupEnabled = _mupModeEnableChecker.IsEnabled();
 	        // Unlike BitLockerSecurer, an unknown status passes here, so only a TPM confirmed as
 	        // enabled blocks the mup mode. The property caches its result, so the second read
 	        // costs nothing.
-	        return isMupEnable.GetValueOrDefault() is false
+	        return isMupEnabled.GetValueOrDefault() is false
                    || TpmProtectionStatus == ProtectionStatus.PROTECTION_OFF
                    || TpmProtectionStatus == ProtectionStatus.PROTECTION_UNKNOWN;
         }

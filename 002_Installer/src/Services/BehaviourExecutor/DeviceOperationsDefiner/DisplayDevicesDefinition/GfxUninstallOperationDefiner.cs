@@ -331,8 +331,8 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DisplayDe
                 // like the ones above.
                 AddUninstallOperation(new StopProcessOperation(igfxServiceFilePath) { UninstallationExecutionOrder = 2, RelatedGroup = _gfx });
 
-                var tempFilePath = Path.Combine(CuiDriverDirectoryPath, "igfxtray.exe");
-                AddUninstallOperation(new DeleteFileOperation(_tempFolderManager, tempFilePath) { UninstallationExecutionOrder = 2, RelatedGroup = _gfx });
+                var igfxTrayFilePath = Path.Combine(CuiDriverDirectoryPath, "igfxtray.exe");
+                AddUninstallOperation(new DeleteFileOperation(_tempFolderManager, igfxTrayFilePath) { UninstallationExecutionOrder = 2, RelatedGroup = _gfx });
             }
 
             var persistence32Key = new Key.HKeyLocalMachineKey(CurrentVersionRunKey, Key.RegistryKey.RegistryView.Registry32Bit);

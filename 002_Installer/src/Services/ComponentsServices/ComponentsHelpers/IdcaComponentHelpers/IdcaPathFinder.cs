@@ -51,17 +51,17 @@ namespace Installer.Services.ComponentsServices.ComponentsHelpers.IdcaComponentH
             return MsiApi.GetUpgradeCode(fileFullPath)?.Equals(Constants.IdcaUpgradeCode, StringComparison.OrdinalIgnoreCase) ?? false;
         }
 
-        private static FileInfo GetTheLatestIdcaInstaller(ICollection<FileInfo> igccNextInstallers)
+        private static FileInfo GetTheLatestIdcaInstaller(ICollection<FileInfo> idcaInstallers)
         {
             var matchingFiles = new List<(FileInfo file, Version version)>();
 
-            foreach (var igccNextInstaller in igccNextInstallers)
+            foreach (var idcaInstaller in idcaInstallers)
             {
                 // Unparsable versions drop the file. Versions are compared numerically, so 2.0.10
                 // is newer than 2.0.9.
-                if (Version.TryParse(MsiApi.GetVersionInfo(igccNextInstaller.FullName), out var versionInfo) && versionInfo != null)
+                if (Version.TryParse(MsiApi.GetVersionInfo(idcaInstaller.FullName), out var versionInfo) && versionInfo != null)
                 {
-                    matchingFiles.Add(new ValueTuple<FileInfo, Version>(igccNextInstaller, versionInfo));
+                    matchingFiles.Add(new ValueTuple<FileInfo, Version>(idcaInstaller, versionInfo));
                 }
             }
 

@@ -30,11 +30,11 @@ namespace Installer.Services.UserInterfaceServices.ViewModelServices.DriverMainO
         private readonly IAppExitCodeSelector _appExitCodeSelector;
         private readonly IErrorModelWithoutWinCodeDescriptionCreator _errorModelWithoutWinCodeDescriptionCreator;
 
-        public ErrorModelWithWinCodeDescriptionCreator(IErrorModelWithoutWinCodeDescriptionCreator errorModelWithoutWinCodeDescriptionGetter,
+        public ErrorModelWithWinCodeDescriptionCreator(IErrorModelWithoutWinCodeDescriptionCreator errorModelWithoutWinCodeDescriptionCreator,
             IAppExitCodeSelector appExitCodeSelector)
         {
-            _errorModelWithoutWinCodeDescriptionCreator = errorModelWithoutWinCodeDescriptionGetter ??
-                                        throw new ArgumentNullException(nameof(errorModelWithoutWinCodeDescriptionGetter));
+            _errorModelWithoutWinCodeDescriptionCreator = errorModelWithoutWinCodeDescriptionCreator ??
+                                        throw new ArgumentNullException(nameof(errorModelWithoutWinCodeDescriptionCreator));
 
             _appExitCodeSelector = appExitCodeSelector ?? throw new ArgumentNullException(nameof(appExitCodeSelector));
         }

@@ -29,9 +29,9 @@ namespace Installer.Services.UserInterfaceServices.ViewModelServices.UpdateStage
                 // the components are.
                 return displayableComponents.Any((IDisplayableComponent component) => 
                 {
-                    ISilentInstallable? sm = component.ComponentDetails as ISilentInstallable;
+                    ISilentInstallable? silentInstallable = component.ComponentDetails as ISilentInstallable;
 
-                    if (sm != null)
+                    if (silentInstallable != null)
                         return !_argsParserService.ParsedSwitches.NoExtras;
 
                     return false;

@@ -73,10 +73,10 @@ namespace Installer.Services.ApplicationServices.SpecialModeServices.SpecialMode
                     return WinExitCodes.DRIVER_FILE_NOT_FOUND;
                 }
 
-                var destinationsAndSourcesDirectories = new List<(DirectoryInfo SourceDir, DirectoryInfo InstallerDir)>();
-                foreach (var @add in drivers ?? new List<IInfFile>())
+                var sourceAndDestinationDirectories = new List<(DirectoryInfo SourceDir, DirectoryInfo DestinationDir)>();
+                foreach (var driver in drivers ?? new List<IInfFile>())
                 {
-                    var dir = new FileInfo(@add.InfFilePath).Directory;
+                    var dir = new FileInfo(driver.InfFilePath).Directory;
                     // Makes the driver folder relative to the installer folder: with installer
                     // C:\inst and driver C:\inst\net\a, the result is net\a.
                     var driverDirectory = dir?.FullName.Replace(installerDir, string.Empty, StringComparison.OrdinalIgnoreCase).TrimStart(Path.DirectorySeparatorChar) ?? string.Empty;
@@ -98,18 +98,18 @@ namespace Installer.Services.ApplicationServices.SpecialModeServices.SpecialMode
 
                     if (dir is not null)
                     {
-                        destinationsAndSourcesDirectories.Add((dir, destinationDirInfo));
+                        sourceAndDestinationDirectories.Add((dir, destinationDirInfo));
                     }
                 }
 
                 // Several INFs in one folder would copy that folder more than once; the comparer
                 // keeps the first pair per source folder.
-                foreach (var (item1, item2) in destinationsAndSourcesDirectories.Distinct(new TupleItemComparer()).ToList())
+                foreach (var (sourceDirectory, destinationDirectory) in sourceAndDestinationDirectories.Distinct(new SourceDirectoryComparer()).ToList())
                 {
-                    Logger.Message($"Copying files from \"{item1.FullName ?? "NULL"}\" to \"{item2.FullName ?? "NULL"}\".");
+                    Logger.Message($"Copying files from \"{sourceDirectory.FullName ?? "NULL"}\" to \"{destinationDirectory.FullName ?? "NULL"}\".");
                     // Stops at the first failed copy and leaves the folders already copied in
                     // place.
-                    if (!_directoryCopier.Copy(item1, item2, true))
+                    if (!_directoryCopier.Copy(sourceDirectory, destinationDirectory, true))
                         return WinExitCodes.ERROR;
                 }
 
@@ -128,14 +128,14 @@ namespace Installer.Services.ApplicationServices.SpecialModeServices.SpecialMode
     /// Equality and hash use only the source folder path, compared ordinally, so case differences
     /// count as different folders.
     /// </summary>
-    public class TupleItemComparer : IEqualityComparer<(DirectoryInfo SourceDir, DirectoryInfo InstallerDir)>
+    public class SourceDirectoryComparer : IEqualityComparer<(DirectoryInfo SourceDir, DirectoryInfo DestinationDir)>
     {
-        public bool Equals((DirectoryInfo SourceDir, DirectoryInfo InstallerDir) x, (DirectoryInfo SourceDir, DirectoryInfo InstallerDir) y)
+        public bool Equals((DirectoryInfo SourceDir, DirectoryInfo DestinationDir) x, (DirectoryInfo SourceDir, DirectoryInfo DestinationDir) y)
         {
             return x.SourceDir.FullName.Equals(y.SourceDir.FullName, StringComparison.Ordinal);
         }
 
-        public int GetHashCode((DirectoryInfo SourceDir, DirectoryInfo InstallerDir) obj)
+        public int GetHashCode((DirectoryInfo SourceDir, DirectoryInfo DestinationDir) obj)
         {
             return obj.SourceDir.FullName.GetHashCode(StringComparison.Ordinal);
         }

@@ -41,11 +41,11 @@ namespace Installer.Services.BehaviourExecutor.DeviceBehaviourExecutor.Behaviour
                             // Codes 12 and 14 are accepted as well as 0; any other code fails the
                             // whole check.
                             const int noProblem = 0;
-                            const int booting     = 14;
-                            const int systemStart = 12;
+                            const int needRestart    = 14;
+                            const int normalConflict = 12;
                             if (problemCode != noProblem &&
-                                problemCode != booting &&
-                                problemCode != systemStart)
+                                problemCode != needRestart &&
+                                problemCode != normalConflict)
                             {
                                 var deviceName = deviceData.Device.DisplayName ?? "NULL";
                                 var code = problemCode?.ToString(CultureInfo.InvariantCulture) ?? "NULL";

@@ -24,11 +24,11 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
 
                 // Path is relative to the setup folder; the group also requires at least
                 // WindowsVista.
-                var mupFilePath = Path.Combine(_installerDirectoryPath, @"ICCS\SetupICCS.exe");
+                var iccsSetupFilePath = Path.Combine(_installerDirectoryPath, @"ICCS\SetupICCS.exe");
 
                 return new List<Condition>()
                 {
-                    FileExistenceCondition.FileExists(mupFilePath),
+                    FileExistenceCondition.FileExists(iccsSetupFilePath),
                     OperatingSystemVersionCondition.SystemVersionAtLeast(Constants.WindowsVista),
                 };
             }

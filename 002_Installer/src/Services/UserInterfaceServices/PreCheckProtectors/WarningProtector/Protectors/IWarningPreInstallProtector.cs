@@ -14,7 +14,7 @@ namespace Installer.Services.UserInterfaceServices.PreCheckProtectors.WarningPro
         /// <summary>
         /// True means the check failed and a warning should be shown.
         /// </summary>
-        Task<bool> IsProtectionBrokenAsync(ICollection<DeviceDataBundle> deviceToCheck);
+        Task<bool> IsProtectionBrokenAsync(ICollection<DeviceDataBundle> devicesToCheck);
 
         PreProtectionBrokenModel CreateProtectorModel();
 

@@ -22,9 +22,9 @@ namespace Installer.Services.UserInterfaceServices.PreCheckProtectors.WarningPro
         /// </summary>
         public WinExitCodes ExitCodeWhenError => WinExitCodes.ERROR;
 
-        public Task<bool> IsProtectionBrokenAsync(ICollection<DeviceDataBundle> deviceToCheck)
+        public Task<bool> IsProtectionBrokenAsync(ICollection<DeviceDataBundle> devicesToCheck)
         {
-            return Task.FromResult(deviceToCheck.Any(dev =>
+            return Task.FromResult(devicesToCheck.Any(dev =>
                 dev.InfUsedByDevice is DisplayInfFile infInUse && infInUse.IsLegacyInfFile() && infInUse.IsIntelManufacturer
                 && dev.MatchingInstallerInf is DisplayInfFile matchingInf && !matchingInf.IsLegacyInfFile()));
         }

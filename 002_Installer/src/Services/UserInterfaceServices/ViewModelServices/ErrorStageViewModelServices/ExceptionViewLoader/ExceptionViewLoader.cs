@@ -37,15 +37,15 @@ namespace Installer.Services.UserInterfaceServices.ViewModelServices.ErrorStageV
                 // First throws when no screen is registered for the type. That is caught below and
                 // the generic failure screen is used. If several screens share a type, the first
                 // registered one wins.
-                IExceptionViewable exceptionLoader = _exceptionViewables
+                IExceptionViewable exceptionView = _exceptionViewables
                     .First(c => c.HandledExceptionType.Equals(exceptionType));
 
                 return new ErrorStageModel
                 {
-                    Header = exceptionLoader.Header,
-                    Description = GetFinalDescription(exceptionLoader),
-                    Buttons = exceptionLoader.Buttons,
-                    ExitCode = (int)exceptionLoader.ExitCode
+                    Header = exceptionView.Header,
+                    Description = GetFinalDescription(exceptionView),
+                    Buttons = exceptionView.Buttons,
+                    ExitCode = (int)exceptionView.ExitCode
                 };
             }
             catch (Exception ex)
@@ -67,10 +67,10 @@ namespace Installer.Services.UserInterfaceServices.ViewModelServices.ErrorStageV
         /// Adds the exit code to the screen's text on a new line, built from the prefix text, the
         /// code and a full stop.
         /// </summary>
-        private string GetFinalDescription(IExceptionViewable exceptionLoader)
+        private string GetFinalDescription(IExceptionViewable exceptionView)
         {
-            string originalDescription = exceptionLoader.Description;
-            int exitCode = _appExitCodeSelector.GetExitCode(exceptionLoader.ExitCode);
+            string originalDescription = exceptionView.Description;
+            int exitCode = _appExitCodeSelector.GetExitCode(exceptionView.ExitCode);
 
             return $"{originalDescription}\n{Lang.ExceptionView_InstallerExitCodePrefix} {exitCode}.";
         }

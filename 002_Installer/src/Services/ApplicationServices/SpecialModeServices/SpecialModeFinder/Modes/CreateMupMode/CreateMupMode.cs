@@ -102,17 +102,17 @@ namespace Installer.Services.ApplicationServices.SpecialModeServices.SpecialMode
         }
 
         /// <summary>
-        /// targetDir is the zip file path. An existing file is deleted first because
-        /// CreateFromDirectory throws if the target file already exists.
+        /// An existing file is deleted first because CreateFromDirectory throws if the target file
+        /// already exists.
         /// </summary>
-        private static void CreateZipPackage(string sourceDir, string targetDir)
+        private static void CreateZipPackage(string sourceDir, string targetZipPath)
         {
-            if (File.Exists(targetDir))
+            if (File.Exists(targetZipPath))
             {
-                File.Delete(targetDir);
+                File.Delete(targetZipPath);
             }
 
-            ZipFile.CreateFromDirectory(sourceDir, targetDir);
+            ZipFile.CreateFromDirectory(sourceDir, targetZipPath);
         }
 
         private void CleanTempFolder()

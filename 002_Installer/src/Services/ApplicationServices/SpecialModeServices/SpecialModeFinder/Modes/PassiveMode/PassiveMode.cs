@@ -85,7 +85,7 @@ namespace Installer.Services.ApplicationServices.SpecialModeServices.SpecialMode
                 await Task.Run(() => ThrowExceptionIfOperationFailed(WaitForDriversPreparation())).ConfigureAwait(false);
 
                 // 4. Start installation or update depends on operation
-                await StartOperationDependedOnInstallationTypeAsync().ConfigureAwait(false);
+                await StartOperationDependingOnInstallationTypeAsync().ConfigureAwait(false);
 
                 // 5. Wait for operation completion (this can took from 10 min to 60 min. depends on intel graphics driver size)
                 // Have to wait completing an operation because plug-in needs logs which are created during an operation
@@ -115,8 +115,8 @@ namespace Installer.Services.ApplicationServices.SpecialModeServices.SpecialMode
 
         /// <summary>
         /// Keeps polling while the lookup returns default(T), so it returns true as soon as
-        /// something is found. Despite the name, WaitUntilElementIsNotVisible uses this to wait
-        /// until the element appears.
+        /// something is found. WaitUntilElementAppears uses this to wait until the element
+        /// appears.
         /// </summary>
         private static bool WhileNull<T>(Func<T> checkMethod, CancellationToken token, TimeSpan? timeout = null, TimeSpan? interval = null, bool ignoreException = false)
         {
@@ -125,7 +125,7 @@ namespace Installer.Services.ApplicationServices.SpecialModeServices.SpecialMode
 
         /// <summary>
         /// Keeps polling while the lookup returns a value, so it returns true once the element is
-        /// gone. WaitUntilElementIsVisible uses this to wait until the element disappears.
+        /// gone. WaitUntilElementDisappears uses this to wait until the element disappears.
         /// </summary>
         private static bool WhileNotNull<T>(Func<T> checkMethod, CancellationToken token, TimeSpan? timeout = null, TimeSpan? interval = null, bool ignoreException = false)
         {
@@ -215,7 +215,7 @@ namespace Installer.Services.ApplicationServices.SpecialModeServices.SpecialMode
         /// installed. All three waits run at once, and whichever button appears first is the one
         /// clicked.
         /// </summary>
-        private async Task StartOperationDependedOnInstallationTypeAsync()
+        private async Task StartOperationDependingOnInstallationTypeAsync()
         {
             var cancellationSource = new CancellationTokenSource();
             var ct = cancellationSource.Token;
@@ -223,17 +223,17 @@ namespace Installer.Services.ApplicationServices.SpecialModeServices.SpecialMode
             {
                 var startBtnWaitTask = Task.Run(() =>
                 {
-                    return WaitUntilElementIsNotVisible(StartBtnId, ControlType.Button, ct) ? StartBtnId : null;
+                    return WaitUntilElementAppears(StartBtnId, ControlType.Button, ct) ? StartBtnId : null;
                 });
 
                 var startOverBtnWaitTask = Task.Run(() =>
                 {
-                    return WaitUntilElementIsNotVisible(StartOverBtnId, ControlType.Button, ct) ? StartOverBtnId : null;
+                    return WaitUntilElementAppears(StartOverBtnId, ControlType.Button, ct) ? StartOverBtnId : null;
                 });
 
                 var uninstallBtnWaitTask = Task.Run(() =>
                 {
-                    return WaitUntilElementIsNotVisible(UninstallBtnId, ControlType.Button, ct) ? UninstallBtnId : null;
+                    return WaitUntilElementAppears(UninstallBtnId, ControlType.Button, ct) ? UninstallBtnId : null;
                 });
 
                 // The waits never throw on cancellation, they return false. So each task completes
@@ -330,7 +330,7 @@ namespace Installer.Services.ApplicationServices.SpecialModeServices.SpecialMode
             {
                 // The token is None because the shared token has not been cancelled yet at this
                 // point and must not cut short the wait for Finish.
-                if (WaitUntilElementIsNotVisible(FinishBtnId, ControlType.Button, CancellationToken.None) == false)
+                if (WaitUntilElementAppears(FinishBtnId, ControlType.Button, CancellationToken.None) == false)
                 {
                     Logger.Message("Waiting for finish button has been aborted.");
                 }
@@ -351,7 +351,7 @@ namespace Installer.Services.ApplicationServices.SpecialModeServices.SpecialMode
             {
                 // This wait can take the better part of an hour, so the wait limit in
                 // Constants.DefaultWaitUntilTimeoutInMin must cover the longest operation.
-                var result = WaitUntilElementIsNotVisible("tbOperationCompleteHeader", ControlType.Text, Ct);
+                var result = WaitUntilElementAppears("tbOperationCompleteHeader", ControlType.Text, Ct);
 
                 if (result == false)
                 {
@@ -373,7 +373,7 @@ namespace Installer.Services.ApplicationServices.SpecialModeServices.SpecialMode
             try
             {
                 // Complete preparation/scanning process is done when preparing text is not there any more
-                var result = WaitUntilElementIsVisible("tbPreparingDrivers", ControlType.Text, Ct);
+                var result = WaitUntilElementDisappears("tbPreparingDrivers", ControlType.Text, Ct);
 
                 if (result == false)
                 {
@@ -396,7 +396,7 @@ namespace Installer.Services.ApplicationServices.SpecialModeServices.SpecialMode
             {
                 // An aborted wait is only logged, and the click is still attempted. ClickButton
                 // then returns false if the button never appeared.
-                if (WaitUntilElementIsNotVisible("btnBeginInstallation", ControlType.Button, Ct) == false)
+                if (WaitUntilElementAppears("btnBeginInstallation", ControlType.Button, Ct) == false)
                 {
                     Logger.Message("Waiting for beginning installation has been aborted.");
                 }
@@ -415,7 +415,7 @@ namespace Installer.Services.ApplicationServices.SpecialModeServices.SpecialMode
         {
             try
             {
-                if (WaitUntilElementIsNotVisible(TermsAndConditionAcceptBtnId, ControlType.Button, Ct) == false)
+                if (WaitUntilElementAppears(TermsAndConditionAcceptBtnId, ControlType.Button, Ct) == false)
                 {
                     Logger.Message("Waiting for accepting terms and conditions has been aborted.");
                     // Unlike BeginInstallation, an aborted wait here fails the step without trying
@@ -440,7 +440,7 @@ namespace Installer.Services.ApplicationServices.SpecialModeServices.SpecialMode
                 // The consent screen does not always appear, so the wait is capped at one second.
                 // If the button is absent, ClickButton logs the error and returns false, which is
                 // ignored.
-                WaitUntilElementIsNotVisible(IcipConsentAcceptBtnId, ControlType.Button, Ct, TimeSpan.FromSeconds(1));
+                WaitUntilElementAppears(IcipConsentAcceptBtnId, ControlType.Button, Ct, TimeSpan.FromSeconds(1));
                 ClickButton(IcipConsentAcceptBtnId);
             }
             catch (Exception e)
@@ -450,11 +450,10 @@ namespace Installer.Services.ApplicationServices.SpecialModeServices.SpecialMode
         }
 
         /// <summary>
-        /// Returns true once the element has gone from the window, which is the reverse of what the
-        /// name suggests. Throws if no window is hooked up, or if the id is empty or the type is
-        /// null.
+        /// Returns true once the element has gone from the window. Throws if no window is hooked up,
+        /// or if the id is empty or the type is null.
         /// </summary>
-        private bool WaitUntilElementIsVisible(string automationId, ControlType elementType, CancellationToken token, TimeSpan? timeout = null)
+        private bool WaitUntilElementDisappears(string automationId, ControlType elementType, CancellationToken token, TimeSpan? timeout = null)
         {
             timeout ??= TimeSpan.FromMinutes(Constants.DefaultWaitUntilTimeoutInMin);
 
@@ -482,10 +481,10 @@ namespace Installer.Services.ApplicationServices.SpecialModeServices.SpecialMode
         }
 
         /// <summary>
-        /// Returns true once the element has appeared in the window, which is the reverse of what
-        /// the name suggests. Same preconditions as WaitUntilElementIsVisible.
+        /// Returns true once the element has appeared in the window. Same preconditions as
+        /// WaitUntilElementDisappears.
         /// </summary>
-        private bool WaitUntilElementIsNotVisible(string automationId, ControlType elementType, CancellationToken token, TimeSpan? timeout = null)
+        private bool WaitUntilElementAppears(string automationId, ControlType elementType, CancellationToken token, TimeSpan? timeout = null)
         {
             timeout ??= TimeSpan.FromMinutes(Constants.DefaultWaitUntilTimeoutInMin);
 

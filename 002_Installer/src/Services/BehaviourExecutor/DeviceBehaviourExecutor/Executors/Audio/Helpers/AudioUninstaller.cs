@@ -49,7 +49,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceBehaviourExecutor.Executors
 
                 // The audio uninstall definer supplies the steps, and results are not re-checked
                 // after execution.
-                var deviceData = new InstallerExecutionInfo
+                var executionInfo = new InstallerExecutionInfo
                 {
                     DriverOperationType = DriverOperationType.Uninstallation,
                     DriverOperationData = driversToUninstall,
@@ -57,7 +57,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceBehaviourExecutor.Executors
                     VerifyOperationsAfterExecution = false
                 };
 
-                var operationResult = await _operationExecutor.ExecuteOperationsAsync(deviceData, cancellationToken).ConfigureAwait(false);
+                var operationResult = await _operationExecutor.ExecuteOperationsAsync(executionInfo, cancellationToken).ConfigureAwait(false);
 
                 // Runs only after the executor returns, so the device tree is rescanned once the
                 // removals have been applied.

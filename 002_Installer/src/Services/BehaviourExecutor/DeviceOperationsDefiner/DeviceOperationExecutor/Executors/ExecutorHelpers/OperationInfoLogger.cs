@@ -114,12 +114,12 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
         private static IList<string> GetReversedOperationNames(DriverOperation driverOperation)
         {
             // Non-reversible operations yield an empty sequence rather than null.
-            IEnumerable<DriverOperation> reverseOperationDescriptions = driverOperation is IReversibleOperationOnFailure reversibleOperation
+            IEnumerable<DriverOperation> reverseOperations = driverOperation is IReversibleOperationOnFailure reversibleOperation
                 ? reversibleOperation.GetReverseOperations()
                 : Array.Empty<DriverOperation>();
 
             var reverseOperationNames = new List<string>();
-            foreach (var reversedOperation in reverseOperationDescriptions)
+            foreach (var reversedOperation in reverseOperations)
             {
                 var name = reversedOperation.ToString();
                 // Reverse operations whose ToString is null or empty are left out of the list.

@@ -9,8 +9,8 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
 {
     public class ServiceStopper : IServiceStopper
     {
-        private const int WaitingIntervalInMiliSec = 200;
-        private const int WaitingTimeoutInMiliSec = 10000;
+        private const int WaitingIntervalInMilliSec = 200;
+        private const int WaitingTimeoutInMilliSec = 10000;
 
         private readonly IServiceStatusChecker _serviceStatusChecker;
 
@@ -55,7 +55,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
             {
                 // Polls every 200 ms for up to 10 s; if the service is then still not stopped, the
                 // stop is reported as failed below.
-                var stopped = await WaitUntilAsync(() => _serviceStatusChecker.IsServiceStopped(serviceName), WaitingIntervalInMiliSec, WaitingTimeoutInMiliSec).ConfigureAwait(false);
+                var stopped = await WaitUntilAsync(() => _serviceStatusChecker.IsServiceStopped(serviceName), WaitingIntervalInMilliSec, WaitingTimeoutInMilliSec).ConfigureAwait(false);
 
                 if (stopped)
                 {
@@ -70,7 +70,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
         /// Returns true if the condition became true before the timeout. The polling task is
         /// cancelled on timeout, and the default timeout of -1 waits forever.
         /// </summary>
-        private static async Task<bool> WaitUntilAsync(Func<bool> condition, int frequency = 25, int timeout = -1)
+        private static async Task<bool> WaitUntilAsync(Func<bool> condition, int pollingInterval = 25, int timeout = -1)
         {
             using var pollingCts = new CancellationTokenSource();
             var pollingToken = pollingCts.Token;
@@ -78,13 +78,13 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
             {
                 while (!condition())
                 {
-                    await Task.Delay(frequency, pollingToken).ConfigureAwait(false);
+                    await Task.Delay(pollingInterval, pollingToken).ConfigureAwait(false);
                 }
             });
 
-            var emptyTask = Task.Delay(timeout);
+            var timeoutTask = Task.Delay(timeout);
 
-            var finishedTask = await Task.WhenAny(waitTask, emptyTask).ConfigureAwait(false);
+            var finishedTask = await Task.WhenAny(waitTask, timeoutTask).ConfigureAwait(false);
             pollingCts.Cancel();
             return waitTask == finishedTask;
         }

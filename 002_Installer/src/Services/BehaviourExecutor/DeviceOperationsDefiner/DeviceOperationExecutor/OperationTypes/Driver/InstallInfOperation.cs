@@ -51,7 +51,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
         /// <summary>
         /// Installs all distinct .inf files of the operation.
         /// </summary>
-        /// <returns>Returns UpdateOperationResult instance that contains informations about operation result.</returns>
+        /// <returns>Returns IOperationResult instance that contains informations about operation result.</returns>
         public override async Task<IOperationResult> RunAsync()
         {
             try

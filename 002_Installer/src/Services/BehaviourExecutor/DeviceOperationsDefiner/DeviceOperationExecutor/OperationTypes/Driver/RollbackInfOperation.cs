@@ -45,7 +45,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
         /// <summary>
         /// Tries to rollback driver versions for all devices that are specified on list of operation files.
         /// </summary>
-        /// <returns>UpdateOperationResult instance that contains informations about operation result.</returns>
+        /// <returns>IOperationResult instance that contains informations about operation result.</returns>
         public override async Task<IOperationResult> RunAsync()
         {
             try

@@ -47,7 +47,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
         /// <summary>
         /// Uninstalls all distinct .inf files of the operation.
         /// </summary>
-        /// <returns>Returns UpdateOperationResult instance that contains informations about operation result.</returns>
+        /// <returns>Returns IOperationResult instance that contains informations about operation result.</returns>
         public override async Task<IOperationResult> RunAsync()
         {
             try

@@ -19,9 +19,9 @@ namespace Installer.Services.UserInterfaceServices.ViewModelServices.UpdateStage
         private readonly IComponentsCollector _componentsCollector;
         private readonly IArgsParserService _argsParserService;
 
-        public IdsaEntryCreator(IComponentsCollector idsaPathFinder, IArgsParserService argsParserService)
+        public IdsaEntryCreator(IComponentsCollector componentsCollector, IArgsParserService argsParserService)
         {
-            _componentsCollector = idsaPathFinder;
+            _componentsCollector = componentsCollector;
             _argsParserService = argsParserService;
         }
 

@@ -30,11 +30,11 @@ namespace Installer.Services.ApplicationServices.SpecialModeServices.SpecialMode
 		            string sourceExePath = _installerLocator.GetInstallerExeLocationWithFileName();
 		            // Keeps only the file name of the installer, so the copy lands directly in the
 		            // destination directory under its original name.
-		            string? destinationExePath = Path.GetFileName(sourceExePath);
+		            string? installerFileName = Path.GetFileName(sourceExePath);
 
-		            if (sourceExePath != null && destinationExePath != null && File.Exists(sourceExePath))
+		            if (sourceExePath != null && installerFileName != null && File.Exists(sourceExePath))
 		            {
-						string copiedInstallerPath = Path.Combine(destinationDirectory, destinationExePath);
+						string copiedInstallerPath = Path.Combine(destinationDirectory, installerFileName);
 			            Logger.Message($"Copying \"{sourceExePath}\".");
 						// Overwrite is on, so a copy left in the destination by an earlier run is
 						// replaced rather than raising an IOException.

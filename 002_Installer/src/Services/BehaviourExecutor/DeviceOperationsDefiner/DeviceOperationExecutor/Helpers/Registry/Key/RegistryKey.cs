@@ -201,15 +201,15 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
 
         public string GetStringEntry(string entryName)
         {
-            this.VerifyEntryEntryName(entryName);
+            this.VerifyEntryName(entryName);
 
             using var subKey = this.GetSubKey();
 
-            // A missing key is rejected by VerifyEntryEntryName before this, so subKey is not null
+            // A missing key is rejected by VerifyEntryName before this, so subKey is not null
             // here unless the key is deleted in between.
             var value = subKey.GetValue(entryName);
 
-            VerifyEntryEntryValue(entryName, value);
+            VerifyEntryValue(entryName, value);
             // The type is checked after the value was read, and both checks throw
             // RegistryEntryException. The message always says string type, even for a DWORD check.
             this.VerifyEntryType(entryName, RegistryValueKind.String);
@@ -219,13 +219,13 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
 
         public int GetDwordEntry(string entryName)
         {
-            this.VerifyEntryEntryName(entryName);
+            this.VerifyEntryName(entryName);
 
             using var subKey = this.GetSubKey();
 
             var value = subKey?.GetValue(entryName);
 
-            VerifyEntryEntryValue(entryName, value);
+            VerifyEntryValue(entryName, value);
             this.VerifyEntryType(entryName, RegistryValueKind.DWord);
 
             // DWORD values are read back as int, so values above int.MaxValue come back negative.
@@ -321,7 +321,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
             return this._hiveNames[this.RegHive];
         }
 
-        private static void VerifyEntryEntryValue(string entryName, object entryValue)
+        private static void VerifyEntryValue(string entryName, object entryValue)
         {
             if (entryValue == null)
             {
@@ -329,7 +329,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
             }
         }
 
-        private void VerifyEntryEntryName(string entryName)
+        private void VerifyEntryName(string entryName)
         {
             using var subKey = this.GetSubKey();
 

@@ -102,11 +102,11 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
 
             var destinationDirectory = new DirectoryInfo(DestinationPath);
             using var extractedArchive = ZipFile.Open(SourceArchive.FullName, ZipArchiveMode.Read);
-            foreach (var archiveEntriesSubPath in extractedArchive.Entries)
+            foreach (var archiveEntry in extractedArchive.Entries)
             {
                 // Each entry path is joined under the destination, e.g. "drv/a.sys" under C:\Out
                 // gives C:\Out\drv\a.sys.
-                var archiveFullSubPath = Path.Combine(destinationDirectory.FullName, archiveEntriesSubPath.FullName);
+                var archiveFullSubPath = Path.Combine(destinationDirectory.FullName, archiveEntry.FullName);
                 reverseOperations.Add(new DeleteFileOperation(_tempFolderManager, archiveFullSubPath));
             }
 

@@ -26,10 +26,10 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
         private readonly bool _deleteFolderIfNotEmpty;
         private DirectoryInfo _directoryBackup;
 
-        public DeleteFolderOperation(ITempFolderManager tempFolderManager, string destinationPath, bool deleteFolderIsNotEmpty = true) : base(destinationPath)
+        public DeleteFolderOperation(ITempFolderManager tempFolderManager, string destinationPath, bool deleteFolderIfNotEmpty = true) : base(destinationPath)
         {
             this._tempFolderManager = tempFolderManager;
-            this._deleteFolderIfNotEmpty = deleteFolderIsNotEmpty;
+            this._deleteFolderIfNotEmpty = deleteFolderIfNotEmpty;
         }
 
         public override string OperationUiDescription =>
@@ -51,7 +51,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
 
             try
             {
-                // A non-empty folder with deleteFolderIsNotEmpty false is left in place, yet the
+                // A non-empty folder with deleteFolderIfNotEmpty false is left in place, yet the
                 // step still reports a pass.
                 if (this.DestinationFolderIsEmpty() || this._deleteFolderIfNotEmpty)
                 {
@@ -119,7 +119,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
             {
                 // The backup must succeed before the delete. If the backup throws, the folder is
                 // kept.
-                await this.CreateBackupOfDeletedFileAsync()
+                await this.CreateBackupOfDeletedFolderAsync()
                     .ConfigureAwait(false);
                 await Task.Run(
                         () =>
@@ -142,7 +142,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
             return this.FolderToDelete.EnumerateFileSystemInfos().Any() == false;
         }
 
-        private async Task CreateBackupOfDeletedFileAsync()
+        private async Task CreateBackupOfDeletedFolderAsync()
         {
             try
             {
