@@ -105,9 +105,7 @@ namespace Installer.ViewModels
                     return Constants.DefaultIsRightToLeft;
 
                 // "1" gives true (right-to-left) and "0" gives false.
-                var hasIsRightToLeft = Convert.ToBoolean(Lang.Properties_IsRightToLeft != "0", CultureInfo.InvariantCulture);
-
-                return hasIsRightToLeft;
+                return Lang.Properties_IsRightToLeft != "0";
             }
         }
 

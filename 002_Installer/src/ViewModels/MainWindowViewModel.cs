@@ -252,9 +252,7 @@ namespace Installer.ViewModels
             customDialogService.Register<WarningDialogBoxViewModel, WarningWindow>();
             var dialogViewModel = new WarningDialogBoxViewModel(dialogModel);
 
-            var result = customDialogService.ShowDialog(dialogViewModel);
-
-            return result;
+            return customDialogService.ShowDialog(dialogViewModel);
         }
 
         public async Task CloseWhenCompleteAsync(DeviceOperationType deviceOperationType, bool isRebootRequired)
@@ -407,9 +405,7 @@ namespace Installer.ViewModels
                 IsNoButtonVisible = true
             };
 
-            var result = DisplayDialog(message);
-
-            return result;
+            return DisplayDialog(message);
         }
 
         #endregion

@@ -87,9 +87,7 @@ namespace Installer.ViewModels.InstallerStages
         private static async Task<ICollection<IWarningPreInstallProtector>> GetAndLogBrokenWarningProtectorsAsync(ICollection<DeviceDataBundle> devicesToCheck)
         {
             IWarningPreInstallationProtector protector = ContainerConfig.Container.Resolve<IWarningPreInstallationProtector>();
-            ICollection<IWarningPreInstallProtector> brokenInstallationProtectors = await protector.GetBrokenProtectorsAsync(devicesToCheck).ConfigureAwait(false);
-
-            return brokenInstallationProtectors;
+            return await protector.GetBrokenProtectorsAsync(devicesToCheck).ConfigureAwait(false);
         }
 
         private Task DisplayFatalErrorViewAsync()
@@ -105,9 +103,7 @@ namespace Installer.ViewModels.InstallerStages
 
         private Task DisplayWarningBrokenProtectionsViewAsync(ICollection<IWarningPreInstallProtector> brokenProtectors)
         {
-            PreInstallWarningProtectionViewModel warningProtectionsViewModel = new PreInstallWarningProtectionViewModel(this, brokenProtectors);
-
-            return DisplayStageAsync(warningProtectionsViewModel);
+            return DisplayStageAsync(new PreInstallWarningProtectionViewModel(this, brokenProtectors));
         }
 
         private Task DisplayStageAsync(BaseViewModel viewModelToDisplay)

@@ -203,8 +203,7 @@ namespace Installer.ViewModels.InstallerStages
         /// </summary>
         private void SwitchViewBetweenCustomAndNormalInstallation()
         {
-            bool curState = IsSetupComponentsListVisible;
-            IsSetupComponentsListVisible = !curState;
+            IsSetupComponentsListVisible = !IsSetupComponentsListVisible;
         }
 
         #endregion <----- Events area end ----->

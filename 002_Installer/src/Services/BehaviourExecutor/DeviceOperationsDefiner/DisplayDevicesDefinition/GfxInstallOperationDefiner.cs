@@ -67,7 +67,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DisplayDe
             _groupNotUwd = new NotUwd(_installerVariableCollector.InstallerDirectoryPath);
         }
 
-        public DriverOperationType DriverOperationType => default;
+        public DriverOperationType DriverOperationType => DriverOperationType.Installation;
 
         public IEnumerable<DriverOperation> GetOrderedOperations(ICollection<DriverDataBundle> driverData)
         {

@@ -319,7 +319,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DisplayDe
             // deleted.
             AddUninstallOperation(new StopProcessOperation("GfxUIEx.exe") { UninstallationExecutionOrder = -13, RelatedGroup = _gfx });
             AddUninstallOperation(new StopProcessOperation("igfxtray.exe") { UninstallationExecutionOrder = -12, RelatedGroup = _gfx });
-            AddUninstallOperation(new StopProcessOperation("igfxsrvc.exe") { UninstallationExecutionOrder = -11, RelatedGroup = _gfx });
+            AddUninstallOperation(new StopProcessOperation(IgfxServiceFile) { UninstallationExecutionOrder = -11, RelatedGroup = _gfx });
             AddUninstallOperation(new StopProcessOperation("hkcmd.exe") { UninstallationExecutionOrder = -10, RelatedGroup = _gfx });
             AddUninstallOperation(new StopProcessOperation("igfxpers.exe") { UninstallationExecutionOrder = -9, RelatedGroup = _gfx });
             AddUninstallOperation(new StopProcessOperation("igfxext.exe") { UninstallationExecutionOrder = -8, RelatedGroup = _gfx });

@@ -31,7 +31,7 @@ namespace Installer.Services.ComponentsServices.ComponentsCollector.SpecificComp
                 // The driver entry is always first and present whenever the collection succeeds.
                 var createdComponents = new List<IComponent>
                 {
-                    (IComponent)_gfxBlankComponent,
+                    _gfxBlankComponent,
                 };
 
                 foreach (var componentCreator in _componentCreators)

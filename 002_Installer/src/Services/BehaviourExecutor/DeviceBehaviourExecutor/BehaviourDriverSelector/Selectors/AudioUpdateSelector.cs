@@ -29,10 +29,9 @@ namespace Installer.Services.BehaviourExecutor.DeviceBehaviourExecutor.Behaviour
         public ConcurrentBag<DriverDataBundle> SearchDriversToInstall(ICollection<DeviceDataBundle> devicesData)
         {
             var infsToInstall = new ConcurrentBag<DriverDataBundle>();
-            var collection = devicesData;
             // Devices run in parallel, so results go into a concurrent bag and their order varies
             // from run to run.
-            System.Threading.Tasks.Parallel.ForEach(collection, (dev) =>
+            System.Threading.Tasks.Parallel.ForEach(devicesData, (dev) =>
             {
                 var matchingInf = dev.MatchingInstallerInf;
                 if (matchingInf != null)

@@ -40,8 +40,7 @@ namespace Installer.Services.BehaviourExecutor.DeviceOperationsDefiner.DeviceOpe
                 throw new ServiceOperationException("Problem with stopping the service. The process is NULL.");
             }
 
-            var output = await process.StandardOutput.ReadToEndAsync().ConfigureAwait(false);
-            var processOutput = output;
+            var processOutput = await process.StandardOutput.ReadToEndAsync().ConfigureAwait(false);
 
             // SUCCESS or a state of 1 STOPPED means the service is already stopped or the stop
             // went through, so no wait is needed.

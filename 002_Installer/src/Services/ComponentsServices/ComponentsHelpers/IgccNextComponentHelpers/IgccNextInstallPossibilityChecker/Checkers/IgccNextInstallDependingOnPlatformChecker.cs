@@ -56,7 +56,7 @@ namespace Installer.Services.ComponentsServices.ComponentsHelpers.IgccNextCompon
                 var coreFamily = _gfxCoreFamilyReader.GetCoreFamily((Core.Models.Enums.GfxProductFamily)gfxProductFamily);
                 // This relies on the declaration order of GfxCoreFamily: every family at or after
                 // Gen9 passes. Reordering that enum changes which hardware qualifies.
-                return (Core.Models.Enums.GfxCoreFamily)coreFamily >= Core.Models.Enums.GfxCoreFamily.Gen9;
+                return coreFamily >= Core.Models.Enums.GfxCoreFamily.Gen9;
             }
             return false;
         }

@@ -39,8 +39,7 @@ namespace Installer.Services.UserInterfaceServices.ViewModelServices.UpdateStage
                     && _argsParserService.ParsedSwitches.NoExtras == false
                 )
                 {
-                    string idcaEntry = $"- {Lang.InventedName_IntelComputingImprovementProgram}";
-                    finalEntry = idcaEntry;
+                    finalEntry = $"- {Lang.InventedName_IntelComputingImprovementProgram}";
                 }
             }
             catch (Exception ex)

@@ -39,8 +39,7 @@ namespace Installer.Services.UserInterfaceServices.ViewModelServices.UpdateStage
                     && _argsParserService.ParsedSwitches.NoExtras == false
                 )
                 {
-                    string idsaEntry = $"- {Lang.InventedName_DriverSupportAssistantLabel}";
-                    finalEntry = idsaEntry;
+                    finalEntry = $"- {Lang.InventedName_DriverSupportAssistantLabel}";
                 }
             }
             catch (Exception ex)

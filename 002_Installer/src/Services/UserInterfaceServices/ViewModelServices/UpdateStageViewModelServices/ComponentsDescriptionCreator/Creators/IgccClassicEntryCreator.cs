@@ -44,8 +44,7 @@ namespace Installer.Services.UserInterfaceServices.ViewModelServices.UpdateStage
                 // INFs at all, Any is false and no entry is produced.
                 if (displayInfFiles.Any(inf => !inf.IsLegacyInfFile()) && !igccNextExist)
                 {
-                    string igccEntry = $"- {Lang.InventedName_GraphicsCommandCenterClassicLabel}";
-                    finalEntry = igccEntry;
+                    finalEntry = $"- {Lang.InventedName_GraphicsCommandCenterClassicLabel}";
                 }
             }
             catch (Exception ex)

@@ -29,8 +29,7 @@ namespace Installer.Services.UserInterfaceServices.ViewModelServices.UpdateStage
             {
                 if (await _igccNextEntryExistenceDefiner.ExistAsync().ConfigureAwait(false))
                 {
-                    string igccEntry = $"- {Lang.InventedName_GraphicsCommandCenterNextLabel}";
-                    finalEntry = igccEntry;
+                    finalEntry = $"- {Lang.InventedName_GraphicsCommandCenterNextLabel}";
                 }
             }
             catch (Exception ex)
